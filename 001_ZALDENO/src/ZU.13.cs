@@ -1,0 +1,6 @@
+namespace ZALDENO
+{
+	public static partial class ZU
+	{
+	}
+}

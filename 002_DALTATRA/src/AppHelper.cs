@@ -1,0 +1,33 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+
+
+namespace DALTATRA
+{
+    public class AppHelper
+    {
+        public static Dictionary<string, string> SysConfig;
+        /// <summary>
+        /// Null means detect from the marker file; a set value overrides it.
+        /// </summary>
+        public static Boolean? IsDevelopeMode;
+        public static Boolean CheckDevelopeMode()
+        {
+            if (!IsDevelopeMode.HasValue)
+            {
+                string DevelopePath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\Developer.txt";
+                // Not cached, so each call checks the disk again.
+                return File.Exists(DevelopePath);
+            }
+            else
+                return IsDevelopeMode.Value;
+        }
+
+
+
+
+    }
+}
