@@ -1,5 +1,4 @@
 using ZALDENO.ValidationW;
-using DataAccess.Wrapper;
 using System;
 using System.Collections.Generic;
 using System.Data;

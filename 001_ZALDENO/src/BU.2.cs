@@ -6,13 +6,11 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using System.IO;
 using System.Runtime.InteropServices;
-using BusinessEntities;
 using Utility;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using Newtonsoft.Json;
 using System.Linq;
-using OctfisWeightsAndMeasures;
 
 namespace ZALDENO
 {

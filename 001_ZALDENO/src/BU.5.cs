@@ -11,9 +11,6 @@ using System.Drawing.Imaging;
 using System.Runtime.Serialization.Json;
 using System.Data.SqlClient;
 using Newtonsoft.Json.Linq;
-using iTextSharp;
-using iTextSharp.text;
-using iTextSharp.text.pdf;
 
 namespace ZALDENO
 {
@@ -21,7 +18,7 @@ namespace ZALDENO
     /// Holds static business-layer helpers. The method below builds the default column layout for
     /// each report page.
     /// </summary>
-    public class BU
+    public partial class BU
     {
         /// <summary>
         /// Fills dtGridHelper with the default column rows for one report page. When

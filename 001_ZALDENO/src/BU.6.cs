@@ -1,4 +1,3 @@
-using DL;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -418,7 +417,7 @@ namespace ZALDENO
             List<int> lstClientId = new List<int>();
             if (ClientId == 0)
             {
-                DataTable dt = DL.DX.Select(new Client { eStatus = (int)eActive.Yes,DesignationId = (int)eUserRights.Admin}, new Client { ClientId = 0 });
+                DataTable dt = DX.Select(new Client { eStatus = (int)eActive.Yes,DesignationId = (int)eUserRights.Admin}, new Client { ClientId = 0 });
                 foreach (DataRow dr in dt.Rows)
                     lstClientId.Add(dr[CS.ClientId].zToInt().Value);
             }
@@ -468,7 +467,7 @@ namespace ZALDENO
                 // Only client components fill the #Client# and #RemindNote# placeholders. For
                 // other types they become empty. Indexing [0] throws when the client id does not
                 // exist. Placeholders such as #Time# and #MobileNo# are left as they are.
-                Client c = DL.DX.SelectList<Client>(new Client { ClientId = ComponantId })[0];
+                Client c = DX.SelectList<Client>(new Client { ClientId = ComponantId })[0];
                 ClientName = c.ClientName;
                 RemindNote = c.RemindNote;
             }

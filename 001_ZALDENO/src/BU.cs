@@ -779,7 +779,7 @@ namespace ZALDENO
         /// Returns the [Description] text when present, otherwise the member name. A value that is
         /// not a defined member has no matching member and returns its number as text.
         /// </summary>
-        public static string GetDescription(Enum eInput)
+        public static string GetDescription(this Enum eInput)
         {
             Type type = eInput.GetType();
             MemberInfo[] memInfo = type.GetMember(eInput.ToString());

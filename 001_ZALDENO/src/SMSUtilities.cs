@@ -1,4 +1,3 @@
-using BRILEREX;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -205,7 +204,7 @@ namespace ZALDENO
                 MessageData = MessageData.Trim();
                 if (String.IsNullOrEmpty(MobileNo))
                     return "EMPTY MOBILE NUMBER";
-                MobileNo = Utility.BU.GetMobile(MobileNo);
+                MobileNo = BU.GetMobile(MobileNo);
                 string firstDigit = MobileNo.Substring(0, 1);
                 if (!string.IsNullOrEmpty(MobileNo) && MobileNo.Length == 10 && (firstDigit == "9" || firstDigit == "8" || firstDigit == "7" || firstDigit == "6"))
                 { }
@@ -964,11 +963,11 @@ namespace ZALDENO
 
             string result = "";
             if (objSMSProvider.ProviderCompany == 2)
-                result = Utility.BU.APICall("http://mobileadz.in/dlr.aspx?msgid=" + DLRMSgId, "GET");
+                result = BU.APICall("http://mobileadz.in/dlr.aspx?msgid=" + DLRMSgId, "GET");
             else if (objSMSProvider.ProviderCompany == 3)
-                result = Utility.BU.APICall("http://sms.bulksmsind.in/getDLR?username=" + objSMSProvider.UserName + "&apikey=" + objSMSProvider.APIKey + "&msgid=" + DLRMSgId, "GET");
+                result = BU.APICall("http://sms.bulksmsind.in/getDLR?username=" + objSMSProvider.UserName + "&apikey=" + objSMSProvider.APIKey + "&msgid=" + DLRMSgId, "GET");
             else
-                result = Utility.BU.APICall("http://login.smsgatewayhub.com/smsapi/checkdelivery.aspx?user=" + objSMSProvider.UserName + "&password=" + objSMSProvider.Password + "&messageid=" + DLRMSgId, "GET");
+                result = BU.APICall("http://login.smsgatewayhub.com/smsapi/checkdelivery.aspx?user=" + objSMSProvider.UserName + "&password=" + objSMSProvider.Password + "&messageid=" + DLRMSgId, "GET");
             
             if (result == "0" || result.StartsWith("<!DOCTYPE") || result.Replace(" ", "").Contains("Failed#InvalidLogin"))
             {
@@ -1076,7 +1075,7 @@ namespace ZALDENO
                 ReturnMessageId = ReturnMessageId.Substring(0, 49);
             return ReturnMessageId;
         }
-        public static void ReplaceSpecialChar_Gateway(ref String MessageData, bool IsUnicode)
+        public static void ReplaceSpecialChar_Gateway(ref String MessageData, bool IsUnicode = false)
         {
             MessageData = MessageData.Replace("&", "%26");
             MessageData = MessageData.Replace("#", "%23");
@@ -1881,11 +1880,11 @@ namespace ZALDENO
 
             string result = "";
             if (objSMSProvider.ProviderCompany == 2)
-                result = Utility.BU.APICall("http://mobileadz.in/dlr.aspx?msgid=" + DLRMSgId, "GET");
+                result = BU.APICall("http://mobileadz.in/dlr.aspx?msgid=" + DLRMSgId, "GET");
             else if (objSMSProvider.ProviderCompany == 3)
-                result = Utility.BU.APICall("http://sms.bulksmsind.in/getDLR?username=" + objSMSProvider.UserName + "&apikey=" + objSMSProvider.APIKey + "&msgid=" + DLRMSgId, "GET");
+                result = BU.APICall("http://sms.bulksmsind.in/getDLR?username=" + objSMSProvider.UserName + "&apikey=" + objSMSProvider.APIKey + "&msgid=" + DLRMSgId, "GET");
             else
-                result = Utility.BU.APICall("http://login.smsgatewayhub.com/smsapi/checkdelivery.aspx?user=" + objSMSProvider.UserName + "&password=" + objSMSProvider.Password + "&messageid=" + DLRMSgId, "GET");
+                result = BU.APICall("http://login.smsgatewayhub.com/smsapi/checkdelivery.aspx?user=" + objSMSProvider.UserName + "&password=" + objSMSProvider.Password + "&messageid=" + DLRMSgId, "GET");
             
             if (result == "0" || result.StartsWith("<!DOCTYPE") || result.Replace(" ", "").Contains("Failed#InvalidLogin"))
             {

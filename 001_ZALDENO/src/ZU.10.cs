@@ -14,7 +14,6 @@ using System.Web.SessionState;
 using System.Web.UI.HtmlControls;
 using NReco.PdfGenerator;
 using System.Runtime.CompilerServices;
-using String_Library;
 using System.Web.Script.Serialization;
 using System.Data;
 

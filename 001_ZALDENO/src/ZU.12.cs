@@ -12,7 +12,7 @@ using System.Linq;
 using System.Reflection;
 using System.Web;
 using Utility;
-using JU = Utility.JsonUtility;
+using JU = ZALDENO.JU;
 namespace ZALDENO
 {
     public static partial class ZU

@@ -22,7 +22,7 @@ namespace ZALDENO
         /// at 1; any other value fetches only that page. On failure it returns a T whose
         /// ErrorMessage holds the exception text, not an exception.
         /// </summary>
-        public static T GetList<T>(ZPara objZPera, string OrganizationId,
+        public static T GetList<T>(this ZPara objZPera, string OrganizationId,
             bool IsTrackLog = false, string Source = "", string AuthToken = "", int PageNo = 1, int PerPage = 5000,
             eZohoApp ZohoApp = eZohoApp.ZohoBooks, bool IsRefreshToken = true, int? ClientId = null) where T : new()
         {
@@ -430,7 +430,7 @@ namespace ZALDENO
         /// organization id. A null result becomes a new T. Failures follow the same single-refresh
         /// rule as GetList.
         /// </summary>
-        public static T Create<T>(object objModule, string OrganizationId,
+        public static T Create<T>(this object objModule, string OrganizationId,
             string AuthToken = "", eZohoApp ZohoApp = eZohoApp.ZohoBooks, bool IsRefreshToken = true,
             int? ClientId = null, ZPara objZPara = null, bool IsPatchMethod = false) where T : new()
         {

@@ -14,7 +14,7 @@ using Newtonsoft.Json;
 
 namespace ZALDENO
 {
-    public static class ZU
+    public static partial class ZU
     {
         public static void DynamicToDatatable(string dynInput,string Prefix, ref DataTable dtInput,ref string Tags)
         {

@@ -1,0 +1,37 @@
+using System;
+using System.Threading;
+
+namespace ZALDENO
+{
+    /// <summary>
+    /// BU holds only static members, so it is a static class; that lets BU.GetDescription be
+    /// called as an extension method (Module.GetDescription()).
+    /// </summary>
+    public static partial class BU
+    {
+        /// <summary>
+        /// Inside BU the name IndianDateTime means this class. It hands back the global
+        /// IndianDateTime (003_Utility), so every IndianDateTime.Now / Today in BU is India
+        /// Standard Time.
+        /// </summary>
+        public static class IndianDateTime
+        {
+            public static DateTime Now { get { return global::IndianDateTime.Now; } }
+
+            public static DateTime Today { get { return global::IndianDateTime.Today; } }
+        }
+
+        /// <summary>
+        /// Calls the add-on site (AddOnURL) again and again, every 10 minutes, so the site is
+        /// kept running. ConstantURLCallThread runs it on its own thread; it never returns.
+        /// </summary>
+        public static void ConstantURLCall()
+        {
+            while (true)
+            {
+                APICall(AddOnURL, "GET");
+                Thread.Sleep(TimeSpan.FromMinutes(10));
+            }
+        }
+    }
+}
