@@ -2,6 +2,7 @@ using ZALDENO.ZOHO;
 using ZALDENO.ZOHO.Analytics;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
+using Document = iTextSharp.text.Document;
 using Newtonsoft.Json;
 using NReco.PdfGenerator;
 using System;

@@ -1,0 +1,34 @@
+namespace ZALDENO.ZOHO
+{
+	/// <summary>
+	/// A comment (history entry) of a Zoho document.
+	/// </summary>
+	public class Comment
+	{
+		public string comment_id { get; set; }
+		public string description { get; set; }
+		public string commented_by { get; set; }
+		public string date { get; set; }
+	}
+
+	/// <summary>
+	/// An e-way bill generated for a Zoho document.
+	/// </summary>
+	public class Ewaybill
+	{
+		public string ewaybill_id { get; set; }
+		public string ewaybill_number { get; set; }
+		public string ewaybill_date { get; set; }
+		public string ewaybill_status { get; set; }
+	}
+
+	/// <summary>
+	/// One Zoho People search condition; ZU.GetPeopleZPara joins them into searchParams.
+	/// </summary>
+	public class ZPeoplePara
+	{
+		public string searchField { get; set; }
+		public string searchOperator { get; set; }
+		public string searchText { get; set; }
+	}
+}
