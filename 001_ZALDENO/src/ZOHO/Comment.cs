@@ -22,13 +22,4 @@ namespace ZALDENO.ZOHO
 		public string ewaybill_status { get; set; }
 	}
 
-	/// <summary>
-	/// One Zoho People search condition; ZU.GetPeopleZPara joins them into searchParams.
-	/// </summary>
-	public class ZPeoplePara
-	{
-		public string searchField { get; set; }
-		public string searchOperator { get; set; }
-		public string searchText { get; set; }
-	}
 }

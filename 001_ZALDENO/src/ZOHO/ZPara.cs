@@ -110,4 +110,14 @@ namespace ZALDENO.ZOHO
 		public List<string> lstWAFilePath { get; set; }
 		#endregion
 	}
+
+	/// <summary>
+	/// One Zoho People search condition; ZU.GetPeopleZPara joins them into searchParams.
+	/// </summary>
+	public class ZPeoplePara
+	{
+		public string searchField { get; set; }
+		public string searchOperator { get; set; }
+		public string searchText { get; set; }
+	}
 }
