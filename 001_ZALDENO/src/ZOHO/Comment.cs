@@ -21,5 +21,4 @@ namespace ZALDENO.ZOHO
 		public string ewaybill_date { get; set; }
 		public string ewaybill_status { get; set; }
 	}
-
 }
