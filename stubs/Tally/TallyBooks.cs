@@ -116,13 +116,14 @@ namespace Stubs.Tally
             if (name == "")
                 return "The name of the " + kind.ToLower() + " is not given!";
             string parent = ((string)master.Element("PARENT") ?? "").Replace("\u0004", "").Trim();
-            bool isPrimary = parent == "" || Same(parent, "Primary");
-            if ((kind == "LEDGER" || kind == "GROUP") && !isPrimary && Find("GROUP", parent) == null)
-                return "Group '" + parent + "' does not exist!";
-            if ((kind == "STOCKITEM" || kind == "STOCKGROUP") && !isPrimary && Find("STOCKGROUP", parent) == null)
-                return "Stock Group '" + parent + "' does not exist!";
+            if (parent != "" && !Same(parent, "Primary"))
+            {
+                string parentKind = kind == "LEDGER" || kind == "GROUP" ? "GROUP" : kind == "STOCKITEM" || kind == "STOCKGROUP" ? "STOCKGROUP" : null;
+                if (parentKind != null && !Resolve(master.Element("PARENT"), parentKind))
+                    return (parentKind == "GROUP" ? "Group '" : "Stock Group '") + parent + "' does not exist!";
+            }
             string unit = ((string)master.Element("BASEUNITS") ?? "").Trim();
-            if (kind == "STOCKITEM" && unit != "" && Find("UNIT", unit) == null)
+            if (kind == "STOCKITEM" && unit != "" && !Resolve(master.Element("BASEUNITS"), "UNIT"))
                 return "Unit '" + unit + "' does not exist!";
 
             XElement existing = Find(kind, name);
@@ -156,16 +157,19 @@ namespace Stubs.Tally
         {
             altered = false;
             string type = TypeOf(voucher);
-            if (Find("VOUCHERTYPE", type) == null)
+            XElement voucherType = Find("VOUCHERTYPE", type);
+            if (voucherType == null)
                 return "Voucher Type '" + type + "' does not exist!";
-            foreach (XElement field in voucher.Descendants().Where(d => !d.HasElements))
+            type = NameOf(voucherType);
+            voucher.SetElementValue("VOUCHERTYPENAME", type);
+            foreach (XElement field in voucher.Descendants().Where(d => !d.HasElements).ToList())
             {
                 string tag = field.Name.LocalName, value = field.Value.Trim();
                 if (value == "")
                     continue;
-                if ((tag == "PARTYLEDGERNAME" || tag == "LEDGERNAME") && Find("LEDGER", value) == null)
+                if ((tag == "PARTYLEDGERNAME" || tag == "LEDGERNAME") && !Resolve(field, "LEDGER"))
                     return "Ledger '" + value + "' does not exist!";
-                if (tag == "STOCKITEMNAME" && Find("STOCKITEM", value) == null)
+                if (tag == "STOCKITEMNAME" && !Resolve(field, "STOCKITEM"))
                     return "Stock Item '" + value + "' does not exist!";
                 // A quantity names its unit after the number: " 5 Nos" or "1 Box = 10 Nos".
                 Match unit = Regex.Match(value, @"^-?[\d.,]+\s+([^=]+?)\s*(=|$)");
@@ -259,6 +263,18 @@ namespace Stubs.Tally
                     .Select(v => v.Trim()).ToList();
             }
             return new List<string>() { x.Trim('"') };
+        }
+
+        /// <summary>
+        /// Finds the master a field names (by name or alias) and, as Tally keeps a reference
+        /// rather than the text, puts the master's own name in the field. False when not held.
+        /// </summary>
+        private bool Resolve(XElement field, string kind)
+        {
+            XElement master = Find(kind, field.Value.Replace("\u0004", ""));
+            if (master != null)
+                field.Value = NameOf(master);
+            return master != null;
         }
 
         private XElement Find(string kind, string name)
