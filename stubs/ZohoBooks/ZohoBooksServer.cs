@@ -400,7 +400,7 @@ namespace Stubs.ZohoBooks
             string json = r.QF("JSONString");
             if (json == null && r.Body.TrimStart().StartsWith("{")) json = r.Body;
             if (string.IsNullOrWhiteSpace(json)) return null;
-            try { return JObject.Parse(json); } catch { return null; }
+            try { return ZohoStore.ParseJson(json) as JObject; } catch { return null; }
         }
 
         Answer Create(Request r, string orgId, ZohoModule m)
@@ -480,6 +480,16 @@ namespace Stubs.ZohoBooks
             doc["last_modified_time"] = now;
 
             var lines = doc["line_items"] as JArray;
+            FillAccountNames(orgId, doc);
+            if (lines != null)
+                foreach (var l in lines.OfType<JObject>())
+                {
+                    FillAccountNames(orgId, l);
+                    var item = string.IsNullOrEmpty(Str(l["item_id"])) ? null : store.Docs(orgId, ZohoModule.All.First(x => x.File == "items")).FirstOrDefault(i => Str(i["item_id"]) == Str(l["item_id"]));
+                    if (item != null)
+                        foreach (var f in new[] { "name", "description", "sku", "hsn_or_sac", "unit", "product_type", "rate" })
+                            if (l[f] == null && item[f] != null) l[f] = item[f].DeepClone();
+                }
             if (m.File == "journals" && lines != null)
             {
                 double debit = 0, credit = 0;
@@ -512,11 +522,17 @@ namespace Stubs.ZohoBooks
                         double pct = Num(tax["tax_percentage"] ?? tax["tax_group_percentage"]);
                         l["tax_name"] = tax["tax_name"] ?? tax["tax_group_name"];
                         l["tax_percentage"] = pct;
-                        double t = Math.Round(lineTotal * pct / 100, 2);
-                        l["tax_amount"] = t;
-                        taxTotal += t;
-                        string name = Str(l["tax_name"]) + " (" + pct.ToString(CultureInfo.InvariantCulture) + "%)";
-                        taxAmounts[name] = (taxAmounts.ContainsKey(name) ? taxAmounts[name] : 0) + t;
+                        l["tax_amount"] = Math.Round(lineTotal * pct / 100, 2);
+                        // A tax group is summed per member tax (CGST9 + SGST9), as Zoho lists them.
+                        var parts = tax["taxes"] is JArray ? ((JArray)tax["taxes"]).OfType<JObject>().ToList() : new List<JObject> { tax };
+                        foreach (var part in parts)
+                        {
+                            double partPct = Num(part["tax_percentage"]);
+                            double t = Math.Round(lineTotal * partPct / 100, 2);
+                            taxTotal += t;
+                            string name = Str(part["tax_name"]) + " (" + partPct.ToString(CultureInfo.InvariantCulture) + "%)";
+                            taxAmounts[name] = (taxAmounts.ContainsKey(name) ? taxAmounts[name] : 0) + t;
+                        }
                     }
                 }
                 doc["sub_total"] = Math.Round(subTotal, 2);
@@ -536,6 +552,18 @@ namespace Stubs.ZohoBooks
                 doc[m.File == "customerpayments" ? "unused_amount" : "balance"] = Math.Round(amount - used, 2);
             }
             return null;
+        }
+
+        /// <summary>Fills x_account_name (or account_name) beside every x_account_id (account_id) the chart of accounts knows.</summary>
+        void FillAccountNames(string orgId, JObject o)
+        {
+            foreach (var p in o.Properties().Where(p => p.Name.EndsWith("account_id")).ToList())
+            {
+                string nameField = p.Name.Substring(0, p.Name.Length - 2) + "name";
+                if (!string.IsNullOrEmpty(Str(o[nameField]))) continue;
+                var acc = store.Docs(orgId, ZohoModule.All.First(x => x.File == "chartofaccounts")).FirstOrDefault(a => Str(a["account_id"]) == Str(p.Value));
+                if (acc != null) o[nameField] = acc["account_name"];
+            }
         }
 
         JObject FindTax(string orgId, string taxId)
@@ -560,7 +588,7 @@ namespace Stubs.ZohoBooks
         {
             string grant = r.QF("grant_type"), clientId = r.QF("client_id"), secret = r.QF("client_secret");
             var oauthFile = Path.Combine(dataDir, "oauth.json");
-            var clients = File.Exists(oauthFile) ? (JArray)JObject.Parse(File.ReadAllText(oauthFile))["clients"] : new JArray();
+            var clients = File.Exists(oauthFile) ? (JArray)ZohoStore.ParseJson(File.ReadAllText(oauthFile))["clients"] : new JArray();
             var client = clients.OfType<JObject>().FirstOrDefault(c => Str(c["client_id"]) == clientId);
             if (client == null || Str(client["client_secret"]) != secret) return new Answer { Json = new JObject { ["error"] = "invalid_client" } };
 

@@ -6,6 +6,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 namespace Stubs.ZohoBooks
@@ -83,10 +84,17 @@ namespace Stubs.ZohoBooks
             if (!cache.TryGetValue(key, out list))
             {
                 string file = m.PerOrganization ? Path.Combine(dataDir, orgId, m.File + ".json") : Path.Combine(dataDir, m.File + ".json");
-                list = File.Exists(file) ? JArray.Parse(File.ReadAllText(file)).OfType<JObject>().ToList() : new List<JObject>();
+                list = File.Exists(file) ? ((JArray)ParseJson(File.ReadAllText(file))).OfType<JObject>().ToList() : new List<JObject>();
                 cache[key] = list;
             }
             return list;
+        }
+
+        /// <summary>Parses JSON keeping date texts as they are written (Zoho's "+0530" stamps).</summary>
+        public static JToken ParseJson(string json)
+        {
+            using (var reader = new JsonTextReader(new StringReader(json)) { DateParseHandling = DateParseHandling.None })
+                return JToken.ReadFrom(reader);
         }
 
         public bool IsOrganization(string orgId)
