@@ -19,7 +19,7 @@
 //   POST API/WhatsApp/WhatsApp.aspx?CF=5&WhatsAppStatus=<int>, body JSON [id, id, ...]
 //        -> sets those rows to that status (LastUpdateTime = now) and says how many changed.
 //
-// Tokens are written to <tokenDir>/tokens.json (see ZohoBooks/TokenStore.cs), the file the ZohoBooks stub checks:
+// Tokens are written to <tokenDir>/tokens.json (TokenStore of the ZohoBooks stub, referenced), the file the ZohoBooks stub checks:
 // start both stubs with the same tokenDir. Data: users.json, clients.json, organisations.json, version.json,
 // whatsapplog.json in the data folder; WhatsApp status changes are kept in memory for the life of the server.
 using System;
@@ -308,7 +308,7 @@ namespace Stubs.ProductWeb
                 r["ClientName"] = client == null ? null : client["ClientName"];
                 r["Org_ClientName"] = (org == null ? "" : (string)org["OrganizationName"]) + " (" + (client == null ? "" : (string)client["ClientName"]) + ")";
                 // Null fields are left out, so the client's defaults stand.
-                foreach (var p in r.Properties().Where(p => p.Value.Type == JTokenType.Null).ToList()) p.Remove();
+                foreach (var p in r.Properties().Where(p => p.Value.Type == JTokenType.Null || (p.Value is JValue && ((JValue)p.Value).Value == null)).ToList()) p.Remove();
             }
             return new JObject
             {
