@@ -682,7 +682,7 @@ namespace DALTATRA
                 ENVELOPE objSETTINGS = new ENVELOPE();
                 // PARTYLEDGERNAME is not set at this point, so the lookup goes by voucher number.
                 // Any failure leaves REMOTEID and GUID unset.
-                objVOUCHER.REMOTEID = GetTallyGUID(objSETTINGS, objVOUCHER.PARTYLEDGERNAME, objVOUCHER.VOUCHERNUMBER, eVoucherType.CONSUMPTION, false, forVoucher: true);
+                objVOUCHER.REMOTEID = GetTallyGUID(objSETTINGS, objVOUCHER.PARTYLEDGERNAME, objVOUCHER.VOUCHERNUMBER, eVoucherType.CONSUMPTION, false, true);
                 objVOUCHER.GUID = objVOUCHER.REMOTEID;
             }
             catch { }
@@ -764,7 +764,7 @@ namespace DALTATRA
             objENVELOPE.HEADER = new HEADER() { TALLYREQUEST = "Import Data" };
             objENVELOPE.BODY = new BODY() { IMPORTDATA = new IMPORTDATA() { REQUESTDATA = new REQUESTDATA() { lstTALLYMESSAGE = lstTALLYMESSAGE }, REQUESTDESC = new REQUESTDESC() { REPORTNAME = "All Masters" } } };
 
-            objRESPONSE = UpsertTally(objENVELOPE, forVoucher: true);
+            objRESPONSE = UpsertTally(objENVELOPE, true);
 
             //issue 23221
             if (Regex.Match(objRESPONSE.LINEERROR.ToLower(), @".*stock item .* does not exist!").Success)

@@ -6,6 +6,8 @@ using ZALDENO;
 using System.Xml.Serialization;
 using Utility;
 using Newtonsoft.Json;
+using Tally = ZALDENO.Tally;
+using ZOHO = ZALDENO.ZOHO;
 
 namespace DALTATRA
 {

@@ -7,9 +7,8 @@ using System.Windows.Forms;
 
 namespace DALTATRA
 {
-    public class AppHelper
+    public partial class AppHelper
     {
-        public static Dictionary<string, string> SysConfig;
         /// <summary>
         /// Null means detect from the marker file; a set value overrides it.
         /// </summary>

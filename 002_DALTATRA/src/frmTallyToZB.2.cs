@@ -121,7 +121,7 @@ namespace DALTATRA
                         string CurrencyName = "";
                         // Converts a foreign-currency opening amount into a plain amount. The
                         // exchange rate and currency name returned with it are not used here.
-                        string tampAmount = TU.GetAmountFromOverseasFormat(objLedger.OPENINGBALANCE, out exchangeRate, out CurrencyName);
+                        string tampAmount = TU.GetAmountFromOverseasFormat(objLedger.OPENINGBALANCE, ref exchangeRate, ref CurrencyName);
                         tampAmount = tampAmount.Replace("Rs.", "");
                         string amount = "";
                         try
@@ -176,7 +176,7 @@ namespace DALTATRA
             this.Cursor = Cursors.WaitCursor;
 
             string Title = ""; string ErrorMsg = "";
-            var objAllMaster = GetEnvelopeData(rbtnFromTally.Checked, "", AccountFolderName, "List of Accounts", null, null, out Title, out ErrorMsg);
+            var objAllMaster = GetEnvelopeData(rbtnFromTally.Checked, "", AccountFolderName, "List of Accounts", null, null, ref Title, ref ErrorMsg);
             if (!ErrorMsg.zIsNullOrEmpty())
             {
                 MessageBox.Show(ErrorMsg, Title, MessageBoxButtons.OK);
@@ -202,7 +202,7 @@ namespace DALTATRA
             this.Cursor = Cursors.WaitCursor;
 
             string Title = ""; string ErrorMsg = "";
-            var objAllMaster = GetItemsFromXML(out Title, out ErrorMsg);
+            var objAllMaster = GetItemsFromXML(ref Title, ref ErrorMsg);
             if (!ErrorMsg.zIsNullOrEmpty())
             {
                 MessageBox.Show(ErrorMsg, Title, MessageBoxButtons.OK);
@@ -455,9 +455,9 @@ namespace DALTATRA
             }
         }
 
-        private ENVELOPE GetItemsFromXML(out string Title, out string ErrorMsg)
+        private ENVELOPE GetItemsFromXML(ref string Title, ref string ErrorMsg)
         {
-            return GetEnvelopeData(false, "", ItemFolderName, "", null, null, out Title, out ErrorMsg);
+            return GetEnvelopeData(false, "", ItemFolderName, "", null, null, ref Title, ref ErrorMsg);
         }
 
         /// <summary>

@@ -1069,7 +1069,7 @@ namespace DALTATRA
                                     // The Zoho item name comes from the SKU first and then the
                                     // Tally name. isAPProduct is set by reference and travels with
                                     // the cached item.
-                                    objVoucherItemDetail.ZohoItemName = GetZohoItemNameFromFile(objVoucherItemDetail.SKU, objVoucherItemDetail.ItemName, ref isAPProduct);
+                                    objVoucherItemDetail.ZohoItemName = GetZohoItemNameFromFile(objVoucherItemDetail.SKU, objVoucherItemDetail.ItemName, out isAPProduct);
                                     objVoucherItemDetail.IsAPProduct = isAPProduct;
                                     lstItemCache.Add(objVoucherItemDetail);
                                 }
