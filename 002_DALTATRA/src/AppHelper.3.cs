@@ -1,3 +1,5 @@
+using CommonStrings = ZALDENO.CS;
+using DataTableConverter = ZALDENO.ZU;
 using System;
 using System.Collections.Generic;
 using System.Data;

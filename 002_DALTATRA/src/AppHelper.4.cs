@@ -1,4 +1,6 @@
-using CefSharp.DevTools.DOM;
+using CommonStrings = ZALDENO.CS;
+using DataTableConverter = ZALDENO.ZU;
+using BusinessUtilities = ZALDENO.BU;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,3 +1,5 @@
+using CommonStrings = ZALDENO.CS;
+using DataTableConverter = ZALDENO.ZU;
 using ZALDENO;
 using ZALDENO.Tally;
 using ZALDENO.ZOHO;

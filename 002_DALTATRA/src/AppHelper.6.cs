@@ -1,3 +1,7 @@
+using CommonStrings = ZALDENO.CS;
+using DataTableConverter = ZALDENO.ZU;
+using BusinessUtilities = ZALDENO.BU;
+using CryptoHelper = Utility.CC;
 using System;
 using System.Collections.Generic;
 using System.Data;

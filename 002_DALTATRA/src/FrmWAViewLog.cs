@@ -1,3 +1,4 @@
+using TU = DALTATRA.AppHelper;
 using System;
 using System.Collections.Generic;
 using System.Data;

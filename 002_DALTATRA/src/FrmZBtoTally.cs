@@ -1,3 +1,4 @@
+using TU = DALTATRA.AppHelper;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

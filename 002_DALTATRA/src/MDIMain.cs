@@ -1,8 +1,7 @@
+using TU = DALTATRA.AppHelper;
 using CefSharp;
 using CefSharp.WinForms;
 using Newtonsoft.Json;
-using DALTATRA.DALModel;
-using DALTATRA.Models;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

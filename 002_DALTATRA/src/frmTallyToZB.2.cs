@@ -1,13 +1,9 @@
+using TU = DALTATRA.AppHelper;
 using ZALDENO;
-using ZALDENO.API;
-using ZALDENO.PMTP;
 using ZALDENO.Tally;
 using ZALDENO.Zoho;
-using Excel;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using DALTATRA.FileService;
-using DALTATRA.Json;
 using Utility;
 using System;
 using System.Collections.Generic;

@@ -1,3 +1,4 @@
+using TU = DALTATRA.AppHelper;
 namespace DALTATRA
 {
     using System.Data;

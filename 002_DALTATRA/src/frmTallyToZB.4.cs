@@ -1,3 +1,5 @@
+using TU = DALTATRA.AppHelper;
+using XU = ZALDENO.XmlUtility;
 using ZALDENO;
 using ZALDENO.Tally;
 using Newtonsoft.Json;

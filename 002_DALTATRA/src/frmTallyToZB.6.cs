@@ -1,3 +1,5 @@
+using TU = DALTATRA.AppHelper;
+using XU = ZALDENO.XmlUtility;
 using ZALDENO;
 using System;
 using System.Collections.Generic;
@@ -6,7 +8,6 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
-using static ZALDENO.BU.ExceptionManager;
 using ZALDENO;
 
 
