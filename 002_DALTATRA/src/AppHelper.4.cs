@@ -1,4 +1,6 @@
-using CefSharp.DevTools.DOM;
+using CommonStrings = ZALDENO.CS;
+using DataTableConverter = ZALDENO.ZU;
+using BusinessUtilities = ZALDENO.BU;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,6 +8,8 @@ using ZALDENO;
 using System.Xml.Serialization;
 using Utility;
 using Newtonsoft.Json;
+using Tally = ZALDENO.Tally;
+using ZOHO = ZALDENO.ZOHO;
 
 namespace DALTATRA
 {
