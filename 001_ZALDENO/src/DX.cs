@@ -427,6 +427,7 @@ namespace ZALDENO
         {
             return (List<T>)objModel.SelectList(false);
         }
+        public static List<T> SelectList<T>(this T objModel) => ((object)objModel).SelectList<T>();
         /// <summary>
         /// Convert datatable select from database to List Object
         /// </summary>
