@@ -2,6 +2,7 @@ using ZALDENO.ZOHO;
 using ZALDENO.ZOHO.Analytics;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
+using Document = iTextSharp.text.Document;
 using Newtonsoft.Json;
 using NReco.PdfGenerator;
 using System;
@@ -12,7 +13,7 @@ using System.Linq;
 using System.Reflection;
 using System.Web;
 using Utility;
-using JU = Utility.JsonUtility;
+using JU = ZALDENO.JU;
 namespace ZALDENO
 {
     public static partial class ZU

@@ -1,3 +1,5 @@
+using TU = DALTATRA.AppHelper;
+using XU = ZALDENO.XmlUtility;
 using ZALDENO;
 using ZALDENO.Tally;
 using Newtonsoft.Json;
@@ -1069,7 +1071,7 @@ namespace DALTATRA
                                     // The Zoho item name comes from the SKU first and then the
                                     // Tally name. isAPProduct is set by reference and travels with
                                     // the cached item.
-                                    objVoucherItemDetail.ZohoItemName = GetZohoItemNameFromFile(objVoucherItemDetail.SKU, objVoucherItemDetail.ItemName, ref isAPProduct);
+                                    objVoucherItemDetail.ZohoItemName = GetZohoItemNameFromFile(objVoucherItemDetail.SKU, objVoucherItemDetail.ItemName, out isAPProduct);
                                     objVoucherItemDetail.IsAPProduct = isAPProduct;
                                     lstItemCache.Add(objVoucherItemDetail);
                                 }
