@@ -866,7 +866,7 @@ namespace ZALDENO
             System.Reflection.PropertyInfo[] arrProp = objModel.GetType().GetProperties();
 
             // Parameter names are read from the query text: everything after the first "@" is
-            // split on "@", and each piece is cut at a space, tab, CR, comma, angle bracket, plus
+            // split on "@", and each piece is cut at a space, tab, CR, LF, comma, angle bracket, plus
             // or closing parenthesis. "WHERE A=@Id AND B=@Name)" yields Id and Name.
             if (SQLQuery.Contains("@"))
             {
@@ -874,7 +874,7 @@ namespace ZALDENO
                 string[] arrStrFinal = strFinal.Split(new char[] { '@' }, StringSplitOptions.RemoveEmptyEntries);
                 foreach (string str in arrStrFinal)
                 {
-                    string parmName = str.Split(new char[] { ' ', '\t', '\r', ',', '<', '>', '+', ')' }, StringSplitOptions.RemoveEmptyEntries)[0];
+                    string parmName = str.Split(new char[] { ' ', '\t', '\r', '\n', ',', '<', '>', '+', ')' }, StringSplitOptions.RemoveEmptyEntries)[0];
                     // Each name is bound once, even if the query repeats it, and names ending in
                     // DelimiterO or IndexO are not bound from the model.
                     if (!lstFinalPropName.Contains(parmName) && !parmName.EndsWith("DelimiterO") && !parmName.EndsWith("IndexO"))
