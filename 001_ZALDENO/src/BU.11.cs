@@ -9,6 +9,9 @@ namespace ZALDENO
     /// </summary>
     public static partial class BU
     {
+        /// <summary>The product's main site, asked for an organisation's name (ZU.GetOrganizationFromAPI).</summary>
+        public static string SiteURL = "http://talrevia.example/";
+
         /// <summary>
         /// Inside BU the name IndianDateTime means this class. It hands back the global
         /// IndianDateTime (003_Utility), so every IndianDateTime.Now / Today in BU is India

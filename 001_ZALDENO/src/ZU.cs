@@ -294,7 +294,7 @@ namespace ZALDENO
             ZohoOrganization objZOrgCF = new ZohoOrganization();
             try
             {
-                string URLApi = "http://talrevia.example/API/ZOHO/CFBOL.aspx?";
+                string URLApi = BU.SiteURL + "API/ZOHO/CFBOL.aspx?";
                 URLApi += CC.Encrypt(CS.CF) + "=" + CC.Encrypt("3") + "&" + CC.Encrypt(CS.OrganizationId) + "=" + CC.Encrypt(OrganizationId);
                 ZOHOBOLComm objZResponseCF = JU.zDeserializeJSON<ZOHOBOLComm>(BU.APICall(URLApi, "GET"));
                 if (objZResponseCF.Success == CS.success)

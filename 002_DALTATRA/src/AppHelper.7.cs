@@ -90,6 +90,11 @@ namespace DALTATRA
         public const string SysZohoAPIURL = "SysZohoAPIURL";
 
         /// <summary>
+        /// SysConfig key of the product's main site (ZALDENO.BU.SiteURL).
+        /// </summary>
+        public const string SysSiteURL = "SysSiteURL";
+
+        /// <summary>
         /// Points ZALDENO at the hosts kept in SysConfig.xml; a key that is not there leaves
         /// ZALDENO's own default.
         /// </summary>
@@ -102,6 +107,10 @@ namespace DALTATRA
             string ZohoAPIURL = GetSysValue(SysZohoAPIURL);
             if (!Validation.zIsNullOrEmpty(ZohoAPIURL))
                 ZALDENO.ZOHO.ZohoAPI.BaseURL = ZohoAPIURL.EndsWith("/") ? ZohoAPIURL : ZohoAPIURL + "/";
+
+            string SiteURL = GetSysValue(SysSiteURL);
+            if (!Validation.zIsNullOrEmpty(SiteURL))
+                ZALDENO.BU.SiteURL = SiteURL.EndsWith("/") ? SiteURL : SiteURL + "/";
         }
         #endregion
 
