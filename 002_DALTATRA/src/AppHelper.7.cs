@@ -266,13 +266,18 @@ namespace DALTATRA
         }
 
         /// <summary>
-        /// Fills an organisation combo box with the signed-in user's organisations.
+        /// Fills an organisation combo box with the signed-in user's organisations. IsAllOrg puts
+        /// an "--All Organization--" entry first, whose id "0" stands for all of them (the
+        /// WhatsApp log then asks for the client's messages).
         /// </summary>
-        public static void SetOrgComboBox(ref ComboBox cmbOrg)
+        public static void SetOrgComboBox(ref ComboBox cmbOrg, bool IsAllOrg = false)
         {
             cmbOrg.DisplayMember = CS.OrganizationName;
             cmbOrg.ValueMember = CS.OrganizationId;
-            cmbOrg.DataSource = objOrgAuth.lstZohoOrganization;
+            if (IsAllOrg)
+                cmbOrg.DataSource = new List<ZohoOrganization>() { new ZohoOrganization() { OrganizationId = "0", OrganizationName = "--All Organization--" } }.Concat(objOrgAuth.lstZohoOrganization).ToList();
+            else
+                cmbOrg.DataSource = objOrgAuth.lstZohoOrganization;
         }
 
         /// <summary>

@@ -34,7 +34,7 @@ namespace DALTATRA
             // A missing or unparsable setting leaves the startup option unchecked.
             try {chkAutoStartupApp.Checked = Convert.ToBoolean(TU.GetSysValue(CS.SysAutoStartUpApp));}catch { chkAutoStartupApp.Checked = false; } 
             //-Org
-            TU.SetOrgComboBox(ref cmbOrg);
+            TU.SetOrgComboBox(ref cmbOrg, true);
             //-Status
             cmbWAStatus.DataSource = BU.GetEnumDt<eWhatsAppStatus>(eUsePurpuse.Filter);
             cmbWAStatus.ValueMember = CS.Id;
@@ -221,6 +221,9 @@ namespace DALTATRA
             var apiResponse = BU.APICall(URL, "GET");
             ZohoWhatsAppComm Response = apiResponse.zDeserializeJSON<ZohoWhatsAppComm>();
             if (Response.Success != CS.success) { lblMsg.Text = Validation.zIsNullOrEmpty(Response.Message) ? "Something went wrong" : Response.Message; return false; }
+            // A filter change can leave fewer pages than the one chosen, which then comes back empty:
+            // the first page is asked for instead (IsSeach held false so the page change fetches nothing).
+            if (Response.lstZBWhatsAppLog.Count == 0 && !IsExport && PageIndex > 1) { IsSeach = false; cmbPageNo.SelectedValue = 1; IsSeach = true; return GetLogData(IsExport, ref lstWAMsgLog); }
             if (Response.lstZBWhatsAppLog.Count == 0) { lblMsg.Text = Response.Message; return false; }
             //-Bind the Data
             lstWAMsgLog = Response.lstZBWhatsAppLog;

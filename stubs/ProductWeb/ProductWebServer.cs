@@ -15,9 +15,11 @@
 //        -> ZohoWhatsAppComm {Success, Message, lstZBWhatsAppLog:[rows]}: the rows of the organisation (OrgId) or of all the
 //        client's organisations (ClientId) with that status / module, the mobile number or group name containing MobileNo,
 //        and inside any of the given date ranges (dates dd-MM-yyyy, whole days); newest insert first; 500 rows a page
-//        (ZU.WALogRecordPPage) unless IsExport=True; each row carries RowIndex and TotalRecord (all matching rows).
+//        (ZU.WALogRecordPPage; WALogRecordPPage here) unless IsExport=True; each row carries RowIndex and TotalRecord
+//        (all matching rows).
 //   POST API/WhatsApp/WhatsApp.aspx?CF=5&WhatsAppStatus=<int>, body JSON [id, id, ...]
-//        -> sets those rows to that status (LastUpdateTime = now) and says how many changed.
+//        -> as the service's resend/skip: only 1 (Pending, resend) or 4 (Skip), else "Please Provide Valid Status.";
+//        sets those rows to that status (LastUpdateTime = now) and says how many changed.
 //
 // Tokens are written to <tokenDir>/tokens.json (TokenStore of the ZohoBooks stub, referenced), the file the ZohoBooks stub checks:
 // start both stubs with the same tokenDir. Data: users.json, clients.json, organisations.json, version.json,
@@ -56,7 +58,9 @@ namespace Stubs.ProductWeb
 
     public class ProductWebServer
     {
-        public const int WALogRecordPPage = 500;
+        /// <summary>Rows a page of the log (the program's ZU.WALogRecordPPage).</summary>
+        public int WALogRecordPPage = 500;
+        const int Pending = 1, Skip = 4;
         const string Success = "success", Error = "error";
         static readonly TimeSpan Ist = TimeSpan.FromHours(5.5);
         static readonly string[] DateFormats = { "dd-MM-yyyy", "dd/MM/yyyy", "dd.MM.yyyy", "ddMMyyyy", "dd-MMM-yyyy", "yyyy-MM-dd" };
@@ -321,7 +325,7 @@ namespace Stubs.ProductWeb
         object WAStatus(Dictionary<string, string> q, string body)
         {
             int status;
-            if (!int.TryParse(Get(q, "WhatsAppStatus"), out status) || status <= 0) return new { Success = Error, Message = "Please Provide Valid Status." };
+            if (!int.TryParse(Get(q, "WhatsAppStatus"), out status) || (status != Pending && status != Skip)) return new { Success = Error, Message = "Please Provide Valid Status." };
             List<int> ids;
             try { ids = JsonConvert.DeserializeObject<List<int>>(body) ?? new List<int>(); }
             catch { return new { Success = Error, Message = "Please send the message ids as a JSON array." }; }
