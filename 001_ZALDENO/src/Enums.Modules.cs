@@ -239,7 +239,10 @@ namespace ZALDENO
         LINE_ITEM_QUANTITY_IN = 35
     }
 
-    /// <summary>Vendor credit import (Tally debit notes).</summary>
+    /// <summary>
+    /// Vendor credit import (Tally debit notes). ACCOUNT carries the header of
+    /// eModuleBillField.Account, which the export writes into vendor credit rows.
+    /// </summary>
     public enum eModuleVendorCreditField
     {
         [Description("Vendor Credit Date")]
@@ -299,7 +302,9 @@ namespace ZALDENO
         [Description("Batch Reference")]
         BATCH_REFERENCE = 28,
         [Description("Quantity In")]
-        LINE_ITEM_QUANTITY_IN = 29
+        LINE_ITEM_QUANTITY_IN = 29,
+        [Description("Account")]
+        ACCOUNT = 30
     }
 
     /// <summary>Customer payment import (receipt vouchers, one row per bill allocation).</summary>

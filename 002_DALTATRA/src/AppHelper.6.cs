@@ -338,7 +338,7 @@ namespace DALTATRA
                                 Directory.CreateDirectory(DirectoryPath);
 
                             DirectoryPath += "/Master.xml";
-                            XmlDocument doc = new XmlDocument();
+                            XmlDocument doc = new XmlDocument() { PreserveWhitespace = true };
                             doc.LoadXml(output);
                             doc.Save(DirectoryPath);
                         }

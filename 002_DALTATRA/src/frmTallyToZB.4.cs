@@ -49,14 +49,14 @@ namespace DALTATRA
             // Item mapping data is needed only for item-based vouchers. A failed load ends the
             // export.
             if (VoucherType == eVoucherType.Sales || VoucherType == eVoucherType.SalesOrder || VoucherType == eVoucherType.Purchase
-                || VoucherType == eVoucherType.CreditNote || VoucherType == eVoucherType.DebitNote)
+                || VoucherType == eVoucherType.CreditNote || VoucherType == eVoucherType.VendorCredit)
             {
                 if (!GetAllAPLSKUData())
                     return;
             }
 
             DataTable dtExport = GetModuleWiseFieldColumn(VoucherType);
-            bool isNoteVoucher = VoucherType == eVoucherType.CreditNote || VoucherType == eVoucherType.DebitNote;
+            bool isNoteVoucher = VoucherType == eVoucherType.CreditNote || VoucherType == eVoucherType.VendorCredit;
             // Only credit and debit notes have a customer or vendor side to record, so only they
             // get the contact type column.
             if (isNoteVoucher)
@@ -947,7 +947,7 @@ namespace DALTATRA
                                 }
                             }
 
-                            if (VoucherType == eVoucherType.Sales || VoucherType == eVoucherType.Purchase || VoucherType == eVoucherType.CreditNote || VoucherType == eVoucherType.DebitNote)
+                            if (VoucherType == eVoucherType.Sales || VoucherType == eVoucherType.Purchase || VoucherType == eVoucherType.CreditNote || VoucherType == eVoucherType.VendorCredit)
                             {
                                 // On these note and invoice types, the ledger of the first
                                 // accounting allocation becomes the line's account.
@@ -1255,7 +1255,7 @@ namespace DALTATRA
                                 drItem[BU.GetDescription(eModuleBillField.Account)] = objItemDetail.AccountName;
                                 drItem[BU.GetDescription(eModuleCreditNoteField.Reason)] = TU.GetTallyGstReason(objVOUCHER.GSTNATUREOFRETURN, true);
                             }
-                            else if (VoucherType == eVoucherType.DebitNote)
+                            else if (VoucherType == eVoucherType.VendorCredit)
                             {
                                 drItem[BU.GetDescription(eModuleBillField.Account)] = objItemDetail.AccountName;
                                 drItem[BU.GetDescription(eModuleVendorCreditField.Status)] = "Draft";
