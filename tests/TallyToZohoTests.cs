@@ -77,10 +77,11 @@ namespace Tests
             return sheets.ToDictionary(s => s, s => File.ReadAllText(Path.Combine(Ui.Folder, s + ".xls")));
         }
 
-        static void Saved(string folder, string item = "Masters.xml")
+        /// <summary>Puts a copy of a file of the stand-in's books (kept in Tally's export form) in an XML folder, as a saved export.</summary>
+        static void Saved(string folder, string file = "Masters.xml")
         {
             Directory.CreateDirectory(Path.Combine(XmlDir, folder));
-            File.Copy(Path.Combine(Hosts.RepoDir, "stubs", "Tally", "data", item), Path.Combine(XmlDir, folder, "Saved.xml"));
+            File.Copy(Path.Combine(Hosts.RepoDir, "stubs", "Tally", "data", file), Path.Combine(XmlDir, folder, "Saved.xml"));
         }
 
         [Fact]
@@ -179,6 +180,157 @@ namespace Tests
                 // The screen keeps the map for the life of the process.
                 typeof(frmTallyToZB).GetField("lstGlobalAllAPLSKU", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             }
+        }
+
+        [Fact]
+        public void SalesReceiptsAndCreditNotesFromTallyAndAgainFromTheXmlTheySavedWithTallyClosed()
+        {
+            using (var hosts = new Hosts())
+                Ui.Run(() =>
+                {
+                    Form form = Open(live: true);
+                    Saved("STOCKITEMS");
+                    Click(form, "btnInvoice", "btnReceipt", "btnCreditNote");
+                    Assert.Equal(new[]
+                    {
+                        "2024-04-02|SI/001|PO-7781|Acme Traders|29AABCA1234F1Z5|business_gst|KA|Sales|USB Cable 1m|'SKU-USB-1M|85444299|4|Nos|250||GST18|18|Tax Group||1180|2024-04-01|Primary Batch",
+                        "2024-04-05|SI/002|BS-PO-19|Bharat Stores|27AAACB5678K1Z2|business_gst|MH|Sales|Power Adapter 65W|'SKU-PA-65W|8504|2|Nos|800|10|IGST18|18|Single|0.8|1700||PA-2401",
+                    }, Rows("Invoice", "Invoice Date", "Invoice Number", "Order Number", "Customer Name", "GST Identification Number (GSTIN)", "GST Treatment",
+                        "Place of Supply", "Account", "Item Name", "SKU", "HSN/SAC", "Quantity", "Usage unit", "Item Price", "Discount(%)", "Item Tax", "Item Tax %",
+                        "Item Tax Type", "Adjustment", "TotalAmount", "Start Date", "Batch Reference"));
+                    Assert.Equal(new[] { "2024-04-10|RV/001|Acme Traders|Cheque|1180|HDFC Bank|CHQ-1001|SI/001|1180|No" }, Rows("CustomerPayment", "Payment Date",
+                        "Payment Number", "Customer Name", "Payment Mode", "Amount", "Deposit To", "Reference Number", "Invoice Number", "Amount Applied to Invoice", "IsMultiCustomer"));
+                    Assert.Equal(new[] { "2024-04-12|CN/001|SI/001|Acme Traders|Customer|Sales Return|Sales|USB Cable 1m|1|250|GST18|295|One cable returned damaged" },
+                        Rows("CreditNote", "Credit Note Date", "Voucher Number", "Invoice Number", "Customer Name", "ContactType", "Reason", "Account", "Item Name",
+                        "Quantity", "Item Price", "Item Tax", "TotalAmount", "Notes"));
+                    var live = Texts("Invoice", "CustomerPayment", "CreditNote");
+
+                    hosts.Tally.Stop();
+                    Source(form, live: false);
+                    Click(form, "btnInvoice", "btnReceipt", "btnCreditNote");
+                    Assert.Equal(live, Texts("Invoice", "CustomerPayment", "CreditNote"));
+                });
+        }
+
+        [Fact]
+        public void PurchasesPaymentsAndVendorCreditsFromTallyTakeItemsFromTallysOwnItemList()
+        {
+            using (new Hosts())
+                Ui.Run(() =>
+                {
+                    Click(Open(live: true), "btnBill", "btnPayment", "btnVendorCredit");
+                    Assert.Equal(new[]
+                    {
+                        "2024-04-03|PI/001|CS-INV-88|Coastal Supplies|KA|Purchase|USB Cable 1m|'SKU-USB-1M|10|150|||4012",
+                        "2024-04-03|PI/001|CS-INV-88|Coastal Supplies|KA|Purchase|Copper Wire||5|400|5|100|4012",
+                    }, Rows("Bill", "Bill Date", "Bill Number", "PurchaseOrder", "Vendor Name", "Source of Supply", "Account", "Item Name", "SKU",
+                        "Quantity", "Rate", "Discount(%)", "Discount Amount", "TotalAmount"));
+                    Assert.Equal("85444299|GST18|18|Tax Group", Rows("Bill", "HSN/SAC", "Tax Name", "Tax Percentage", "Tax Type")[0]);
+                    Assert.Equal(new[] { "2024-04-15|PV/001|Coastal Supplies|Bank Transfer|4012|HDFC Bank|NEFT-5521|CS-INV-88|4012" }, Rows("VendorPayment",
+                        "Payment Date", "Payment Number", "Vendor Name", "Payment Mode", "Amount", "Paid Through", "Reference Number", "Bill Number", "Amount Applied to Bill"));
+                    Assert.Equal(new[] { "2024-04-18|DN/001|CS-INV-88|Coastal Supplies|Vendor|Draft|Purchase|USB Cable 1m|2|150|GST18|18|354|Two cables returned to supplier" },
+                        Rows("VendorCredit", "Vendor Credit Date", "Vendor Credit Number", "Bill Number", "Vendor Name", "ContactType", "Status", "Account",
+                        "Item Name", "Quantity", "Rate", "Tax Name", "Tax Percentage", "TotalAmount", "Notes"));
+                });
+        }
+
+        [Fact]
+        public void JournalsAndExpensesFromTally()
+        {
+            using (new Hosts())
+                Ui.Run(() =>
+                {
+                    Click(Open(live: true), "btnJournal", "btnExpense");
+                    Assert.Equal(new[]
+                    {
+                        "2024-04-30|JV|001|Electricity Charges|2500||Electricity provision for April|Draft",
+                        "2024-04-30|JV|001|Provision for Expenses||2500|Electricity provision for April|Draft",
+                    }, Rows("Journal", "Journal Date", "Journal Number Prefix", "Journal Number Suffix", "Account", "Debit", "Credit", "Notes", "Status"));
+                    // A payment to a party is marked Payment; one through a bank ledger of the accounts is an expense.
+                    Assert.Equal(new[]
+                    {
+                        "2024-04-15|PV/001|HDFC Bank|4012|Coastal Supplies|NEFT-5521|||Payment",
+                        "2024-04-20|PV/002|Office Rent|10000|HDFC Bank||GST18|18|Expense",
+                    }, Rows("Expense", "Expense Date", "Expense Number", "Expense Account", "Expense Amount", "Paid Through", "Reference#", "Tax Name",
+                        "Tax Percentage", "TransType"));
+                });
+        }
+
+        [Fact]
+        public void StockJournalsAndConsumptionFromTally()
+        {
+            using (new Hosts())
+                Ui.Run(() =>
+                {
+                    Click(Open(live: true), "btnStockJournal", "btnConsumption");
+                    Assert.Equal(new[] { "SJ/001|2024-04-22|Copper Wire|5|400|Kgs|Main Location||||", "SJ/001|2024-04-22||||||USB Cable 1m|20|100|Nos" },
+                        Rows("StockJournal", "Reference Number", "Date", "Source Item Name", "Source Quantity", "Source Rate", "Source Unit", "Source Warehouse",
+                        "Destination Item Name", "Destination Quantity", "Destination Rate", "Destination Unit"));
+                    Assert.Equal(new[] { "2024-04-25|CV/001|Solder Paste|-2|Consumption|Cost of Goods Sold|Inventory Asset" }, Rows("Consumption", "Date",
+                        "Reference Number", "Item Name", "Quantity Adjusted", "Reason", "Account", "Inventory Account"));
+                });
+        }
+
+        [Fact]
+        public void SalesFromJournalKeepOnlyJournalsWhosePartyIsAZohoCustomer()
+        {
+            using (new Hosts())
+                Ui.Run(() =>
+                {
+                    Form form = Open(live: true, fromJournal: true);
+                    // A sale booked as a journal to a party that Zoho knows as a customer (the stand-in's Zoho has Sharma Enterprises).
+                    string answer = AppHelper.RequestTally("<ENVELOPE><HEADER><TALLYREQUEST>Import Data</TALLYREQUEST></HEADER><BODY><IMPORTDATA><REQUESTDATA>"
+                        + "<TALLYMESSAGE><LEDGER NAME=\"Sharma Enterprises\"><PARENT>Sundry Debtors</PARENT></LEDGER></TALLYMESSAGE>"
+                        + "<TALLYMESSAGE><VOUCHER VCHTYPE=\"Journal\"><DATE>20240426</DATE><VOUCHERTYPENAME>Journal</VOUCHERTYPENAME><VOUCHERNUMBER>JV/002</VOUCHERNUMBER>"
+                        + "<PARTYLEDGERNAME>Sharma Enterprises</PARTYLEDGERNAME><NARRATION>Sale booked by journal</NARRATION>" + Line("Sharma Enterprises", "-1180.00")
+                        + Line("Sales", "1000.00") + Line("CGST", "90.00") + Line("SGST", "90.00") + "</VOUCHER></TALLYMESSAGE></REQUESTDATA></IMPORTDATA></BODY></ENVELOPE>");
+                    Assert.Contains("<CREATED>2</CREATED>", answer);
+                    Click(form, "btnInvoice");
+                    Assert.Equal(new[] { "2024-04-26|JV/002|Sharma Enterprises|business_gst|Sales|Sales|1|1000|1180|Sale booked by journal" }, Rows("Invoice",
+                        "Invoice Date", "Invoice Number", "Customer Name", "GST Treatment", "Item Name", "Account", "Quantity", "Item Price", "TotalAmount",
+                        "Notes"));
+                });
+        }
+
+        static string Line(string ledger, string amount)
+        {
+            return "<ALLLEDGERENTRIES.LIST><LEDGERNAME>" + ledger + "</LEDGERNAME><ISDEEMEDPOSITIVE>" + (amount.StartsWith("-") ? "Yes" : "No")
+                + "</ISDEEMEDPOSITIVE><AMOUNT>" + amount + "</AMOUNT></ALLLEDGERENTRIES.LIST>";
+        }
+
+        [Fact]
+        public void TallyWithNoCompanyOpenIsReportedAndNoSheetIsWritten()
+        {
+            using (var hosts = new Hosts())
+                Ui.Run(() =>
+                {
+                    Form form = Open(live: true);
+                    string settings = Path.Combine(hosts.Root, "Tally", "Settings.xml");
+                    File.WriteAllText(settings, File.ReadAllText(settings).Replace("Demo Traders Pvt Ltd", ""));
+                    Click(form, "btnExportContacts", "btnInvoice");
+                    string message = "Select Company: Please Select Proper Company In Your Tally Software.\nTally Error: No company is open in Tally";
+                    Assert.Equal(new[] { message, message }, Ui.Messages);
+                    Assert.Empty(Directory.GetFiles(Ui.Folder));
+                });
+        }
+
+        [Fact]
+        public void AnEmptyXmlFolderLeavesItsButtonOffAndIsReportedWhenClicked()
+        {
+            using (new Hosts(tally: false))
+                Ui.Run(() =>
+                {
+                    Form form = Open(live: false);
+                    Assert.False(Get<Button>(form, "btnInvoice").Enabled);
+                    Ui.Click(form, "btnInvoice_Click");
+                    // The folder of a voucher type is named by the type's enum name.
+                    string folder = ZALDENO.eVoucherType.Sales.ToString();
+                    Assert.Equal(new[] { "Oops: No File Found in XML " + folder + " Folder" }, Ui.Messages);
+                    Saved(folder, "Vouchers.xml");
+                    Source(form, live: true);
+                    Source(form, live: false);
+                    Assert.True(Get<Button>(form, "btnInvoice").Enabled);
+                });
         }
     }
 }
