@@ -217,7 +217,7 @@ namespace DALTATRA
                     {
                         dt.Columns[i].Caption = dt.Columns[i].ColumnName = strTemp = CommonStrings.Date;
                     }
-                    else if (((VoucherType == eVoucherType.Sales || VoucherType == eVoucherType.Purchase || VoucherType == eVoucherType.POS || VoucherType == eVoucherType.Journal || VoucherType == eVoucherType.BillOfSupply) && dt.Columns[i].ColumnName == CommonStrings.total) || ((VoucherType == eVoucherType.Receipts || VoucherType == eVoucherType.Payment || VoucherType == eVoucherType.DebitNote) && dt.Columns[i].ColumnName == CommonStrings.amount))
+                    else if (((VoucherType != eVoucherType.Receipts && VoucherType != eVoucherType.Payment && VoucherType != eVoucherType.DebitNote) && dt.Columns[i].ColumnName == CommonStrings.total) || ((VoucherType == eVoucherType.Receipts || VoucherType == eVoucherType.Payment || VoucherType == eVoucherType.DebitNote) && dt.Columns[i].ColumnName == CommonStrings.amount))
                     {
                         dt.Columns[i].Caption = dt.Columns[i].ColumnName = strTemp = CommonStrings.Total;
                     }

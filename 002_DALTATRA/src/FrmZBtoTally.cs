@@ -265,11 +265,11 @@ namespace DALTATRA
 
             if (chkJournals.Checked)
             {
-                ZALDENO.ZOHO.ZPara tempPara = objZPara;
+                ZALDENO.ZOHO.ZPara tempPara = JsonConvert.DeserializeObject<ZALDENO.ZOHO.ZPara>(JsonConvert.SerializeObject(objZPara));
                 // In modification-date mode, the modified-time window becomes a plain date range
                 // and the modified-time bounds are cleared before journals are requested. The date
                 // strings come from the same From and To+1 day values set above.
-                if (rbtnModificationDate.Checked)
+                if (tempPara.LastModifiedTimeFrom.HasValue)
                 {
                     tempPara.date_start = tempPara.LastModifiedTimeFrom.Value.ToString("yyyy-MM-dd");
                     tempPara.date_end = tempPara.LastModifiedTimeTo.Value.ToString("yyyy-MM-dd");
@@ -284,8 +284,8 @@ namespace DALTATRA
 
             if (chkFundTrans.Checked)
             {
-                ZALDENO.ZOHO.ZPara tempPara = objZPara;
-                if (rbtnModificationDate.Checked)
+                ZALDENO.ZOHO.ZPara tempPara = JsonConvert.DeserializeObject<ZALDENO.ZOHO.ZPara>(JsonConvert.SerializeObject(objZPara));
+                if (tempPara.LastModifiedTimeFrom.HasValue)
                 {
                     tempPara.date_start = tempPara.LastModifiedTimeFrom.Value.ToString("yyyy-MM-dd");
                     tempPara.date_end = tempPara.LastModifiedTimeTo.Value.ToString("yyyy-MM-dd");
@@ -745,9 +745,9 @@ namespace DALTATRA
                 }
 
                 string appendMessage = "";
-                // When ExportToExcel returns true, only its message is shown. The success prompt
-                // shows only on a false return.
-                if (ZALDENO.BU.ExportToExcel(fileName, SaveExlFile, dtOtherReport, ref appendMessage))
+                // ExportToExcel returns false with its error message on failure; on success the
+                // saved-file prompt is shown.
+                if (!ZALDENO.BU.ExportToExcel(fileName, SaveExlFile, dtOtherReport, ref appendMessage))
                 {
                     MessageBox.Show(appendMessage, "Append to Excel", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     this.Cursor = Cursors.Default;

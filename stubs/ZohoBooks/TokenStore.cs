@@ -104,6 +104,16 @@ namespace Stubs.ZohoBooks
             return Update(f => { f.access_tokens.Add(e); return e; });
         }
 
+        /// <summary>Ends an access token's hour now, as when it runs out while a program still holds it.</summary>
+        public void Expire(string token)
+        {
+            Update(f =>
+            {
+                foreach (var t in f.access_tokens.Where(t => t.token == token)) t.expires_utc = DateTime.UtcNow.AddSeconds(-1);
+                return true;
+            });
+        }
+
         /// <summary>The latest access token of a product client for a Zoho app that is still good for five minutes, or null.</summary>
         public TokenEntry FindAccessToken(int clientId, int zohoApp)
         {

@@ -27,6 +27,14 @@ namespace ZALDENO.ZOHO
 	/// </summary>
 	public class LineItem
 	{
+		/// <summary>
+		/// Zoho leaves discounts out of a line that has none; the voucher builder walks the list.
+		/// </summary>
+		public LineItem()
+		{
+			discounts = new List<APMultipleDiscount>();
+		}
+
 		public string ErrorMessage { get; set; }
 
 		public string OrganizationId { get; set; }
