@@ -41,8 +41,6 @@ namespace ZALDENO.ZOHO
 		public static string LastZIUrl { get; private set; }
 		public static string LastZUrl { get; private set; }
 
-		static readonly HttpClient Client = new HttpClient { Timeout = TimeSpan.FromMinutes(10) };
-
 		/// <summary>
 		/// One record: GET {module}/{id}; objModuleOrId is the id, or a ZPara with ModuleId and
 		/// path parameters. The answer's object under the model's ObjectName becomes T.
@@ -436,8 +434,7 @@ namespace ZALDENO.ZOHO
 			else if (ZohoApp == eZohoApp.ZohoInventory) LastZIUrl = URL;
 			else LastZUrl = URL;
 
-			HttpRequestMessage Request = new HttpRequestMessage(Method, URL);
-			Request.Headers.TryAddWithoutValidation("Authorization", "Zoho-oauthtoken " + AuthToken);
+			HttpRequestMessage Request = ZohoHttpClient.NewRequest(Method, URL, AuthToken);
 			if (ZohoApp == eZohoApp.ZohoAnalytics || ZohoApp == eZohoApp.ZohoAnalyticsV2)
 			{
 				string ZAOrgId = objZPara != null && !string.IsNullOrEmpty(objZPara.ZAnalyticsOrgId) ? objZPara.ZAnalyticsOrgId : OrganizationId;
@@ -449,7 +446,7 @@ namespace ZALDENO.ZOHO
 				Request.Headers.TryAddWithoutValidation("Accept", "application/vnd.api+json");
 			Request.Content = Content;
 
-			HttpResponseMessage Response = Client.SendAsync(Request).GetAwaiter().GetResult();
+			HttpResponseMessage Response = ZohoHttpClient.Send(Request);
 			string Body = Response.Content.ReadAsStringAsync().GetAwaiter().GetResult();
 			if (IsTrackLog) FileWriteD.Log("ZohoAPI", true, true, Source + " | " + Method + " " + URL + " | " + (int)Response.StatusCode, Body);
 

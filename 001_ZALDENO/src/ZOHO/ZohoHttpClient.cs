@@ -23,9 +23,7 @@ namespace ZALDENO.ZOHO
 		/// </summary>
 		public static HttpResponseMessage get(string URL, ZPara objZPara)
 		{
-			HttpRequestMessage Request = new HttpRequestMessage(HttpMethod.Get, AddQuery(URL, Fields(objZPara)));
-			if (!string.IsNullOrEmpty(objZPara.authtoken)) Request.Headers.TryAddWithoutValidation("Authorization", "Zoho-oauthtoken " + objZPara.authtoken);
-			HttpResponseMessage Response = Client.SendAsync(Request).GetAwaiter().GetResult();
+			HttpResponseMessage Response = Send(NewRequest(HttpMethod.Get, AddQuery(URL, Fields(objZPara)), objZPara.authtoken));
 			if (!Response.IsSuccessStatusCode)
 				throw new Exception(ErrorText(Response.Content.ReadAsStringAsync().GetAwaiter().GetResult(), Response));
 			return Response;
@@ -38,9 +36,26 @@ namespace ZALDENO.ZOHO
 		/// </summary>
 		public static HttpResponseMessage post(string URL, ZPara objZPara)
 		{
-			HttpRequestMessage Request = new HttpRequestMessage(HttpMethod.Post, URL);
-			if (!string.IsNullOrEmpty(objZPara.authtoken)) Request.Headers.TryAddWithoutValidation("Authorization", "Zoho-oauthtoken " + objZPara.authtoken);
+			HttpRequestMessage Request = NewRequest(HttpMethod.Post, URL, objZPara.authtoken);
 			Request.Content = new FormUrlEncodedContent(Fields(objZPara));
+			return Send(Request);
+		}
+
+		/// <summary>
+		/// A request with the token in the "Authorization: Zoho-oauthtoken" header (none without a token).
+		/// </summary>
+		internal static HttpRequestMessage NewRequest(HttpMethod Method, string URL, string AuthToken)
+		{
+			HttpRequestMessage Request = new HttpRequestMessage(Method, URL);
+			if (!string.IsNullOrEmpty(AuthToken)) Request.Headers.TryAddWithoutValidation("Authorization", "Zoho-oauthtoken " + AuthToken);
+			return Request;
+		}
+
+		/// <summary>
+		/// Sends on the one HttpClient of all Zoho calls (ZohoAPI's too) and waits for the answer.
+		/// </summary>
+		internal static HttpResponseMessage Send(HttpRequestMessage Request)
+		{
 			return Client.SendAsync(Request).GetAwaiter().GetResult();
 		}
 
