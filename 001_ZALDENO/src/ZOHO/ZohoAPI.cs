@@ -108,9 +108,8 @@ namespace ZALDENO.ZOHO
 		/// </summary>
 		public static T Create<T>(object objModule, string AuthToken, string OrganizationId, eZohoApp ZohoApp, ZPara objZPara, bool IsPatchMethod) where T : new()
 		{
-			T objOut = new T();
 			HttpMethod Method = IsPatchMethod ? new HttpMethod("PATCH") : HttpMethod.Post;
-			return Write<T>(Method, "", objModule, objOut, AuthToken, OrganizationId, ZohoApp, objZPara);
+			return Write<T>(Method, "", objModule, AuthToken, OrganizationId, ZohoApp, objZPara);
 		}
 
 		/// <summary>
@@ -119,9 +118,8 @@ namespace ZALDENO.ZOHO
 		/// </summary>
 		public static T Update<T>(string ModuleId, object objModule, string AuthToken, string OrganizationId, eZohoApp ZohoApp, ZPara objZPara) where T : new()
 		{
-			T objOut = new T();
 			HttpMethod Method = ZohoApp == eZohoApp.ZohoWorkDrive ? new HttpMethod("PATCH") : HttpMethod.Put;
-			return Write<T>(Method, ModuleId, objModule, objOut, AuthToken, OrganizationId, ZohoApp, objZPara);
+			return Write<T>(Method, ModuleId, objModule, AuthToken, OrganizationId, ZohoApp, objZPara);
 		}
 
 		/// <summary>
@@ -223,7 +221,7 @@ namespace ZALDENO.ZOHO
 		/// </summary>
 		public static T AttachDocumentToCRM<T>(string ModuleId, string FilePath, string OrganizationId, string AuthToken) where T : new()
 		{
-			string URL = AppURL(eZohoApp.ZohoCRM) + GetModuleName(new T(), null) + "/" + Uri.EscapeDataString(ModuleId) + "/Attachments";
+			string URL = GetURL(eZohoApp.ZohoCRM, GetModuleName(new T(), null) + "/{id}/Attachments", ModuleId, OrganizationId);
 			string Body = Send(HttpMethod.Post, URL, AuthToken, FileContent("file", FilePath, null), eZohoApp.ZohoCRM, OrganizationId, null, false, "");
 			return Read<T>(Body, null);
 		}
@@ -348,8 +346,9 @@ namespace ZALDENO.ZOHO
 			return GetURL(ZohoApp, GetModuleName(objModule, objZPara), null, OrganizationId, objZPara);
 		}
 
-		static T Write<T>(HttpMethod Method, string ModuleId, object objModule, T objOut, string AuthToken, string OrganizationId, eZohoApp ZohoApp, ZPara objZPara) where T : new()
+		static T Write<T>(HttpMethod Method, string ModuleId, object objModule, string AuthToken, string OrganizationId, eZohoApp ZohoApp, ZPara objZPara) where T : new()
 		{
+			T objOut = new T();
 			string URL;
 			HttpContent Content = null;
 			if (ZohoApp == eZohoApp.ZohoAnalyticsV2)
