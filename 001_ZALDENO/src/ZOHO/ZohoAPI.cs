@@ -22,9 +22,9 @@ namespace ZALDENO.ZOHO
 	/// that name, a record id fills a "{...}" part left over or is appended as "/id". Books,
 	/// Invoice and Inventory calls carry organization_id; the set ZPara parameters follow in the
 	/// query. The token goes in the header "Authorization: Zoho-oauthtoken token". An answer that
-	/// is not a success (HTTP status, or a Zoho "code" other than 0) throws an Exception whose
-	/// message is Zoho's message: the ZU callers catch it, refresh the token once and retry, then
-	/// put the message in ErrorMessage.
+	/// is not a success (HTTP status, or a Books / Invoice / Inventory "code" other than 0) throws
+	/// an Exception whose message is Zoho's message: the ZU callers catch it, refresh the token
+	/// once and retry, then put the message in ErrorMessage.
 	/// </summary>
 	public static class ZohoAPI
 	{
@@ -296,8 +296,8 @@ namespace ZALDENO.ZOHO
 				if (objZPara == null) continue;
 				foreach (KeyValuePair<string, string> Field in ZohoHttpClient.Fields(objZPara))
 					if (!lstUsed.Contains(Field.Key) && !lstField.Any(o => o.Key == Field.Key)) lstField.Add(Field);
-				// Zoho sorts by last_modified_time and can leave out older records; ZU.GetList
-				// still applies the exact From/To window itself.
+				// Zoho then lists only what was modified since From; ZU.GetList still applies
+				// the exact From/To window itself.
 				if (IsFinanceApp(ZohoApp) && objZPara.LastModifiedTimeFrom.HasValue && !lstField.Any(o => o.Key == "last_modified_time"))
 					lstField.Add(new KeyValuePair<string, string>("last_modified_time", ZohoTime(objZPara.LastModifiedTimeFrom.Value)));
 			}

@@ -98,8 +98,9 @@ namespace ZALDENO.ZOHO
 
 		/// <summary>
 		/// Zoho's error text from an answer body: "message" (Books, Invoice, Inventory, CRM),
-		/// "summary" (Analytics), errors[0].title (WorkDrive), "error" (accounts), or the HTTP
-		/// status when the body says nothing readable.
+		/// "summary" (Analytics), errors[0].title (WorkDrive), "error" (accounts),
+		/// response.error.message (People), data[0].message (a CRM record), or the HTTP status
+		/// when the body says nothing readable.
 		/// </summary>
 		internal static string ErrorText(string Body, HttpResponseMessage Response)
 		{
