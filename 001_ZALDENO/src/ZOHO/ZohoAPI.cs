@@ -22,9 +22,9 @@ namespace ZALDENO.ZOHO
 	/// that name, a record id fills a "{...}" part left over or is appended as "/id". Books,
 	/// Invoice and Inventory calls carry organization_id; the set ZPara parameters follow in the
 	/// query. The token goes in the header "Authorization: Zoho-oauthtoken token". An answer that
-	/// is not a success (HTTP status, or a Zoho "code" other than 0) throws an Exception whose
-	/// message is Zoho's message: the ZU callers catch it, refresh the token once and retry, then
-	/// put the message in ErrorMessage.
+	/// is not a success (HTTP status, or a Books / Invoice / Inventory "code" other than 0) throws
+	/// an Exception whose message is Zoho's message: the ZU callers catch it, refresh the token
+	/// once and retry, then put the message in ErrorMessage.
 	/// </summary>
 	public static class ZohoAPI
 	{
@@ -40,8 +40,6 @@ namespace ZALDENO.ZOHO
 		public static string LastZBUrl { get; private set; }
 		public static string LastZIUrl { get; private set; }
 		public static string LastZUrl { get; private set; }
-
-		static readonly HttpClient Client = new HttpClient { Timeout = TimeSpan.FromMinutes(10) };
 
 		/// <summary>
 		/// One record: GET {module}/{id}; objModuleOrId is the id, or a ZPara with ModuleId and
@@ -110,9 +108,8 @@ namespace ZALDENO.ZOHO
 		/// </summary>
 		public static T Create<T>(object objModule, string AuthToken, string OrganizationId, eZohoApp ZohoApp, ZPara objZPara, bool IsPatchMethod) where T : new()
 		{
-			T objOut = new T();
 			HttpMethod Method = IsPatchMethod ? new HttpMethod("PATCH") : HttpMethod.Post;
-			return Write<T>(Method, "", objModule, objOut, AuthToken, OrganizationId, ZohoApp, objZPara);
+			return Write<T>(Method, "", objModule, AuthToken, OrganizationId, ZohoApp, objZPara);
 		}
 
 		/// <summary>
@@ -121,9 +118,8 @@ namespace ZALDENO.ZOHO
 		/// </summary>
 		public static T Update<T>(string ModuleId, object objModule, string AuthToken, string OrganizationId, eZohoApp ZohoApp, ZPara objZPara) where T : new()
 		{
-			T objOut = new T();
 			HttpMethod Method = ZohoApp == eZohoApp.ZohoWorkDrive ? new HttpMethod("PATCH") : HttpMethod.Put;
-			return Write<T>(Method, ModuleId, objModule, objOut, AuthToken, OrganizationId, ZohoApp, objZPara);
+			return Write<T>(Method, ModuleId, objModule, AuthToken, OrganizationId, ZohoApp, objZPara);
 		}
 
 		/// <summary>
@@ -225,7 +221,7 @@ namespace ZALDENO.ZOHO
 		/// </summary>
 		public static T AttachDocumentToCRM<T>(string ModuleId, string FilePath, string OrganizationId, string AuthToken) where T : new()
 		{
-			string URL = AppURL(eZohoApp.ZohoCRM) + GetModuleName(new T(), null) + "/" + Uri.EscapeDataString(ModuleId) + "/Attachments";
+			string URL = GetURL(eZohoApp.ZohoCRM, GetModuleName(new T(), null) + "/{id}/Attachments", ModuleId, OrganizationId);
 			string Body = Send(HttpMethod.Post, URL, AuthToken, FileContent("file", FilePath, null), eZohoApp.ZohoCRM, OrganizationId, null, false, "");
 			return Read<T>(Body, null);
 		}
@@ -300,8 +296,8 @@ namespace ZALDENO.ZOHO
 				if (objZPara == null) continue;
 				foreach (KeyValuePair<string, string> Field in ZohoHttpClient.Fields(objZPara))
 					if (!lstUsed.Contains(Field.Key) && !lstField.Any(o => o.Key == Field.Key)) lstField.Add(Field);
-				// Zoho sorts by last_modified_time and can leave out older records; ZU.GetList
-				// still applies the exact From/To window itself.
+				// Zoho then lists only what was modified since From; ZU.GetList still applies
+				// the exact From/To window itself.
 				if (IsFinanceApp(ZohoApp) && objZPara.LastModifiedTimeFrom.HasValue && !lstField.Any(o => o.Key == "last_modified_time"))
 					lstField.Add(new KeyValuePair<string, string>("last_modified_time", ZohoTime(objZPara.LastModifiedTimeFrom.Value)));
 			}
@@ -350,8 +346,9 @@ namespace ZALDENO.ZOHO
 			return GetURL(ZohoApp, GetModuleName(objModule, objZPara), null, OrganizationId, objZPara);
 		}
 
-		static T Write<T>(HttpMethod Method, string ModuleId, object objModule, T objOut, string AuthToken, string OrganizationId, eZohoApp ZohoApp, ZPara objZPara) where T : new()
+		static T Write<T>(HttpMethod Method, string ModuleId, object objModule, string AuthToken, string OrganizationId, eZohoApp ZohoApp, ZPara objZPara) where T : new()
 		{
+			T objOut = new T();
 			string URL;
 			HttpContent Content = null;
 			if (ZohoApp == eZohoApp.ZohoAnalyticsV2)
@@ -436,8 +433,7 @@ namespace ZALDENO.ZOHO
 			else if (ZohoApp == eZohoApp.ZohoInventory) LastZIUrl = URL;
 			else LastZUrl = URL;
 
-			HttpRequestMessage Request = new HttpRequestMessage(Method, URL);
-			Request.Headers.TryAddWithoutValidation("Authorization", "Zoho-oauthtoken " + AuthToken);
+			HttpRequestMessage Request = ZohoHttpClient.NewRequest(Method, URL, AuthToken);
 			if (ZohoApp == eZohoApp.ZohoAnalytics || ZohoApp == eZohoApp.ZohoAnalyticsV2)
 			{
 				string ZAOrgId = objZPara != null && !string.IsNullOrEmpty(objZPara.ZAnalyticsOrgId) ? objZPara.ZAnalyticsOrgId : OrganizationId;
@@ -449,7 +445,7 @@ namespace ZALDENO.ZOHO
 				Request.Headers.TryAddWithoutValidation("Accept", "application/vnd.api+json");
 			Request.Content = Content;
 
-			HttpResponseMessage Response = Client.SendAsync(Request).GetAwaiter().GetResult();
+			HttpResponseMessage Response = ZohoHttpClient.Send(Request);
 			string Body = Response.Content.ReadAsStringAsync().GetAwaiter().GetResult();
 			if (IsTrackLog) FileWriteD.Log("ZohoAPI", true, true, Source + " | " + Method + " " + URL + " | " + (int)Response.StatusCode, Body);
 
