@@ -69,8 +69,8 @@ namespace DALTATRA
             if (!isJournal && !isExpense && !isBankTransaction)
             {
                 string lbl = "";
-                if (isExpense) { lbl = ZALDENO.CS.paid_through_account_name; }
-                else if (isdrop) { lbl = ZALDENO.CS.customer_name; } else { lbl = ZALDENO.CS.vendor_name; }
+                if (isExpense) { lbl = ZALDENO.CommonStrings.paid_through_account_name; }
+                else if (isdrop) { lbl = ZALDENO.CommonStrings.customer_name; } else { lbl = ZALDENO.CommonStrings.vendor_name; }
                 objVOUCHER.PARTYLEDGERNAME = GetProperty(dtls, lbl);
             }
             try
@@ -80,7 +80,7 @@ namespace DALTATRA
                 objVOUCHER.GUID = objVOUCHER.REMOTEID;
             }
             catch { }
-            objVOUCHER.DATE = ConvertorGetDate_ZBToTally(GetProperty(dtls, (isJournal ? ZALDENO.CS.journal_date : ZALDENO.CS.date)), (isVendor || isCustomer), "yyyyMMdd");
+            objVOUCHER.DATE = ConvertorGetDate_ZBToTally(GetProperty(dtls, (isJournal ? ZALDENO.CommonStrings.journal_date : ZALDENO.CommonStrings.date)), (isVendor || isCustomer), "yyyyMMdd");
             objVOUCHER.VOUCHERTYPENAME = vouchertypename;
             objVOUCHER.PERSISTEDVIEW = isCustomerPayment || isVendorPayment || isJournal || isExpense || isBankTransaction ? "Accounting Voucher View" : "Invoice Voucher View";
             objVOUCHER.EFFECTIVEDATE = objVOUCHER.DATE;
@@ -88,7 +88,7 @@ namespace DALTATRA
             {
                 objVOUCHER.BASICDUEDATEOFPYMT = GetProperty(dtls, "payment_terms_label");
                 objVOUCHER.lstINVOICEORDERLIST_LIST = new List<ZALDENO.Tally.INVOICEORDERLIST>();
-                objVOUCHER.lstINVOICEORDERLIST_LIST.Add(new ZALDENO.Tally.INVOICEORDERLIST() { BASICORDERDATE = objVOUCHER.DATE, BASICPURCHASEORDERNO = GetProperty(dtls, ZALDENO.CS.reference_number) });
+                objVOUCHER.lstINVOICEORDERLIST_LIST.Add(new ZALDENO.Tally.INVOICEORDERLIST() { BASICORDERDATE = objVOUCHER.DATE, BASICPURCHASEORDERNO = GetProperty(dtls, ZALDENO.CommonStrings.reference_number) });
                 string BILLNUMBER = GetProperty(dtls, "ewaybill_number");
                 if (!Utility.Validation.zIsNullOrEmpty(BILLNUMBER)) objVOUCHER.EWAYBILLDETAILSLIST = new ZALDENO.Tally.EWAYBILLDETAILSLIST() { BILLNUMBER = BILLNUMBER };
 
@@ -105,9 +105,9 @@ namespace DALTATRA
             objVOUCHER.lstALLINVENTORYENTRIES_LIST = new List<ZALDENO.Tally.ALLINVENTORYENTRIES>();
             // Payments and bank transactions carry their value in amount; every other type uses
             // total.
-            double total = System.Convert.ToDouble(GetProperty(dtls, (isCustomerPayment || isVendorPayment || isBankTransaction) ? ZALDENO.CS.amount : ZALDENO.CS.total));
+            double total = System.Convert.ToDouble(GetProperty(dtls, (isCustomerPayment || isVendorPayment || isBankTransaction) ? ZALDENO.CommonStrings.amount : ZALDENO.CommonStrings.total));
             string PartyId = "";
-            try { PartyId = GetProperty(dtls, isdrop ? ZALDENO.CS.customer_id : ZALDENO.CS.vendor_id); } catch { }
+            try { PartyId = GetProperty(dtls, isdrop ? ZALDENO.CommonStrings.customer_id : ZALDENO.CommonStrings.vendor_id); } catch { }
             List<ZALDENO.Tally.LEDGERENTRIES> lstLEDGERENTRIES = new List<ZALDENO.Tally.LEDGERENTRIES>();
             List<ZALDENO.Tally.ALLLEDGERENTRIES> lstALLLEDGERENTRIES = new List<ZALDENO.Tally.ALLLEDGERENTRIES>();
             List<ZALDENO.ZOHO.LineItem> SalesLineItems = new List<ZALDENO.ZOHO.LineItem>();
@@ -117,13 +117,13 @@ namespace DALTATRA
             // Invoices, vendor credits and debit notes debit the party; bills and credit notes
             // credit it.
             bool isDebit = (isCustomer || isVendorCredit || isDebitNote);
-            bool? IsInclusiveTax = Validation.zToBool(GetProperty(dtls, ZALDENO.CS.is_inclusive_tax));
+            bool? IsInclusiveTax = Validation.zToBool(GetProperty(dtls, ZALDENO.CommonStrings.is_inclusive_tax));
             double vexchangerate = 0;
-            try { vexchangerate = System.Convert.ToDouble(GetProperty(dtls, ZALDENO.CS.exchange_rate)); } catch { }
+            try { vexchangerate = System.Convert.ToDouble(GetProperty(dtls, ZALDENO.CommonStrings.exchange_rate)); } catch { }
             string vcurrencysymbol = "";
-            try { vcurrencysymbol = GetProperty(dtls, ZALDENO.CS.currency_symbol); } catch { }
+            try { vcurrencysymbol = GetProperty(dtls, ZALDENO.CommonStrings.currency_symbol); } catch { }
             string vcurrencycode = "";
-            try { vcurrencycode = GetProperty(dtls, ZALDENO.CS.currency_code); } catch { }
+            try { vcurrencycode = GetProperty(dtls, ZALDENO.CommonStrings.currency_code); } catch { }
             // For EUR, the currency code itself is used as the symbol.
             if (vcurrencycode.ToUpper() == "EUR") { vcurrencysymbol = vcurrencycode; }
             bool isoverseastransaction = false;
@@ -137,26 +137,26 @@ namespace DALTATRA
             #region "Payment"
             if (isCustomerPayment || isVendorPayment)
             {
-                objVOUCHER.NARRATION = GetProperty(dtls, ZALDENO.CS.description);
+                objVOUCHER.NARRATION = GetProperty(dtls, ZALDENO.CommonStrings.description);
                 // Customer payments use +1 and vendor payments -1. All payment amounts below are
                 // multiplied by this sign.
                 int signage = (isCustomerPayment ? 1 : -1);
                 double tds_amount = 0;
                 if (isCustomerPayment)
                 {
-                    tds_amount = System.Convert.ToDouble(GetProperty(dtls, ZALDENO.CS.tax_amount_withheld));
+                    tds_amount = System.Convert.ToDouble(GetProperty(dtls, ZALDENO.CommonStrings.tax_amount_withheld));
                 }
 
                 // The party is cleared for the cash plus any withheld tax. 900 received with 100
                 // withheld credits the party 1000, with 900 to bank and 100 to the tax account.
-                ZALDENO.Tally.ALLLEDGERENTRIES Party_LEDGERENTRIES = new ZALDENO.Tally.ALLLEDGERENTRIES() { LEDGERNAME = PartyId, AMOUNT = GetAmountinOverseasFormat(false, (total + tds_amount) * signage, isoverseastransaction, vcurrencysymbol, vexchangerate), lstBILLALLOCATIONS_LIST = new List<ZALDENO.Tally.BILLALLOCATIONS>(), ISDEEMEDPOSITIVE = (isCustomerPayment ? ZALDENO.CS.No : ZALDENO.CS.Yes), ISLASTDEEMEDPOSITIVE = (isCustomerPayment ? ZALDENO.CS.No : ZALDENO.CS.Yes) };
+                ZALDENO.Tally.ALLLEDGERENTRIES Party_LEDGERENTRIES = new ZALDENO.Tally.ALLLEDGERENTRIES() { LEDGERNAME = PartyId, AMOUNT = GetAmountinOverseasFormat(false, (total + tds_amount) * signage, isoverseastransaction, vcurrencysymbol, vexchangerate), lstBILLALLOCATIONS_LIST = new List<ZALDENO.Tally.BILLALLOCATIONS>(), ISDEEMEDPOSITIVE = (isCustomerPayment ? ZALDENO.CommonStrings.No : ZALDENO.CommonStrings.Yes), ISLASTDEEMEDPOSITIVE = (isCustomerPayment ? ZALDENO.CommonStrings.No : ZALDENO.CommonStrings.Yes) };
                 if (isCustomerPayment)
                 {
-                    foreach (ZALDENO.ZOHO.Invoice i in (List<ZALDENO.ZOHO.Invoice>)Getobject(dtls, ZALDENO.CS.invoices))
+                    foreach (ZALDENO.ZOHO.Invoice i in (List<ZALDENO.ZOHO.Invoice>)Getobject(dtls, ZALDENO.CommonStrings.invoices))
                     {
                         Party_LEDGERENTRIES.lstBILLALLOCATIONS_LIST.Add(new ZALDENO.Tally.BILLALLOCATIONS() { NAME = i.invoice_number, BILLTYPE = "Agst Ref", AMOUNT = GetAmountinOverseasFormat(false, i.amount_applied, isoverseastransaction, vcurrencysymbol, vexchangerate) });
                     }
-                    Nullable<double> un_used_amount_received = Validation.zToDouble(GetProperty(dtls, ZALDENO.CS.unused_amount));
+                    Nullable<double> un_used_amount_received = Validation.zToDouble(GetProperty(dtls, ZALDENO.CommonStrings.unused_amount));
                     double un_used_amount_received_double = un_used_amount_received.Value;
                     // An unapplied remainder becomes an "Advance" allocation named after this
                     // voucher.
@@ -165,12 +165,12 @@ namespace DALTATRA
                         Party_LEDGERENTRIES.lstBILLALLOCATIONS_LIST.Add(new ZALDENO.Tally.BILLALLOCATIONS() { NAME = objVOUCHER.VOUCHERNUMBER, BILLTYPE = "Advance", AMOUNT = GetAmountinOverseasFormat(false, un_used_amount_received_double, isoverseastransaction, vcurrencysymbol, vexchangerate) });
                     }
                 } else {
-                    foreach (ZALDENO.ZOHO.Bill b in (List<ZALDENO.ZOHO.Bill>)Getobject(dtls, ZALDENO.CS.bills))
+                    foreach (ZALDENO.ZOHO.Bill b in (List<ZALDENO.ZOHO.Bill>)Getobject(dtls, ZALDENO.CommonStrings.bills))
                     {
                         Party_LEDGERENTRIES.lstBILLALLOCATIONS_LIST.Add(new ZALDENO.Tally.BILLALLOCATIONS() { NAME = b.bill_number, BILLTYPE = "Agst Ref", AMOUNT = GetAmountinOverseasFormat(true, b.amount_applied, isoverseastransaction, vcurrencysymbol, vexchangerate) });
                     }
                     // For vendor payments, the unapplied remainder comes from balance.
-                    Nullable<double> un_used_amount_received = Validation.zToDouble(GetProperty(dtls, ZALDENO.CS.balance));
+                    Nullable<double> un_used_amount_received = Validation.zToDouble(GetProperty(dtls, ZALDENO.CommonStrings.balance));
                     double un_used_amount_received_double = un_used_amount_received.Value;
                     if (un_used_amount_received_double != 0)
                     {
@@ -178,13 +178,13 @@ namespace DALTATRA
                     }
                 }
 
-                ZALDENO.Tally.BANKALLOCATIONS_LIST objBANKALLOCATIONS_LIST = new ZALDENO.Tally.BANKALLOCATIONS_LIST() { INSTRUMENTDATE = objVOUCHER.DATE, TRANSACTIONTYPE = GetTallyTransType(GetProperty(dtls, ZALDENO.CS.payment_mode), false), BANKNAME = "", PAYMENTFAVOURING = objVOUCHER.PARTYLEDGERNAME, INSTRUMENTNUMBER = GetProperty(dtls, ZALDENO.CS.reference_number), PAYMENTMODE = "Transacted", BANKPARTYNAME = objVOUCHER.PARTYLEDGERNAME, CHEQUEPRINTED = "1", AMOUNT = GetAmountinOverseasFormat(true, total * signage, isoverseastransaction, vcurrencysymbol, vexchangerate) };
-                ZALDENO.Tally.ALLLEDGERENTRIES Bank_LEDGERENTRIES = new ZALDENO.Tally.ALLLEDGERENTRIES() { LEDGERNAME = GetProperty(dtls, (isCustomerPayment ? ZALDENO.CS.account_name : ZALDENO.CS.paid_through_account_name)), AMOUNT = objBANKALLOCATIONS_LIST.AMOUNT, BANKALLOCATIONS_LIST = objBANKALLOCATIONS_LIST, ISDEEMEDPOSITIVE = (isCustomerPayment ? ZALDENO.CS.Yes : ZALDENO.CS.No), ISLASTDEEMEDPOSITIVE = (isCustomerPayment ? ZALDENO.CS.Yes : ZALDENO.CS.No) };
+                ZALDENO.Tally.BANKALLOCATIONS_LIST objBANKALLOCATIONS_LIST = new ZALDENO.Tally.BANKALLOCATIONS_LIST() { INSTRUMENTDATE = objVOUCHER.DATE, TRANSACTIONTYPE = GetTallyTransType(GetProperty(dtls, ZALDENO.CommonStrings.payment_mode), false), BANKNAME = "", PAYMENTFAVOURING = objVOUCHER.PARTYLEDGERNAME, INSTRUMENTNUMBER = GetProperty(dtls, ZALDENO.CommonStrings.reference_number), PAYMENTMODE = "Transacted", BANKPARTYNAME = objVOUCHER.PARTYLEDGERNAME, CHEQUEPRINTED = "1", AMOUNT = GetAmountinOverseasFormat(true, total * signage, isoverseastransaction, vcurrencysymbol, vexchangerate) };
+                ZALDENO.Tally.ALLLEDGERENTRIES Bank_LEDGERENTRIES = new ZALDENO.Tally.ALLLEDGERENTRIES() { LEDGERNAME = GetProperty(dtls, (isCustomerPayment ? ZALDENO.CommonStrings.account_name : ZALDENO.CommonStrings.paid_through_account_name)), AMOUNT = objBANKALLOCATIONS_LIST.AMOUNT, BANKALLOCATIONS_LIST = objBANKALLOCATIONS_LIST, ISDEEMEDPOSITIVE = (isCustomerPayment ? ZALDENO.CommonStrings.Yes : ZALDENO.CommonStrings.No), ISLASTDEEMEDPOSITIVE = (isCustomerPayment ? ZALDENO.CommonStrings.Yes : ZALDENO.CommonStrings.No) };
                 // Entries are added party first, then tax withheld if any, then bank.
                 lstALLLEDGERENTRIES.Add(Party_LEDGERENTRIES);
                 if (tds_amount != 0)
                 {
-                    ZALDENO.Tally.ALLLEDGERENTRIES TDS_LEDGERENTRIES = new ZALDENO.Tally.ALLLEDGERENTRIES() { LEDGERNAME = GetProperty(dtls, ZALDENO.CS.tax_account_name), AMOUNT = GetAmountinOverseasFormat(true, tds_amount * signage, isoverseastransaction, vcurrencysymbol, vexchangerate), ISDEEMEDPOSITIVE = (isCustomerPayment ? ZALDENO.CS.No : ZALDENO.CS.Yes), ISLASTDEEMEDPOSITIVE = (isCustomerPayment ? ZALDENO.CS.No : ZALDENO.CS.Yes) };
+                    ZALDENO.Tally.ALLLEDGERENTRIES TDS_LEDGERENTRIES = new ZALDENO.Tally.ALLLEDGERENTRIES() { LEDGERNAME = GetProperty(dtls, ZALDENO.CommonStrings.tax_account_name), AMOUNT = GetAmountinOverseasFormat(true, tds_amount * signage, isoverseastransaction, vcurrencysymbol, vexchangerate), ISDEEMEDPOSITIVE = (isCustomerPayment ? ZALDENO.CommonStrings.No : ZALDENO.CommonStrings.Yes), ISLASTDEEMEDPOSITIVE = (isCustomerPayment ? ZALDENO.CommonStrings.No : ZALDENO.CommonStrings.Yes) };
                     lstALLLEDGERENTRIES.Add(TDS_LEDGERENTRIES);
                 }
                 
@@ -194,23 +194,23 @@ namespace DALTATRA
             #region "Journal"
             else if(isJournal || isExpense || isBankTransaction)
             {
-                objVOUCHER.NARRATION = GetProperty(dtls, ((isExpense || isBankTransaction)?ZALDENO.CS.description:ZALDENO.CS.notes));
-                objVOUCHER.REFERENCE = GetProperty(dtls, ZALDENO.CS.reference_number);
-                objVOUCHER.ISINVOICE = ZALDENO.CS.No;
+                objVOUCHER.NARRATION = GetProperty(dtls, ((isExpense || isBankTransaction)?ZALDENO.CommonStrings.description:ZALDENO.CommonStrings.notes));
+                objVOUCHER.REFERENCE = GetProperty(dtls, ZALDENO.CommonStrings.reference_number);
+                objVOUCHER.ISINVOICE = ZALDENO.CommonStrings.No;
                 if (isBankTransaction)
                 {
                     // The full amount is debited to the destination account and credited to the
                     // source account.
-                    lstLEDGERENTRIES.Add(GetLEDGERENTRIES(GetProperty(dtls, ZALDENO.CS.to_account_name), true, total, null, null, isoverseastransaction, vcurrencysymbol, vexchangerate));
-                    lstLEDGERENTRIES.Add(GetLEDGERENTRIES(GetProperty(dtls, ZALDENO.CS.from_account_name), false, total, null, null, isoverseastransaction, vcurrencysymbol, vexchangerate));
+                    lstLEDGERENTRIES.Add(GetLEDGERENTRIES(GetProperty(dtls, ZALDENO.CommonStrings.to_account_name), true, total, null, null, isoverseastransaction, vcurrencysymbol, vexchangerate));
+                    lstLEDGERENTRIES.Add(GetLEDGERENTRIES(GetProperty(dtls, ZALDENO.CommonStrings.from_account_name), false, total, null, null, isoverseastransaction, vcurrencysymbol, vexchangerate));
                 } else {
                     if (isExpense)
                     {
                         // An expense credits its paid-through account with the total, and each
                         // line below is a debit.
-                        lstLEDGERENTRIES.Add(GetLEDGERENTRIES(GetProperty(dtls, ZALDENO.CS.paid_through_account_name), false, total, null, null, isoverseastransaction, vcurrencysymbol, vexchangerate));
+                        lstLEDGERENTRIES.Add(GetLEDGERENTRIES(GetProperty(dtls, ZALDENO.CommonStrings.paid_through_account_name), false, total, null, null, isoverseastransaction, vcurrencysymbol, vexchangerate));
                     }
-                    List <ZALDENO.ZOHO.LineItem> lines = (List <ZALDENO.ZOHO.LineItem>)Getobject(dtls, ZALDENO.CS.line_items);
+                    List <ZALDENO.ZOHO.LineItem> lines = (List <ZALDENO.ZOHO.LineItem>)Getobject(dtls, ZALDENO.CommonStrings.line_items);
                     foreach (ZALDENO.ZOHO.LineItem l in lines)
                     {
                         // Journal lines are debits only when debit_or_credit contains "debit";
@@ -223,7 +223,7 @@ namespace DALTATRA
                             line_amount = l.amount - l.tax_amount;
                         lstLEDGERENTRIES.Add(GetLEDGERENTRIES(l.account_name, isdrl, line_amount, null, null, isoverseastransaction, vcurrencysymbol, vexchangerate));
                     }
-                    List <ZALDENO.ZOHO.Tax> taxes = (List <ZALDENO.ZOHO.Tax>)Getobject(dtls, ZALDENO.CS.taxes);
+                    List <ZALDENO.ZOHO.Tax> taxes = (List <ZALDENO.ZOHO.Tax>)Getobject(dtls, ZALDENO.CommonStrings.taxes);
                     foreach (ZALDENO.ZOHO.Tax t in taxes)
                     {
                         lstLEDGERENTRIES.Add(GetLEDGERENTRIES(t.tax_name, true, t.tax_amount, null, null, isoverseastransaction, vcurrencysymbol, vexchangerate));
@@ -234,19 +234,19 @@ namespace DALTATRA
             #region "Sales & Purchase"
             else
             {
-                objVOUCHER.NARRATION = GetProperty(dtls, ZALDENO.CS.notes);
+                objVOUCHER.NARRATION = GetProperty(dtls, ZALDENO.CommonStrings.notes);
 
                 // Inventory entries are deemed positive only on credit-party documents, meaning
                 // bills and credit notes.
                 string iscreateclass = isDebit ? "No" : "Yes";
                 objVOUCHER.CLASSNAME = "GST";
-                objVOUCHER.ISINVOICE = ZALDENO.CS.Yes;
+                objVOUCHER.ISINVOICE = ZALDENO.CommonStrings.Yes;
                 ZALDENO.ZOHO.Address billing_address = new ZALDENO.ZOHO.Address();
                 try
                 {
                     try
                     {
-                        billing_address = (ZALDENO.ZOHO.Address)dtls.GetType().GetProperty(ZALDENO.CS.billing_address).GetValue(dtls);
+                        billing_address = (ZALDENO.ZOHO.Address)dtls.GetType().GetProperty(ZALDENO.CommonStrings.billing_address).GetValue(dtls);
                     } catch
                     { }
                 }
@@ -256,7 +256,7 @@ namespace DALTATRA
                 {
                     try
                     {
-                        shipping_address = (ZALDENO.ZOHO.Address)dtls.GetType().GetProperty(ZALDENO.CS.shipping_address).GetValue(dtls);
+                        shipping_address = (ZALDENO.ZOHO.Address)dtls.GetType().GetProperty(ZALDENO.CommonStrings.shipping_address).GetValue(dtls);
                     }
                     catch
                     { }
@@ -267,8 +267,8 @@ namespace DALTATRA
                 // fetch error aborts the voucher.
                 if (isCreditNote)
                 {
-                    objVOUCHER.REFERENCE = GetProperty(dtls, ZALDENO.CS.invoice_number);
-                    string _ID = GetProperty(dtls, ZALDENO.CS.invoice_id);
+                    objVOUCHER.REFERENCE = GetProperty(dtls, ZALDENO.CommonStrings.invoice_number);
+                    string _ID = GetProperty(dtls, ZALDENO.CommonStrings.invoice_id);
                     if (!Utility.Validation.zIsNullOrEmpty(_ID))
                     {
                         ZALDENO.ZOHO.Invoice invoive = ZALDENO.ZU.Get<ZALDENO.ZOHO.Invoice>(_ID, OrgId, false, "", AuthToken, ZohoApp, true, LoginClientId);
@@ -278,18 +278,18 @@ namespace DALTATRA
                         }
                         objVOUCHER.REFERENCEDATE = Convert.ToDateTime(invoive.date).ToString("yyyyMMdd");
                         // Here isDebitNote is always false, so gst_reason is read.
-                        objVOUCHER.GSTNATUREOFRETURN = GetTallyGstReason(GetProperty(dtls, isDebitNote ? ZALDENO.CS.reason_for_debit_note : ZALDENO.CS.gst_reason), false);
+                        objVOUCHER.GSTNATUREOFRETURN = GetTallyGstReason(GetProperty(dtls, isDebitNote ? ZALDENO.CommonStrings.reason_for_debit_note : ZALDENO.CommonStrings.gst_reason), false);
                     }
                 } else if (isDebitNote){
-                    ZALDENO.ZOHO.ReferenceInvoice reference_invoice = (ZALDENO.ZOHO.ReferenceInvoice)Getobject(dtls, ZALDENO.CS.reference_invoice);
+                    ZALDENO.ZOHO.ReferenceInvoice reference_invoice = (ZALDENO.ZOHO.ReferenceInvoice)Getobject(dtls, ZALDENO.CommonStrings.reference_invoice);
                     objVOUCHER.REFERENCE = reference_invoice.reference_invoice_number;
                     objVOUCHER.REFERENCEDATE = Convert.ToDateTime(reference_invoice.reference_invoice_date).ToString("yyyyMMdd");
-                    objVOUCHER.GSTNATUREOFRETURN = GetTallyGstReason(GetProperty(dtls, isDebitNote ? ZALDENO.CS.reason_for_debit_note : ZALDENO.CS.gst_reason), false);
+                    objVOUCHER.GSTNATUREOFRETURN = GetTallyGstReason(GetProperty(dtls, isDebitNote ? ZALDENO.CommonStrings.reason_for_debit_note : ZALDENO.CommonStrings.gst_reason), false);
                 }
                 else if (isVendorCredit)
                 {
-                    objVOUCHER.REFERENCE = GetProperty(dtls, ZALDENO.CS.bill_number);
-                    string _ID = GetProperty(dtls, ZALDENO.CS.bill_id);
+                    objVOUCHER.REFERENCE = GetProperty(dtls, ZALDENO.CommonStrings.bill_number);
+                    string _ID = GetProperty(dtls, ZALDENO.CommonStrings.bill_id);
                     if (!Utility.Validation.zIsNullOrEmpty(_ID))
                     {
                         ZALDENO.ZOHO.Bill billID = ZALDENO.ZU.Get<ZALDENO.ZOHO.Bill>(_ID, OrgId, false, "", AuthToken, ZohoApp, true, LoginClientId);
@@ -304,20 +304,20 @@ namespace DALTATRA
                         billing_address = billID.billing_address;
                     }
                 }
-                else if (!isVendor) { objVOUCHER.REFERENCE = GetProperty(dtls, ZALDENO.CS.reference_number);  }
-                if (!isVendorCredit) { objVOUCHER.COUNTRYOFRESIDENCE = GetProperty(Getobject(dtls, ZALDENO.CS.billing_address), ZALDENO.CS.country); }
-                String pcs = ZALDENO.BU.GetGSTState(GetProperty(dtls, (isdrop ? ZALDENO.CS.place_of_supply : ZALDENO.CS.source_of_supply)));
+                else if (!isVendor) { objVOUCHER.REFERENCE = GetProperty(dtls, ZALDENO.CommonStrings.reference_number);  }
+                if (!isVendorCredit) { objVOUCHER.COUNTRYOFRESIDENCE = GetProperty(Getobject(dtls, ZALDENO.CommonStrings.billing_address), ZALDENO.CommonStrings.country); }
+                String pcs = ZALDENO.BU.GetGSTState(GetProperty(dtls, (isdrop ? ZALDENO.CommonStrings.place_of_supply : ZALDENO.CommonStrings.source_of_supply)));
                 // A state code of "0" leaves the state name empty, and PLACEOFSUPPLY is then left
                 // unset.
                 objVOUCHER.STATENAME = (pcs == "0" ? "":pcs.ToString());
-                objVOUCHER.GSTREGISTRATIONTYPE = GetGSTTreatmentZBtoTally(GetProperty(dtls, ZALDENO.CS.gst_treatment));
-                objVOUCHER.PARTYGSTIN = GetProperty(dtls, ZALDENO.CS.gst_no);
-                string tb_adrs = GetProperty(billing_address, ZALDENO.CS.address);
-                string tb_adrs2 = GetProperty(billing_address, ZALDENO.CS.street2);
-                string tb_adrs_city = GetProperty(billing_address, ZALDENO.CS.city);
-                string tb_adrs_zip = GetProperty(billing_address, ZALDENO.CS.zip);
-                string tb_adrs_state = GetProperty(billing_address, ZALDENO.CS.state);
-                string tb_adrs_country = GetProperty(billing_address, ZALDENO.CS.country);
+                objVOUCHER.GSTREGISTRATIONTYPE = GetGSTTreatmentZBtoTally(GetProperty(dtls, ZALDENO.CommonStrings.gst_treatment));
+                objVOUCHER.PARTYGSTIN = GetProperty(dtls, ZALDENO.CommonStrings.gst_no);
+                string tb_adrs = GetProperty(billing_address, ZALDENO.CommonStrings.address);
+                string tb_adrs2 = GetProperty(billing_address, ZALDENO.CommonStrings.street2);
+                string tb_adrs_city = GetProperty(billing_address, ZALDENO.CommonStrings.city);
+                string tb_adrs_zip = GetProperty(billing_address, ZALDENO.CommonStrings.zip);
+                string tb_adrs_state = GetProperty(billing_address, ZALDENO.CommonStrings.state);
+                string tb_adrs_country = GetProperty(billing_address, ZALDENO.CommonStrings.country);
                 List<string> lstADDRESS = new List<string>();
                 if (!Utility.Validation.zIsNullOrEmpty(tb_adrs)) lstADDRESS.Add(tb_adrs);
                 if (!Utility.Validation.zIsNullOrEmpty(tb_adrs2)) lstADDRESS.Add(tb_adrs2);
@@ -331,15 +331,15 @@ namespace DALTATRA
                 else if (Utility.Validation.zIsNullOrEmpty(tb_adrs_state) && !Utility.Validation.zIsNullOrEmpty(tb_adrs_country)) lstADDRESS.Add(tb_adrs_country);
                 objVOUCHER.ADDRESS_LIST = new ZALDENO.Tally.ADDRESS_LIST() { lstADDRESS = lstADDRESS };
                 objVOUCHER.CONSIGNEESTATENAME = GetProperty(shipping_address, "state");
-                objVOUCHER.CONSIGNEECOUNTRYNAME = GetProperty(shipping_address, ZALDENO.CS.country);
-                objVOUCHER.CONSIGNEEGSTIN = GetProperty(dtls, ZALDENO.CS.gst_no);
+                objVOUCHER.CONSIGNEECOUNTRYNAME = GetProperty(shipping_address, ZALDENO.CommonStrings.country);
+                objVOUCHER.CONSIGNEEGSTIN = GetProperty(dtls, ZALDENO.CommonStrings.gst_no);
                 #region "Buyer/Consignee Address and Pin Code"
-                string s_adrs = GetProperty(shipping_address, ZALDENO.CS.address);
-                string s_adrs2 = GetProperty(shipping_address, ZALDENO.CS.street2);
-                string s_adrs_city = GetProperty(shipping_address, ZALDENO.CS.city);
-                string s_adrs_zip = GetProperty(shipping_address, ZALDENO.CS.zip);
-                string s_adrs_state = GetProperty(shipping_address, ZALDENO.CS.state);
-                string s_adrs_country = GetProperty(shipping_address, ZALDENO.CS.country);
+                string s_adrs = GetProperty(shipping_address, ZALDENO.CommonStrings.address);
+                string s_adrs2 = GetProperty(shipping_address, ZALDENO.CommonStrings.street2);
+                string s_adrs_city = GetProperty(shipping_address, ZALDENO.CommonStrings.city);
+                string s_adrs_zip = GetProperty(shipping_address, ZALDENO.CommonStrings.zip);
+                string s_adrs_state = GetProperty(shipping_address, ZALDENO.CommonStrings.state);
+                string s_adrs_country = GetProperty(shipping_address, ZALDENO.CommonStrings.country);
                 List<string> s_lstADDRESS = new List<string>();
                 if (!Utility.Validation.zIsNullOrEmpty(s_adrs)) s_lstADDRESS.Add(s_adrs);
                 if (!Utility.Validation.zIsNullOrEmpty(s_adrs2)) s_lstADDRESS.Add(s_adrs2);
@@ -366,7 +366,7 @@ namespace DALTATRA
                     Party_LEDGERENTRIES.lstBILLALLOCATIONS_LIST.Add(new ZALDENO.Tally.BILLALLOCATIONS() { NAME = billallocation_name, BILLTYPE = (amountreversed || isVendor ? "Agst Ref" : "New Ref"), AMOUNT = GetAmountinOverseasFormat(isDebit, total, isoverseastransaction, vcurrencysymbol, vexchangerate) });
                 }
                 lstLEDGERENTRIES.Add(Party_LEDGERENTRIES);
-                List<ZALDENO.ZOHO.LineItem> lines = (List<ZALDENO.ZOHO.LineItem>)Getobject(dtls, ZALDENO.CS.line_items);
+                List<ZALDENO.ZOHO.LineItem> lines = (List<ZALDENO.ZOHO.LineItem>)Getobject(dtls, ZALDENO.CommonStrings.line_items);
 
                 foreach (ZALDENO.ZOHO.LineItem l in lines)
                 {
@@ -617,7 +617,7 @@ namespace DALTATRA
                 }
 
                 
-                List<ZALDENO.ZOHO.Tax> taxes = (List<ZALDENO.ZOHO.Tax>)Getobject(dtls, ZALDENO.CS.taxes);
+                List<ZALDENO.ZOHO.Tax> taxes = (List<ZALDENO.ZOHO.Tax>)Getobject(dtls, ZALDENO.CommonStrings.taxes);
                 foreach (ZALDENO.ZOHO.Tax t in taxes)
                 {
                     // GST ledgers get an "Output " or "Input " prefix only when inputs and outputs
@@ -635,7 +635,7 @@ namespace DALTATRA
                 }
                 // A document-level discount is posted as a negative amount on the same side as the
                 // income or expense lines.
-                double df_amount = System.Convert.ToDouble(GetProperty(dtls, ZALDENO.CS.discount_amount));
+                double df_amount = System.Convert.ToDouble(GetProperty(dtls, ZALDENO.CommonStrings.discount_amount));
                 if (df_amount!=0)
                 {
                     string ledger_as = "Discount Given";
@@ -653,15 +653,15 @@ namespace DALTATRA
                     {
                         // On the purchase side, the discount ledger comes from the document's
                         // discount account id.
-                        ledger_as = ZALDENO.ZU.GetChartOfAccount(GetProperty(dtls, ZALDENO.CS.discount_account_id), OrgId, AuthToken, LoginClientId, false, ZohoApp).account_name;
+                        ledger_as = ZALDENO.ZU.GetChartOfAccount(GetProperty(dtls, ZALDENO.CommonStrings.discount_account_id), OrgId, AuthToken, LoginClientId, false, ZohoApp).account_name;
                     }
                     ZALDENO.Tally.LEDGERENTRIES objDiscountLedger = GetLEDGERENTRIES(ledger_as, !isDebit, df_amount * -1, "Normal Rounding", "As User Defined Value", isoverseastransaction, vcurrencysymbol, vexchangerate);
-                    string discount = GetProperty(dtls, ZALDENO.CS.discount);
+                    string discount = GetProperty(dtls, ZALDENO.CommonStrings.discount);
                     // For a percentage discount, the rate without the "%" sign is also recorded on
                     // the ledger entry.
                     if (discount.Contains("%"))
                     {
-                        objDiscountLedger.BASICRATEOFINVOICETAX_LIST = new ZALDENO.Tally.BASICRATEOFINVOICETAX_LIST() { BASICRATEOFINVOICETAX = GetProperty(dtls, ZALDENO.CS.discount).Replace("%", "") };
+                        objDiscountLedger.BASICRATEOFINVOICETAX_LIST = new ZALDENO.Tally.BASICRATEOFINVOICETAX_LIST() { BASICRATEOFINVOICETAX = GetProperty(dtls, ZALDENO.CommonStrings.discount).Replace("%", "") };
                     }
                     lstLEDGERENTRIES.Add(objDiscountLedger);
                 }
@@ -669,23 +669,23 @@ namespace DALTATRA
                 double tds_amount = 0;
                 try
                 {
-                    double dd_tds_amount = System.Convert.ToDouble(GetProperty(dtls, ZALDENO.CS.tds_amount));
+                    double dd_tds_amount = System.Convert.ToDouble(GetProperty(dtls, ZALDENO.CommonStrings.tds_amount));
                     if (dd_tds_amount != 0)
                     {
                         // TDS is negated so its ledger entry reduces the party-side total. A
                         // tds_amount of 100 is posted as -100.
                         tds_amount = dd_tds_amount * -1;
-                        string TDSReceivableName = (isCustomer ? ZALDENO.CS.TDSReceivable : ZALDENO.CS.TDSPayable);
+                        string TDSReceivableName = (isCustomer ? ZALDENO.CommonStrings.TDSReceivable : ZALDENO.CommonStrings.TDSPayable);
                         try
                         {
-                            TDSName = GetProperty(dtls, ZALDENO.CS.tds_tax_name);
+                            TDSName = GetProperty(dtls, ZALDENO.CommonStrings.tds_tax_name);
                         }
                         catch { }
                         if (Utility.Validation.zIsNullOrEmpty(TDSName))
                         {
                             try
                             {
-                                TDSName = ZALDENO.ZU.GetOtherTax(GetProperty(dtls, ZALDENO.CS.tds_tax_id), OrgId, AuthToken, LoginClientId, ZohoApp).tax_name;
+                                TDSName = ZALDENO.ZU.GetOtherTax(GetProperty(dtls, ZALDENO.CommonStrings.tds_tax_id), OrgId, AuthToken, LoginClientId, ZohoApp).tax_name;
                             }
                             catch { }
                         }
@@ -695,7 +695,7 @@ namespace DALTATRA
                         lstLEDGERENTRIES.Add(GetLEDGERENTRIES(TDSReceivableName, !isDebit, tds_amount, "Normal Rounding", "As User Defined Value", isoverseastransaction, vcurrencysymbol, vexchangerate));
                         try
                         {
-                            DodTDSPer = System.Convert.ToDouble(GetProperty(dtls, ZALDENO.CS.tds_percent));
+                            DodTDSPer = System.Convert.ToDouble(GetProperty(dtls, ZALDENO.CommonStrings.tds_percent));
                         }
                         catch { }
                     }
@@ -705,23 +705,23 @@ namespace DALTATRA
                 #region "TCS"
                 try
                 {
-                    double dd_tcs_amount = System.Convert.ToDouble(GetProperty(dtls, ZALDENO.CS.tcs_amount));
+                    double dd_tcs_amount = System.Convert.ToDouble(GetProperty(dtls, ZALDENO.CommonStrings.tcs_amount));
                     if (dd_tcs_amount != 0)
                     {
                         // The same variable carries the TCS amount, unnegated. When both TDS and
                         // TCS are present, the TCS value is the one that enters the round-off sum.
                         tds_amount = dd_tcs_amount;
-                        string TCSReceivableName = (isCustomer ? ZALDENO.CS.TCSReceivable : ZALDENO.CS.TCSPayable);
+                        string TCSReceivableName = (isCustomer ? ZALDENO.CommonStrings.TCSReceivable : ZALDENO.CommonStrings.TCSPayable);
                         try
                         {
-                            TCSName = GetProperty(dtls, ZALDENO.CS.tcs_tax_name);
+                            TCSName = GetProperty(dtls, ZALDENO.CommonStrings.tcs_tax_name);
                         }
                         catch { }
                         if (Utility.Validation.zIsNullOrEmpty(TCSName))
                         {
                             try
                             {
-                                TCSName = ZALDENO.ZU.GetOtherTax(GetProperty(dtls, ZALDENO.CS.tcs_tax_id), OrgId, AuthToken, LoginClientId, ZohoApp).tax_name;
+                                TCSName = ZALDENO.ZU.GetOtherTax(GetProperty(dtls, ZALDENO.CommonStrings.tcs_tax_id), OrgId, AuthToken, LoginClientId, ZohoApp).tax_name;
                             }
                             catch { }
                         }
@@ -730,7 +730,7 @@ namespace DALTATRA
                         lstLEDGERENTRIES.Add(GetLEDGERENTRIES(TCSReceivableName, !isDebit, tds_amount, "Normal Rounding", "As User Defined Value", isoverseastransaction, vcurrencysymbol, vexchangerate));
                         try
                         {
-                            DodTCSPer = System.Convert.ToDouble(GetProperty(dtls, ZALDENO.CS.tcs_percent));
+                            DodTCSPer = System.Convert.ToDouble(GetProperty(dtls, ZALDENO.CommonStrings.tcs_percent));
                         } catch { }
                     }
                 }
@@ -740,7 +740,7 @@ namespace DALTATRA
                 double shipping_charge = 0;
                 try
                 {
-                    shipping_charge = System.Convert.ToDouble(GetProperty(dtls, ZALDENO.CS.shipping_charge));
+                    shipping_charge = System.Convert.ToDouble(GetProperty(dtls, ZALDENO.CommonStrings.shipping_charge));
                 }
                 catch { }
                 if (shipping_charge > 0)
@@ -748,7 +748,7 @@ namespace DALTATRA
                     double shipping_charge_tax_percentage = 0;
                     try
                     {
-                        shipping_charge_tax_percentage = System.Convert.ToDouble(GetProperty(dtls, ZALDENO.CS.shipping_charge_tax_percentage));
+                        shipping_charge_tax_percentage = System.Convert.ToDouble(GetProperty(dtls, ZALDENO.CommonStrings.shipping_charge_tax_percentage));
                     }
                     catch { }
                     // A tax-inclusive shipping charge is reduced to its pre-tax value: 118 at 18%
@@ -759,12 +759,12 @@ namespace DALTATRA
                     }
                     lstLEDGERENTRIES.Add(GetLEDGERENTRIES("Shipping Charge", !isDebit, shipping_charge, "Normal Rounding", "As User Defined Value", isoverseastransaction, vcurrencysymbol, vexchangerate));
                 }
-                double adjustment = System.Convert.ToDouble(GetProperty(dtls, ZALDENO.CS.adjustment));
+                double adjustment = System.Convert.ToDouble(GetProperty(dtls, ZALDENO.CommonStrings.adjustment));
                 double total_round = adjustment;
                 if (isdrop)
                 {
-                    double subtotal = System.Convert.ToDouble(GetProperty(dtls, ZALDENO.CS.sub_total));
-                    double taxtotal = System.Convert.ToDouble(GetProperty(dtls, ZALDENO.CS.tax_total));
+                    double subtotal = System.Convert.ToDouble(GetProperty(dtls, ZALDENO.CommonStrings.sub_total));
+                    double taxtotal = System.Convert.ToDouble(GetProperty(dtls, ZALDENO.CommonStrings.tax_total));
                     // On customer-side documents, round-off is whatever the document total leaves
                     // after subtotal, tax, TDS/TCS and shipping, with the document discount added
                     // back. Total 1180.00, subtotal 999.60, tax 179.93 and nothing else give 0.47.
@@ -843,12 +843,12 @@ namespace DALTATRA
                         // its percentage.
                         if (!Utility.Validation.zIsNullOrEmpty(TDSName))
                         {
-                            tdsledgerparent = (isCustomer ? ZALDENO.CS.TDSReceivable : ZALDENO.CS.TDSPayable);
+                            tdsledgerparent = (isCustomer ? ZALDENO.CommonStrings.TDSReceivable : ZALDENO.CommonStrings.TDSPayable);
                             tdsledgername = TDSName;
                             tdspercentage = DodTDSPer;
                         } else if (!Utility.Validation.zIsNullOrEmpty(TCSName))
                         {
-                            tdsledgerparent = (isCustomer ? ZALDENO.CS.TCSReceivable : ZALDENO.CS.TCSPayable);
+                            tdsledgerparent = (isCustomer ? ZALDENO.CommonStrings.TCSReceivable : ZALDENO.CommonStrings.TCSPayable);
                             tdsledgername = TCSName;
                             tdspercentage = DodTCSPer;
                         }
@@ -864,7 +864,7 @@ namespace DALTATRA
                     string ItemId = result.LINEERROR.Replace("ERRORS | Stock Item '", "").Replace("' does not exist!", "").Replace(" ", "");
                     List<ZALDENO.ZOHO.LineItem> l_lines = new List<ZALDENO.ZOHO.LineItem>();
                     if (SalesLineItems.Count > 0) l_lines = SalesLineItems;
-                    else l_lines = (List<ZALDENO.ZOHO.LineItem>)Getobject(dtls, ZALDENO.CS.line_items);
+                    else l_lines = (List<ZALDENO.ZOHO.LineItem>)Getobject(dtls, ZALDENO.CommonStrings.line_items);
                     // A line matches when its item id and the key contain one another. Lines
                     // without an item id are matched on the description with spaces and newlines
                     // stripped. Composite first-line items are searched before the document's own
@@ -877,7 +877,7 @@ namespace DALTATRA
                     // document's line items.
                     if (lines.Count == 0 && SalesLineItems.Count>0)
                     {
-                        l_lines = (List<ZALDENO.ZOHO.LineItem>)Getobject(dtls, ZALDENO.CS.line_items);
+                        l_lines = (List<ZALDENO.ZOHO.LineItem>)Getobject(dtls, ZALDENO.CommonStrings.line_items);
                         lines = l_lines.Where(o => (!Utility.Validation.zIsNullOrEmpty(o.item_id) && (o.item_id.Contains(ItemId) || ItemId.Contains(o.item_id)))
                                             || (Utility.Validation.zIsNullOrEmpty(o.item_id) && (o.description.Replace("\n", "").Replace(" ", "").Contains(ItemId) || ItemId.Contains(o.description.Replace("\n", "").Replace(" ", ""))))
                                         ).ToList();
@@ -913,7 +913,7 @@ namespace DALTATRA
                         // This result replaces whatever the main post returned.
                         if (_r.LINEERROR == "ERRORS | Voucher Type 'Consumption' does not exist!")
                         {
-                            return new ZALDENO.Tally.RESPONSE() { LINEERROR = ZALDENO.CS.CREATED, IsSuccess = true };
+                            return new ZALDENO.Tally.RESPONSE() { LINEERROR = ZALDENO.CommonStrings.CREATED, IsSuccess = true };
                         }
                         else return _r;
                     }

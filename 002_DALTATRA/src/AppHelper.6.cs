@@ -1,4 +1,3 @@
-using CommonStrings = ZALDENO.CS;
 using DataTableConverter = ZALDENO.ZU;
 using BusinessUtilities = ZALDENO.BU;
 using CryptoHelper = Utility.CC;
