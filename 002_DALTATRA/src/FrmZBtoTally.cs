@@ -265,7 +265,7 @@ namespace DALTATRA
 
             if (chkJournals.Checked)
             {
-                ZALDENO.ZOHO.ZPara tempPara = JsonConvert.DeserializeObject<ZALDENO.ZOHO.ZPara>(JsonConvert.SerializeObject(objZPara));
+                ZALDENO.ZOHO.ZPara tempPara = ZALDENO.BU.CopyListOrObjectSerializable(objZPara);
                 // In modification-date mode, the modified-time window becomes a plain date range
                 // and the modified-time bounds are cleared before journals are requested. The date
                 // strings come from the same From and To+1 day values set above.
@@ -284,7 +284,7 @@ namespace DALTATRA
 
             if (chkFundTrans.Checked)
             {
-                ZALDENO.ZOHO.ZPara tempPara = JsonConvert.DeserializeObject<ZALDENO.ZOHO.ZPara>(JsonConvert.SerializeObject(objZPara));
+                ZALDENO.ZOHO.ZPara tempPara = ZALDENO.BU.CopyListOrObjectSerializable(objZPara);
                 if (tempPara.LastModifiedTimeFrom.HasValue)
                 {
                     tempPara.date_start = tempPara.LastModifiedTimeFrom.Value.ToString("yyyy-MM-dd");
