@@ -253,8 +253,8 @@ namespace DALTATRA
 
         /// <summary>
         /// Sets the session of a signed-in client: Zoho app, Tally port, Zoho token, organisations
-        /// and branches, the ZB to Tally options and the developer mode. False (with ErrorMsg) when
-        /// no token or no organisation can be had.
+        /// and branches, the ZB to Tally expense and account options and the developer mode. False
+        /// (with ErrorMsg) when no token or no organisation can be had.
         /// </summary>
         public static bool LoadSession(int? ClientId, ref string ErrorMsg)
         {
@@ -276,12 +276,11 @@ namespace DALTATRA
                 return false;
             }
 
-            // ZB to Tally options; a missing or unreadable value keeps the current one.
+            // The ZB to Tally options FrmZBtoTally's load does not read itself; a missing or
+            // unreadable value keeps the current one.
             try { TU.ZBtoTallyExpenseAs = (eZBtoTallyExpenseAs)Convert.ToInt32(TU.GetSysValue(CS.SysExpenseAs)); } catch { }
             try { TU.ZBtoTallySalesAccountAs = (eZBtoTallyAccountAs)Convert.ToInt32(TU.GetSysValue(CS.SysSalesAccountAs)); } catch { }
             try { TU.ZBtoTallyPurchaseAccountAs = (eZBtoTallyAccountAs)Convert.ToInt32(TU.GetSysValue(CS.SysPurchaseAccountAs)); } catch { }
-            try { TU.eKeepSeparateInputOutputGST = (eYesNo)Convert.ToInt32(TU.GetSysValue(CS.KeepSeparateInputOutputGST)); } catch { }
-            try { TU.IsMigrateContactOpening = Convert.ToBoolean(TU.GetSysValue(CS.SysMigrateContactOpening)); } catch { }
 
             TU.IsDevelopeMode = TU.CheckDevelopeMode();
             return true;
