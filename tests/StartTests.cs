@@ -7,7 +7,8 @@ namespace Tests
 {
     public class StartTests
     {
-        static void SignIn(FrmLogin login, string user, string password)
+        /// <summary>Signs in through the login form as a user does (demo / Demo@123: client 101).</summary>
+        internal static void SignIn(FrmLogin login, string user = "demo", string password = "Demo@123")
         {
             login.Show();
             login.Controls.Find("txtUserName", false)[0].Text = user;
@@ -23,7 +24,7 @@ namespace Tests
                 {
                     var login = new FrmLogin { objFrmLoadingApplication = new FrmLoadingApplication() };
                     login.objFrmLoadingApplication.Show();
-                    SignIn(login, "demo", "Demo@123");
+                    SignIn(login);
                     Assert.Empty(Ui.Messages);
                     Assert.NotNull(Program.objMDIFrmBase);
                     Assert.Equal(101, AppHelper.LoginClientId);

@@ -22,11 +22,7 @@ namespace Tests
         static Form Open(bool live, bool fromJournal = false)
         {
             if (Directory.Exists(XmlDir)) Directory.Delete(XmlDir, true);
-            var login = new FrmLogin();
-            login.Show();
-            login.Controls.Find("txtUserName", false)[0].Text = "demo";
-            login.Controls.Find("txtPassword", false)[0].Text = "Demo@123";
-            Ui.Click(login, "btnLogin_Click");
+            StartTests.SignIn(new FrmLogin());
             Ui.Click(Program.objMDIFrmBase, "mnuTallyToZB_Click");
             Form form = Program.objMDIFrmBase.MdiChildren.First(f => f is frmTallyToZB);
             Get<DateTimePicker>(form, "dtpFromDate").Value = new DateTime(2024, 4, 1);

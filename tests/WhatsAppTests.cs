@@ -24,13 +24,7 @@ namespace Tests
         static FrmWAViewLog Open(bool signIn = true)
         {
             if (signIn)
-            {
-                var login = new FrmLogin();
-                login.Show();
-                login.Controls.Find("txtUserName", false)[0].Text = "demo";
-                login.Controls.Find("txtPassword", false)[0].Text = "Demo@123";
-                Ui.Click(login, "btnLogin_Click");
-            }
+                StartTests.SignIn(new FrmLogin());
             Ui.Click(Program.objMDIFrmBase, "mnuWhatsAppLog_Click");
             var form = Program.objMDIFrmBase.MdiChildren.OfType<FrmWAViewLog>().Single();
             Ui.WaitUntil(() => Get<bool>(form, "IsSeach"));

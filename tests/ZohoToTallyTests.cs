@@ -32,11 +32,7 @@ namespace Tests
         static FrmZBtoTally Open()
         {
             AppHelper.lstUpdateContactList.Clear(); // a fresh program start
-            var login = new FrmLogin();
-            login.Show();
-            login.Controls.Find("txtUserName", false)[0].Text = "demo";
-            login.Controls.Find("txtPassword", false)[0].Text = "Demo@123";
-            Ui.Click(login, "btnLogin_Click");
+            StartTests.SignIn(new FrmLogin());
             Ui.Click(Program.objMDIFrmBase, "mnuZBtoTally_Click");
             return (FrmZBtoTally)Program.objMDIFrmBase.MdiChildren.First(f => f is FrmZBtoTally);
         }
