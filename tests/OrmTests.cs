@@ -157,15 +157,6 @@ namespace Tests
         }
 
         [Fact]
-        public void Queries_ParameterAtTheEndOfALineIsBound()
-        {
-            var v = Values(QueryPara(new Query { SMSSubscriptionId = 5, SMSDeduction = -2 }, new Queries().GetQuery(eSP.qry_Custom_Update_SMSSubscription_Balance)));
-            Assert.Equal(new Dictionary<string, object> { { "@SMSDeduction", -2 }, { "@SMSSubscriptionId", 5 } }, v);
-            v = Values(QueryPara(new Query { Modulo = 3 }, new Queries().GetQuery(eSP.qry_SMSLogModulowise)));
-            Assert.Equal(new Dictionary<string, object> { { "@Modulo", 3 } }, v);
-        }
-
-        [Fact]
         public void Queries_EveryQryTextIsFoundAndEachOfItsParametersIsAQueryProperty()
         {
             var faults = new List<string>();
@@ -174,7 +165,7 @@ namespace Tests
                 if (!sp.ToString().StartsWith("qry_"))
                     continue;
                 string text = new Queries().GetQuery(sp);
-                // The @names the text uses, less those in -- comments and those it declares itself.
+                // The @names the text uses (one at a line end too), less those in -- comments and those it declares itself.
                 string code = Regex.Replace(text, "--[^\n]*", "");
                 var declared = Regex.Matches(code, @"declare\s+@(\w+)", RegexOptions.IgnoreCase).Cast<Match>().Select(m => m.Groups[1].Value);
                 var expected = Regex.Matches(code, @"(?<!@)@(\w+)").Cast<Match>().Select(m => "@" + m.Groups[1].Value)
