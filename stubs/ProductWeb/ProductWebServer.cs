@@ -31,7 +31,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Text;
-using System.Threading;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Stubs.ZohoBooks;
@@ -56,7 +55,7 @@ namespace Stubs.ProductWeb
         public string OrganizationName { get; set; }
     }
 
-    public class ProductWebServer
+    public class ProductWebServer : StubServer
     {
         /// <summary>Rows a page of the log (the program's ZU.WALogRecordPPage).</summary>
         public int WALogRecordPPage = 500;
@@ -65,8 +64,6 @@ namespace Stubs.ProductWeb
         static readonly TimeSpan Ist = TimeSpan.FromHours(5.5);
         static readonly string[] DateFormats = { "dd-MM-yyyy", "dd/MM/yyyy", "dd.MM.yyyy", "ddMMyyyy", "dd-MMM-yyyy", "yyyy-MM-dd" };
 
-        HttpListener listener;
-        Thread loop;
         string dataDir;
         TokenStore tokens;
         List<JObject> waLog;
@@ -74,41 +71,13 @@ namespace Stubs.ProductWeb
 
         public TokenStore Tokens { get { return tokens; } }
 
-        public void Start(int port, string dataDir)
-        {
-            Start(port, dataDir, null);
-        }
-
         /// <summary>tokenDir: folder of the tokens.json shared with the ZohoBooks stub (default: dataDir).</summary>
         public void Start(int port, string dataDir, string tokenDir)
         {
             this.dataDir = Path.GetFullPath(dataDir);
             tokens = new TokenStore(string.IsNullOrEmpty(tokenDir) ? this.dataDir : tokenDir);
             waLog = Load("whatsapplog.json");
-            listener = new HttpListener();
-            listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-            listener.Start();
-            loop = new Thread(Listen) { IsBackground = true, Name = "ProductWebStub" };
-            loop.Start();
-        }
-
-        public void Stop()
-        {
-            if (listener == null) return;
-            try { listener.Stop(); listener.Close(); } catch { }
-            listener = null;
-        }
-
-        void Listen()
-        {
-            var l = listener;
-            while (l != null && l.IsListening)
-            {
-                HttpListenerContext ctx;
-                try { ctx = l.GetContext(); }
-                catch { break; }
-                ThreadPool.QueueUserWorkItem(_ => Handle(ctx));
-            }
+            Listen(port, "ProductWebStub");
         }
 
         List<JObject> Load(string file)
@@ -123,21 +92,13 @@ namespace Stubs.ProductWeb
         {
             var q = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
             int i = rawUrl.IndexOf('?');
-            if (i < 0) return q;
-            foreach (var pair in rawUrl.Substring(i + 1).Split('&'))
-            {
-                if (pair.Length == 0) continue;
-                int e = pair.IndexOf('=');
-                string k = Uri.UnescapeDataString((e < 0 ? pair : pair.Substring(0, e)).Replace('+', ' '));
-                string v = Uri.UnescapeDataString((e < 0 ? "" : pair.Substring(e + 1)).Replace('+', ' '));
-                // CC.Decrypt gives back what it cannot decrypt, so plain names and values pass through.
-                if (decrypt) { k = k.Decrypt(); v = v.Decrypt(); }
-                q[k] = v;
-            }
+            // CC.Decrypt gives back what it cannot decrypt, so plain names and values pass through.
+            foreach (var p in Pairs(i < 0 ? "" : rawUrl.Substring(i + 1)))
+                q[decrypt ? p.Key.Decrypt() : p.Key] = decrypt ? p.Value.Decrypt() : p.Value;
             return q;
         }
 
-        void Handle(HttpListenerContext ctx)
+        protected override void Handle(HttpListenerContext ctx)
         {
             object answer;
             try

@@ -29,27 +29,19 @@ using System.Linq;
 using System.Net;
 using System.Text;
 using System.Text.RegularExpressions;
-using System.Threading;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 namespace Stubs.ZohoBooks
 {
-    public class ZohoBooksServer
+    public class ZohoBooksServer : StubServer
     {
-        HttpListener listener;
-        Thread loop;
         ZohoStore store;
         TokenStore tokens;
         string dataDir;
         int port;
 
         public TokenStore Tokens { get { return tokens; } }
-
-        public void Start(int port, string dataDir)
-        {
-            Start(port, dataDir, null);
-        }
 
         /// <summary>tokenDir: folder of the tokens.json shared with the ProductWeb stub (default: dataDir).</summary>
         public void Start(int port, string dataDir, string tokenDir)
@@ -58,30 +50,7 @@ namespace Stubs.ZohoBooks
             this.dataDir = Path.GetFullPath(dataDir);
             store = new ZohoStore(this.dataDir);
             tokens = new TokenStore(string.IsNullOrEmpty(tokenDir) ? this.dataDir : tokenDir);
-            listener = new HttpListener();
-            listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-            listener.Start();
-            loop = new Thread(Listen) { IsBackground = true, Name = "ZohoBooksStub" };
-            loop.Start();
-        }
-
-        public void Stop()
-        {
-            if (listener == null) return;
-            try { listener.Stop(); listener.Close(); } catch { }
-            listener = null;
-        }
-
-        void Listen()
-        {
-            var l = listener;
-            while (l != null && l.IsListening)
-            {
-                HttpListenerContext ctx;
-                try { ctx = l.GetContext(); }
-                catch { break; }
-                ThreadPool.QueueUserWorkItem(_ => Handle(ctx));
-            }
+            Listen(port, "ZohoBooksStub");
         }
 
         #region request plumbing
@@ -118,17 +87,10 @@ namespace Stubs.ZohoBooks
 
         static void ParsePairs(string text, Dictionary<string, string> into)
         {
-            if (string.IsNullOrEmpty(text)) return;
-            foreach (var pair in text.Split('&'))
-            {
-                if (pair.Length == 0) continue;
-                int i = pair.IndexOf('=');
-                string k = i < 0 ? pair : pair.Substring(0, i), v = i < 0 ? "" : pair.Substring(i + 1);
-                into[Uri.UnescapeDataString(k.Replace('+', ' '))] = Uri.UnescapeDataString(v.Replace('+', ' '));
-            }
+            foreach (var p in Pairs(text)) into[p.Key] = p.Value;
         }
 
-        void Handle(HttpListenerContext ctx)
+        protected override void Handle(HttpListenerContext ctx)
         {
             Answer a;
             try
