@@ -211,7 +211,7 @@ namespace Stubs.ZohoBooks
                     return kind != "tcs" && kind != "tds";
                 }).ToList();
                 if (!tcs && !tds)
-                    foreach (var g in store.Docs(orgId, ZohoModule.All.First(x => x.File == "taxgroups")))
+                    foreach (var g in store.Docs(orgId, "taxgroups"))
                         docs.Add(new JObject
                         {
                             ["tax_id"] = g["tax_group_id"], ["tax_name"] = g["tax_group_name"], ["tax_percentage"] = g["tax_group_percentage"],
@@ -426,7 +426,7 @@ namespace Stubs.ZohoBooks
                 }
                 else
                 {
-                    var contact = store.Docs(orgId, ZohoModule.All.First(x => x.File == "contacts")).FirstOrDefault(c => Str(c["contact_id"]) == contactId);
+                    var contact = store.Docs(orgId, "contacts").FirstOrDefault(c => Str(c["contact_id"]) == contactId);
                     if (contact == null) return "Invalid value passed for " + m.ContactIdField;
                     doc[m.ContactNameField] = contact["contact_name"];
                 }
@@ -447,7 +447,7 @@ namespace Stubs.ZohoBooks
                 foreach (var l in lines.OfType<JObject>())
                 {
                     FillAccountNames(orgId, l);
-                    var item = string.IsNullOrEmpty(Str(l["item_id"])) ? null : store.Docs(orgId, ZohoModule.All.First(x => x.File == "items")).FirstOrDefault(i => Str(i["item_id"]) == Str(l["item_id"]));
+                    var item = string.IsNullOrEmpty(Str(l["item_id"])) ? null : store.Docs(orgId, "items").FirstOrDefault(i => Str(i["item_id"]) == Str(l["item_id"]));
                     if (item != null)
                         foreach (var f in new[] { "name", "description", "sku", "hsn_or_sac", "unit", "product_type", "rate" })
                             if (l[f] == null && item[f] != null) l[f] = item[f].DeepClone();
@@ -523,7 +523,7 @@ namespace Stubs.ZohoBooks
             {
                 string nameField = p.Name.Substring(0, p.Name.Length - 2) + "name";
                 if (!string.IsNullOrEmpty(Str(o[nameField]))) continue;
-                var acc = store.Docs(orgId, ZohoModule.All.First(x => x.File == "chartofaccounts")).FirstOrDefault(a => Str(a["account_id"]) == Str(p.Value));
+                var acc = store.Docs(orgId, "chartofaccounts").FirstOrDefault(a => Str(a["account_id"]) == Str(p.Value));
                 if (acc != null) o[nameField] = acc["account_name"];
             }
         }
@@ -531,8 +531,8 @@ namespace Stubs.ZohoBooks
         JObject FindTax(string orgId, string taxId)
         {
             if (string.IsNullOrEmpty(taxId)) return null;
-            return store.Docs(orgId, ZohoModule.All.First(x => x.File == "taxes")).FirstOrDefault(t => Str(t["tax_id"]) == taxId)
-                ?? store.Docs(orgId, ZohoModule.All.First(x => x.File == "taxgroups")).FirstOrDefault(t => Str(t["tax_group_id"]) == taxId);
+            return store.Docs(orgId, "taxes").FirstOrDefault(t => Str(t["tax_id"]) == taxId)
+                ?? store.Docs(orgId, "taxgroups").FirstOrDefault(t => Str(t["tax_group_id"]) == taxId);
         }
 
         static double Num(JToken t)

@@ -90,6 +90,12 @@ namespace Stubs.ZohoBooks
             return list;
         }
 
+        /// <summary>The documents of the module kept in data/&lt;organization_id&gt;/&lt;file&gt;.json.</summary>
+        public List<JObject> Docs(string orgId, string file)
+        {
+            return Docs(orgId, ZohoModule.All.First(m => m.File == file));
+        }
+
         /// <summary>Parses JSON keeping date texts as they are written (Zoho's "+0530" stamps).</summary>
         public static JToken ParseJson(string json)
         {
