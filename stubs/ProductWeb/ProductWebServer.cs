@@ -84,8 +84,7 @@ namespace Stubs.ProductWeb
         {
             string path = Path.Combine(dataDir, file);
             if (!File.Exists(path)) return new List<JObject>();
-            using (var reader = new JsonTextReader(new StringReader(File.ReadAllText(path))) { DateParseHandling = DateParseHandling.None })
-                return JArray.Load(reader).OfType<JObject>().ToList();
+            return ((JArray)ZohoStore.ParseJson(File.ReadAllText(path))).OfType<JObject>().ToList();
         }
 
         static Dictionary<string, string> ParseQuery(string rawUrl, bool decrypt)
