@@ -32,38 +32,22 @@ namespace CefSharp
         bool IsDisposed { get; }
 
         /// <summary>
-        /// Goes on with the download into downloadPath. The stand-in shows no dialog: showDialog is
-        /// only kept on the callback.
+        /// Goes on with the download into downloadPath. The stand-in shows no dialog.
         /// </summary>
         void Continue(string downloadPath, bool showDialog);
     }
 
     public interface IDownloadItemCallback : IDisposable
     {
-        bool IsDisposed { get; }
-
-        void Cancel();
     }
 
     public class DownloadItem
     {
-        public int Id { get; set; }
-
-        public string Url { get; set; }
-
         public string SuggestedFileName { get; set; }
 
         public string FullPath { get; set; }
 
-        public bool IsInProgress { get; set; }
-
         public bool IsComplete { get; set; }
-
-        public bool IsCancelled { get; set; }
-
-        public long ReceivedBytes { get; set; }
-
-        public long TotalBytes { get; set; }
     }
 
     internal class Browser : IBrowser
@@ -76,12 +60,9 @@ namespace CefSharp
 
         public string DownloadPath { get; private set; }
 
-        public bool ShowDialog { get; private set; }
-
         public void Continue(string downloadPath, bool showDialog)
         {
             DownloadPath = downloadPath;
-            ShowDialog = showDialog;
         }
 
         public void Dispose()
@@ -92,18 +73,8 @@ namespace CefSharp
 
     internal class DownloadItemCallback : IDownloadItemCallback
     {
-        public bool IsDisposed { get; private set; }
-
-        public bool IsCancelled { get; private set; }
-
-        public void Cancel()
-        {
-            IsCancelled = true;
-        }
-
         public void Dispose()
         {
-            IsDisposed = true;
         }
     }
 }
@@ -116,7 +87,6 @@ namespace CefSharp.WinForms
     {
         private readonly Label lblAddress;
         private readonly IBrowser browser = new Browser();
-        private int LastDownloadId = 0;
 
         public ChromiumWebBrowser(string address)
         {
@@ -140,52 +110,35 @@ namespace CefSharp.WinForms
         /// <summary>
         /// Downloads url as the page would: OnBeforeDownload decides the target (no Continue means
         /// the download is dropped), then the file is saved and OnDownloadUpdated is told of the
-        /// start and of the end (complete or cancelled). Returns the item.
+        /// start and of the end (IsComplete when saved). Returns the item.
         /// </summary>
         public DownloadItem Download(string url, string suggestedName)
         {
-            DownloadItem item = new DownloadItem() { Id = ++LastDownloadId, Url = url, SuggestedFileName = suggestedName };
+            DownloadItem item = new DownloadItem() { SuggestedFileName = suggestedName };
             if (DownloadHandler == null)
                 return item;
 
             BeforeDownloadCallback before = new BeforeDownloadCallback();
             DownloadHandler.OnBeforeDownload(this, browser, item, before);
             if (string.IsNullOrEmpty(before.DownloadPath))
-            {
-                item.IsCancelled = true;
                 return item;
-            }
 
             // The handler builds Windows paths; they are read with this system's separator.
             item.FullPath = before.DownloadPath.Replace('\\', Path.DirectorySeparatorChar);
             DownloadItemCallback callback = new DownloadItemCallback();
-            item.IsInProgress = true;
             DownloadHandler.OnDownloadUpdated(this, browser, item, callback);
-
-            if (!callback.IsCancelled)
+            try
             {
-                try
-                {
-                    byte[] data;
-                    using (WebClient client = new WebClient())
-                        data = client.DownloadData(url);
-                    item.TotalBytes = data.Length;
-                    string folder = Path.GetDirectoryName(item.FullPath);
-                    if (!string.IsNullOrEmpty(folder) && !Directory.Exists(folder))
-                        Directory.CreateDirectory(folder);
-                    File.WriteAllBytes(item.FullPath, data);
-                    item.ReceivedBytes = data.Length;
-                    item.IsComplete = true;
-                }
-                catch
-                {
-                    item.IsCancelled = true;
-                }
+                byte[] data;
+                using (WebClient client = new WebClient())
+                    data = client.DownloadData(url);
+                string folder = Path.GetDirectoryName(item.FullPath);
+                if (!string.IsNullOrEmpty(folder) && !Directory.Exists(folder))
+                    Directory.CreateDirectory(folder);
+                File.WriteAllBytes(item.FullPath, data);
+                item.IsComplete = true;
             }
-            else
-                item.IsCancelled = true;
-
-            item.IsInProgress = false;
+            catch { } // a failed download is left not complete
             DownloadHandler.OnDownloadUpdated(this, browser, item, callback);
             callback.Dispose();
             return item;
