@@ -49,9 +49,7 @@ namespace DALTATRA
         private void FrmLoadingApplication_Load(object sender, EventArgs e)
         {
             // Program.CheckAllFiles has made sure the picture is there.
-            string ImagePath = Path.Combine(TU.GetExecutablePath(), "Images", "loading.jpg");
-            if (File.Exists(ImagePath))
-                pbLoading.Image = Image.FromFile(ImagePath);
+            pbLoading.Image = Image.FromFile(Path.Combine(TU.GetExecutablePath(), "Images", "loading.jpg"));
         }
     }
 }
