@@ -6,6 +6,26 @@ namespace DALTATRA
     public partial class frmTallyToZB
     {
         /// <summary>
+        /// Sub-folder of XML/ holding the "List of Accounts" exports (ledgers and groups).
+        /// </summary>
+        private const string AccountFolderName = "ACCOUNTS";
+
+        /// <summary>
+        /// Sub-folder of XML/ holding the stock item and stock group exports.
+        /// </summary>
+        private const string ItemFolderName = "STOCKITEMS";
+
+        /// <summary>
+        /// Zoho organisation chosen in cmbOrg.
+        /// </summary>
+        private string OrgId = "";
+
+        /// <summary>
+        /// True while AP/All_APL_SKU.txt maps Tally items to Zoho item names.
+        /// </summary>
+        private bool IsSetZohoItem = false;
+
+        /// <summary>
         /// One line of a Tally voucher as it goes into the Zoho import sheet: a stock item, or a
         /// ledger taken as an item.
         /// </summary>

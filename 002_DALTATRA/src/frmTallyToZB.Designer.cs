@@ -2,26 +2,6 @@ namespace DALTATRA
 {
     partial class frmTallyToZB
     {
-        /// <summary>
-        /// Sub-folder of XML/ holding the "List of Accounts" exports (ledgers and groups).
-        /// </summary>
-        private const string AccountFolderName = "ACCOUNTS";
-
-        /// <summary>
-        /// Sub-folder of XML/ holding the stock item and stock group exports.
-        /// </summary>
-        private const string ItemFolderName = "STOCKITEMS";
-
-        /// <summary>
-        /// Zoho organisation chosen in cmbOrg.
-        /// </summary>
-        private string OrgId = "";
-
-        /// <summary>
-        /// True while AP/All_APL_SKU.txt maps Tally items to Zoho item names.
-        /// </summary>
-        private bool IsSetZohoItem = false;
-
         #region Windows Form Designer generated code
 
         private void InitializeComponent()
