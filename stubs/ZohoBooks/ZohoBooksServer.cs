@@ -29,27 +29,19 @@ using System.Linq;
 using System.Net;
 using System.Text;
 using System.Text.RegularExpressions;
-using System.Threading;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 namespace Stubs.ZohoBooks
 {
-    public class ZohoBooksServer
+    public class ZohoBooksServer : StubServer
     {
-        HttpListener listener;
-        Thread loop;
         ZohoStore store;
         TokenStore tokens;
         string dataDir;
         int port;
 
         public TokenStore Tokens { get { return tokens; } }
-
-        public void Start(int port, string dataDir)
-        {
-            Start(port, dataDir, null);
-        }
 
         /// <summary>tokenDir: folder of the tokens.json shared with the ProductWeb stub (default: dataDir).</summary>
         public void Start(int port, string dataDir, string tokenDir)
@@ -58,30 +50,7 @@ namespace Stubs.ZohoBooks
             this.dataDir = Path.GetFullPath(dataDir);
             store = new ZohoStore(this.dataDir);
             tokens = new TokenStore(string.IsNullOrEmpty(tokenDir) ? this.dataDir : tokenDir);
-            listener = new HttpListener();
-            listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-            listener.Start();
-            loop = new Thread(Listen) { IsBackground = true, Name = "ZohoBooksStub" };
-            loop.Start();
-        }
-
-        public void Stop()
-        {
-            if (listener == null) return;
-            try { listener.Stop(); listener.Close(); } catch { }
-            listener = null;
-        }
-
-        void Listen()
-        {
-            var l = listener;
-            while (l != null && l.IsListening)
-            {
-                HttpListenerContext ctx;
-                try { ctx = l.GetContext(); }
-                catch { break; }
-                ThreadPool.QueueUserWorkItem(_ => Handle(ctx));
-            }
+            Listen(port, "ZohoBooksStub");
         }
 
         #region request plumbing
@@ -118,17 +87,10 @@ namespace Stubs.ZohoBooks
 
         static void ParsePairs(string text, Dictionary<string, string> into)
         {
-            if (string.IsNullOrEmpty(text)) return;
-            foreach (var pair in text.Split('&'))
-            {
-                if (pair.Length == 0) continue;
-                int i = pair.IndexOf('=');
-                string k = i < 0 ? pair : pair.Substring(0, i), v = i < 0 ? "" : pair.Substring(i + 1);
-                into[Uri.UnescapeDataString(k.Replace('+', ' '))] = Uri.UnescapeDataString(v.Replace('+', ' '));
-            }
+            foreach (var p in Pairs(text)) into[p.Key] = p.Value;
         }
 
-        void Handle(HttpListenerContext ctx)
+        protected override void Handle(HttpListenerContext ctx)
         {
             Answer a;
             try
@@ -249,7 +211,7 @@ namespace Stubs.ZohoBooks
                     return kind != "tcs" && kind != "tds";
                 }).ToList();
                 if (!tcs && !tds)
-                    foreach (var g in store.Docs(orgId, ZohoModule.All.First(x => x.File == "taxgroups")))
+                    foreach (var g in store.Docs(orgId, "taxgroups"))
                         docs.Add(new JObject
                         {
                             ["tax_id"] = g["tax_group_id"], ["tax_name"] = g["tax_group_name"], ["tax_percentage"] = g["tax_group_percentage"],
@@ -464,7 +426,7 @@ namespace Stubs.ZohoBooks
                 }
                 else
                 {
-                    var contact = store.Docs(orgId, ZohoModule.All.First(x => x.File == "contacts")).FirstOrDefault(c => Str(c["contact_id"]) == contactId);
+                    var contact = store.Docs(orgId, "contacts").FirstOrDefault(c => Str(c["contact_id"]) == contactId);
                     if (contact == null) return "Invalid value passed for " + m.ContactIdField;
                     doc[m.ContactNameField] = contact["contact_name"];
                 }
@@ -485,7 +447,7 @@ namespace Stubs.ZohoBooks
                 foreach (var l in lines.OfType<JObject>())
                 {
                     FillAccountNames(orgId, l);
-                    var item = string.IsNullOrEmpty(Str(l["item_id"])) ? null : store.Docs(orgId, ZohoModule.All.First(x => x.File == "items")).FirstOrDefault(i => Str(i["item_id"]) == Str(l["item_id"]));
+                    var item = string.IsNullOrEmpty(Str(l["item_id"])) ? null : store.Docs(orgId, "items").FirstOrDefault(i => Str(i["item_id"]) == Str(l["item_id"]));
                     if (item != null)
                         foreach (var f in new[] { "name", "description", "sku", "hsn_or_sac", "unit", "product_type", "rate" })
                             if (l[f] == null && item[f] != null) l[f] = item[f].DeepClone();
@@ -561,7 +523,7 @@ namespace Stubs.ZohoBooks
             {
                 string nameField = p.Name.Substring(0, p.Name.Length - 2) + "name";
                 if (!string.IsNullOrEmpty(Str(o[nameField]))) continue;
-                var acc = store.Docs(orgId, ZohoModule.All.First(x => x.File == "chartofaccounts")).FirstOrDefault(a => Str(a["account_id"]) == Str(p.Value));
+                var acc = store.Docs(orgId, "chartofaccounts").FirstOrDefault(a => Str(a["account_id"]) == Str(p.Value));
                 if (acc != null) o[nameField] = acc["account_name"];
             }
         }
@@ -569,8 +531,8 @@ namespace Stubs.ZohoBooks
         JObject FindTax(string orgId, string taxId)
         {
             if (string.IsNullOrEmpty(taxId)) return null;
-            return store.Docs(orgId, ZohoModule.All.First(x => x.File == "taxes")).FirstOrDefault(t => Str(t["tax_id"]) == taxId)
-                ?? store.Docs(orgId, ZohoModule.All.First(x => x.File == "taxgroups")).FirstOrDefault(t => Str(t["tax_group_id"]) == taxId);
+            return store.Docs(orgId, "taxes").FirstOrDefault(t => Str(t["tax_id"]) == taxId)
+                ?? store.Docs(orgId, "taxgroups").FirstOrDefault(t => Str(t["tax_group_id"]) == taxId);
         }
 
         static double Num(JToken t)
