@@ -126,9 +126,13 @@ namespace ZALDENO
     {
     }
 
-    /// <summary>Approval actions for ZU.ChangeApprovalStatus.</summary>
+    /// <summary>Approval actions for ZU.ChangeApprovalStatus (the Description, lower case, is the API action).</summary>
     public enum eZohoApprovalStatus
     {
+        [Description("Submit")]
+        Submit = 1,
+        [Description("Approve")]
+        Approve = 2
     }
 
     /// <summary>Approval state stored in ApprovalLog.eZApprovalStatus (1 Draft, 2 Pending, 3 Approved).</summary>

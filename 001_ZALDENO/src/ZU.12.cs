@@ -461,6 +461,10 @@ namespace ZALDENO
         public static string TalreviaZohoClientIdForCom = "YOUR_CLIENT_ID";
         public static string TalreviaClientSecretForCom = "YOUR_CLIENT_SECRET";
         /// <summary>
+        /// Zoho's accounts (OAuth) server; the India data centre's is the same with zoho.in.
+        /// </summary>
+        public static string AccountsURL = "https://accounts.zoho.com";
+        /// <summary>
         /// Local caches are shared across callers and hold whatever was last loaded into them.
         /// </summary>
         public static List<ChartOfAccount> lstChartOfAccountLocal = new List<ChartOfAccount>();

@@ -79,7 +79,7 @@ namespace ZALDENO
                     return "Id: " + ModuleId + " | " + ex.Message;
                 }
             }
-        } public static T UploadFileToWorkDrive<T>(string ParentId, string filename, string FilePath, bool WorkDriveOverrideNameExist, string OrganizationId, string AuthToken = "", int? ClientId = null) where T : new()
+        } public static T UploadFileToWorkDrive<T>(string ParentId, string filename, string FilePath, bool WorkDriveOverrideNameExist, string OrganizationId, string AuthToken = "", int? ClientId = null, bool IsRefreshToken = true) where T : new()
         {
             ZPara Param = new ZPara
             {
@@ -98,7 +98,7 @@ namespace ZALDENO
             }
             catch (Exception ex)
             {
-                if (ex.Message.ToLower().Contains("invalid oauth token") || ex.Message.ToLower().Contains("authentication failed"))
+                if (IsRefreshToken && (ex.Message.ToLower().Contains("invalid oauth token") || ex.Message.ToLower().Contains("authentication failed")))
                 {
                     if (ClientId == null)
                     {
@@ -117,8 +117,8 @@ namespace ZALDENO
                         }
                     }
 
-                    GetRefreshToken(eZohoApp.ZohoWorkDrive, ClientId);
-                    return UploadFileToWorkDrive<T>(ParentId, filename, FilePath, WorkDriveOverrideNameExist, OrganizationId, "", ClientId);
+                    AuthToken = GetRefreshToken(eZohoApp.ZohoWorkDrive, ClientId);
+                    return UploadFileToWorkDrive<T>(ParentId, filename, FilePath, WorkDriveOverrideNameExist, OrganizationId, AuthToken, ClientId, false);
                 }
                 else
                 {
@@ -130,7 +130,7 @@ namespace ZALDENO
             }
         }
 
-        public static T AttachDocumentToCRM<T>(string ModuleId, string FilePath, string OrganizationId, string AuthToken = "", int? ClientId = null) where T : new()
+        public static T AttachDocumentToCRM<T>(string ModuleId, string FilePath, string OrganizationId, string AuthToken = "", int? ClientId = null, bool IsRefreshToken = true) where T : new()
         {
             if (Validation.zIsNullOrEmpty(AuthToken)) AuthToken = GetAuthToken(eZohoApp.ZohoCRM, ClientId);
 
@@ -140,7 +140,7 @@ namespace ZALDENO
             }
             catch (Exception ex)
             {
-                if (ex.Message.ToLower().Contains("invalid oauth token") || ex.Message.ToLower().Contains("authentication failed"))
+                if (IsRefreshToken && (ex.Message.ToLower().Contains("invalid oauth token") || ex.Message.ToLower().Contains("authentication failed")))
                 {
                     if (ClientId == null)
                     {
@@ -148,7 +148,7 @@ namespace ZALDENO
 
                         if (ClientId == 0)
                         {
-                            try { ClientId = GetAuthTokenClientId(new ZohoAuthToken { AuthToken = AuthToken, eZohoApp = (int)eZohoApp.ZohoWorkDrive }); }
+                            try { ClientId = GetAuthTokenClientId(new ZohoAuthToken { AuthToken = AuthToken, eZohoApp = (int)eZohoApp.ZohoCRM }); }
                             catch
                             {
                                 SetException<T>(ex, OrganizationId, string.Empty, eZohoApp.ZohoWorkDrive);
@@ -160,7 +160,7 @@ namespace ZALDENO
                     }
 
                     AuthToken = GetRefreshToken(eZohoApp.ZohoCRM, ClientId);
-                    return AttachDocumentToCRM<T>(ModuleId, FilePath, OrganizationId, AuthToken);
+                    return AttachDocumentToCRM<T>(ModuleId, FilePath, OrganizationId, AuthToken, ClientId, false);
                 }
                 else
                 {

@@ -104,7 +104,7 @@ namespace ZALDENO
             Logins objLogin = DX.SelectList(new Logins() { ClientId = ClientId })[0];
             string Pwd = LoginUtilities.GetDBPassword(objLogin.Password, objLogin.PwdSalt);
             SMSUtilities.ReplaceSpecialChar_Gateway(ref Pwd);
-            string URLToken = BU.APICall("https://accounts.zoho.com/apiauthtoken/nb/create?SCOPE=" + ZohoAppDescription + "&EMAIL_ID=" + objLogin.Username + "&PASSWORD=" + Pwd, "GET");
+            string URLToken = BU.APICall(AccountsURL + "/apiauthtoken/nb/create?SCOPE=" + ZohoAppDescription + "&EMAIL_ID=" + objLogin.Username + "&PASSWORD=" + Pwd, "GET");
             if (!URLToken.Contains("RESULT=TRUE"))
             {
                 URLToken = URLToken.Substring(URLToken.IndexOf("CAUSE=") + 6);
@@ -119,7 +119,7 @@ namespace ZALDENO
 
         public static void GetZohoAccessToken(eZohoApp ZohoApp, string ZohoClientId, string ClientSecret, string GrantToken, ref string RefreshToken, ref string AccessToken, string AccountURL = "", int? ClientId = null)
         {
-            if (AccountURL.zIsNullOrEmpty()) AccountURL = "https://accounts.zoho.com";
+            if (AccountURL.zIsNullOrEmpty()) AccountURL = AccountsURL;
             HttpResponseMessage result = ZOHO.ZohoHttpClient.post(AccountURL + "/oauth/v2/token", new ZOHO.ZPara() { grant_type = "authorization_code", client_id = ZohoClientId, client_secret = ClientSecret, redirect_uri = BU.AddOnURL + "ZohoSignup.aspx", code = GrantToken });
             string Content = result.Content.ReadAsStringAsync().Result;
             if (!Content.ToLower().Contains("access_token"))
@@ -184,7 +184,7 @@ namespace ZALDENO
                 Scope = "ZohoInvoice.invoices.ALL,ZohoInvoice.contacts.ALL,ZohoInvoice.settings.ALL,ZohoInvoice.projects.ALL,ZohoInvoice.customerpayments.ALL,ZohoInvoice.estimates.Create,ZohoInvoice.estimates.UPDATE,ZohoInvoice.estimates.READ,ZohoInvoice.estimates.DELETE,ZohoInvoice.creditnotes.Create,ZohoInvoice.creditnotes.UPDATE,ZohoInvoice.creditnotes.READ,ZohoInvoice.creditnotes.DELETE,ZohoInvoice.expenses.Create,ZohoInvoice.expenses.UPDATE,ZohoInvoice.expenses.READ,ZohoInvoice.expenses.DELETE";
             HttpContext.Current.Response.Cookies[CS.ZohoApp].Value = ((int)ZohoApp).ToString();
             HttpContext.Current.Response.Cookies[CS.ZohoApp].Expires = IndianDateTime.Now.AddDays(1);
-            string zURL= "https://accounts.zoho.com/oauth/v2/auth?client_id=" + TalreviaZohoClientIdForCom + "&redirect_uri=" + BU.AddOnURL + "ZohoSignup.aspx&scope=" + Scope + "&response_type=code&access_type=offline&state=" + (int)ZohoApp + "&provider=us_zoho&redirectUrl=landing_page&redirectionType=signin&prompt=consent";
+            string zURL= AccountsURL + "/oauth/v2/auth?client_id=" + TalreviaZohoClientIdForCom + "&redirect_uri=" + BU.AddOnURL + "ZohoSignup.aspx&scope=" + Scope + "&response_type=code&access_type=offline&state=" + (int)ZohoApp + "&provider=us_zoho&redirectUrl=landing_page&redirectionType=signin&prompt=consent";
             if (IsNewTab)
             {
                 Page page = HttpContext.Current.Handler as Page;

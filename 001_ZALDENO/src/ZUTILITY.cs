@@ -35,9 +35,11 @@ namespace ZALDENO
             dynamic lstGetAnalyticData = GetList<dynamic>(para, ZAOrgId, false, "", "", 0, 5000, ZALDENO.eZohoApp.ZohoAnalyticsV2, true, ClientId);
             dynamic tempData = lstGetAnalyticData;
             int xctr = 0;
-            dynamic tempData2 = lstGetAnalyticData.data;
+            dynamic tempData2 = null;
             try
             {
+                // A failed fetch (no data) is handled by the catch below: support mail, one retry.
+                tempData2 = lstGetAnalyticData.data;
                 #region done for data sources
                 if (ZAModuleName == ZALDENO.eZAModuleName.datasources)
                     tempData2 = tempData2.dataSources;

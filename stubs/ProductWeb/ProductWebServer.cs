@@ -9,7 +9,8 @@
 //       CF=3 OrganizationId         -> objZohoOrganization {OrganizationId, OrganizationName}
 //       CF=4 AppVersion             -> IsUpdateZtoTallyApp: the latest desktop version (version.json) is newer than AppVersion
 //       CF=5 UserName, Password     -> ClientId of that user; anyone else: Success "error", "Invalid user name or password"
-//       A client gets tokens only for the Zoho apps listed for it in clients.json (eZohoApp values: 1 Zoho Books, 2 Zoho Invoice).
+//       A client gets tokens only for the Zoho apps listed for it in clients.json (eZohoApp values: 1 Books, 2 Invoice, 3 Inventory,
+//       4 CRM, 5 Analytics, 9 WorkDrive).
 //   GET  API/WhatsApp/WhatsApp.aspx?CF=4&ClientId=|OrgId=&WhatsAppStatus=&Module=&MobileNo=&FromDate=&ToDate=
 //        &FromScheduleTime=&ToScheduleTime=&FromSentTime=&ToSentTime=&PageIndex=&IsExport=True|False
 //        -> ZohoWhatsAppComm {Success, Message, lstZBWhatsAppLog:[rows]}: the rows of the organisation (OrgId) or of all the

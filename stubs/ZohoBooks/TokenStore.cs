@@ -104,6 +104,13 @@ namespace Stubs.ZohoBooks
             return Update(f => { f.access_tokens.Add(e); return e; });
         }
 
+        /// <summary>A legacy authtoken (32 hex digits, no expiry), accepted as an access token.</summary>
+        public TokenEntry IssueLegacyToken()
+        {
+            var e = new TokenEntry { token = NewToken().Substring(5, 32) };
+            return Update(f => { f.access_tokens.Add(e); return e; });
+        }
+
         /// <summary>Ends an access token's hour now, as when it runs out while a program still holds it.</summary>
         public void Expire(string token)
         {

@@ -1,4 +1,4 @@
-// Stand-in for the Zoho Books / Zoho Invoice REST API v3 and for Zoho's accounts (OAuth) token
+// Stand-in for the Zoho Books / Zoho Invoice REST API v3 (Zoho Inventory's v1 paths serve the same data) and for Zoho's accounts (OAuth) token
 // endpoint, used by tests and local runs; not the real service.
 //
 // Serves http://127.0.0.1:<port>/ :
@@ -12,9 +12,11 @@
 //   PUT    .../<module>/<id>                  -> fields merged into the document
 //   DELETE .../<module>/<id>
 //   POST   .../<module>/<id>/status/<status>  -> status changed (e.g. invoices/<id>/status/void)
+//   POST   .../<module>/<id>/submit|approve, vendorcredits/<id>/bills, bills/<id>/landedcost,
+//          contacts/<id>/statements/email, items/<id>/image   (ZohoApps.cs)
 //   POST   oauth/v2/token                     grant_type=authorization_code (client_id, client_secret, code)
 //                                             -> access_token + refresh_token; grant_type=refresh_token -> new access_token
-// Modules, list keys and singular keys: ZohoModules.cs. Both prefixes (books/v3, invoice/v3) serve the same data.
+// CRM, Analytics, WorkDrive and the legacy authtoken API: ZohoApps.cs. Modules, list keys and singular keys: ZohoModules.cs. Both prefixes (books/v3, invoice/v3) serve the same data.
 // Every API call needs "Authorization: Zoho-oauthtoken <token>" with a token from tokens.json (TokenStore.cs);
 // an unknown or expired token gets HTTP 401 {"code":57,"message":"You are not authorized to perform this operation"}.
 //
@@ -34,7 +36,7 @@ using Newtonsoft.Json.Linq;
 
 namespace Stubs.ZohoBooks
 {
-    public class ZohoBooksServer : StubServer
+    public partial class ZohoBooksServer : StubServer
     {
         ZohoStore store;
         TokenStore tokens;
@@ -64,6 +66,9 @@ namespace Stubs.ZohoBooks
             public string Body = "";
             public string ContentType = "";
             public string Token;
+            public System.Collections.Specialized.NameValueCollection Headers;
+
+            public string Header(string name) { return Headers == null ? null : Headers[name]; }
 
             public string Q(string name)
             {
@@ -83,6 +88,7 @@ namespace Stubs.ZohoBooks
         {
             public int Status = 200;
             public JObject Json;
+            public string Text;          // a plain-text answer (the legacy authtoken API) instead of Json
         }
 
         static void ParsePairs(string text, Dictionary<string, string> into)
@@ -95,7 +101,7 @@ namespace Stubs.ZohoBooks
             Answer a;
             try
             {
-                var r = new Request { Method = ctx.Request.HttpMethod.ToUpperInvariant() };
+                var r = new Request { Method = ctx.Request.HttpMethod.ToUpperInvariant(), Headers = ctx.Request.Headers };
                 string raw = ctx.Request.RawUrl ?? "/";
                 int q = raw.IndexOf('?');
                 string path = q < 0 ? raw : raw.Substring(0, q);
@@ -117,9 +123,9 @@ namespace Stubs.ZohoBooks
             }
             try
             {
-                byte[] bytes = Encoding.UTF8.GetBytes(a.Json.ToString(Formatting.None));
+                byte[] bytes = Encoding.UTF8.GetBytes(a.Text ?? a.Json.ToString(Formatting.None));
                 ctx.Response.StatusCode = a.Status;
-                ctx.Response.ContentType = "application/json;charset=UTF-8";
+                ctx.Response.ContentType = a.Text != null ? "text/plain;charset=UTF-8" : "application/json;charset=UTF-8";
                 ctx.Response.ContentLength64 = bytes.Length;
                 ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
                 ctx.Response.OutputStream.Close();
@@ -139,6 +145,8 @@ namespace Stubs.ZohoBooks
                 string v = part.Substring(start + 4);
                 if (v.EndsWith("\r\n")) v = v.Substring(0, v.Length - 2);
                 r.Form[name.Groups[1].Value] = v;
+                var file = Regex.Match(part, "filename=\"?([^\";\r\n]+)\"?");
+                if (file.Success) r.Form[name.Groups[1].Value + ".filename"] = file.Groups[1].Value;
             }
         }
 
@@ -158,12 +166,22 @@ namespace Stubs.ZohoBooks
 
         Answer Route(Request r)
         {
+            // The accounts server of a data centre: accounts.zoho.<dc>/... (no prefix: any data centre).
+            string dc = null;
+            if (r.Segments.Length > 0 && r.Segments[0].StartsWith("accounts.zoho.", StringComparison.OrdinalIgnoreCase))
+            {
+                dc = r.Segments[0].Substring("accounts.zoho.".Length).ToLowerInvariant();
+                r.Segments = r.Segments.Skip(1).ToArray();
+            }
             var s = r.Segments;
             if (s.Length == 3 && s[0].Equals("oauth", StringComparison.OrdinalIgnoreCase) && s[1].Equals("v2", StringComparison.OrdinalIgnoreCase) && s[2].Equals("token", StringComparison.OrdinalIgnoreCase))
-                return r.Method == "POST" ? OAuthToken(r) : Error(405, 5, "Invalid URL Passed");
+                return r.Method == "POST" ? OAuthToken(r, dc) : Error(405, 5, "Invalid URL Passed");
+            Answer other = RouteApps(r);
+            if (other != null) return other;
 
             int skip;
             if (s.Length >= 2 && (s[0].Equals("books", StringComparison.OrdinalIgnoreCase) || s[0].Equals("invoice", StringComparison.OrdinalIgnoreCase)) && s[1].Equals("v3", StringComparison.OrdinalIgnoreCase)) skip = 2;
+            else if (s.Length >= 2 && s[0].Equals("inventory", StringComparison.OrdinalIgnoreCase) && s[1].Equals("v1", StringComparison.OrdinalIgnoreCase)) skip = 2;
             else return Error(404, 5, "Invalid URL Passed");
 
             string[] rest;
@@ -184,6 +202,7 @@ namespace Stubs.ZohoBooks
                 if (rest.Length == 1 && r.Method == "PUT") return Update(r, orgId, module, rest[0]);
                 if (rest.Length == 1 && r.Method == "DELETE") return Delete(orgId, module, rest[0]);
                 if (rest.Length == 3 && r.Method == "POST" && rest[1].Equals("status", StringComparison.OrdinalIgnoreCase)) return ChangeStatus(orgId, module, rest[0], rest[2]);
+                if (rest.Length >= 2 && r.Method == "POST") return BooksAction(r, orgId, module, rest[0], string.Join("/", rest.Skip(1)).ToLowerInvariant());
                 return Error(404, 5, "Invalid URL Passed");
             }
         }
@@ -546,7 +565,7 @@ namespace Stubs.ZohoBooks
 
         #region accounts (OAuth) stand-in
 
-        Answer OAuthToken(Request r)
+        Answer OAuthToken(Request r, string dc)
         {
             string grant = r.QF("grant_type"), clientId = r.QF("client_id"), secret = r.QF("client_secret");
             var oauthFile = Path.Combine(dataDir, "oauth.json");
@@ -557,7 +576,9 @@ namespace Stubs.ZohoBooks
             if (grant == "authorization_code")
             {
                 string code = r.QF("code");
-                bool known = client["codes"] is JArray && ((JArray)client["codes"]).Any(c => Str(c) == code);
+                // A code is good only at the accounts server of the data centre that issued it (codes: zoho.com, in_codes: zoho.in).
+                bool known = (dc != "in" && client["codes"] is JArray && ((JArray)client["codes"]).Any(c => Str(c) == code))
+                    || (dc != "com" && client["in_codes"] is JArray && ((JArray)client["in_codes"]).Any(c => Str(c) == code));
                 if (!known || !tokens.UseCode(code)) return new Answer { Json = new JObject { ["error"] = "invalid_code" } };
                 var access = tokens.IssueAccessToken(null, null, clientId);
                 var refresh = tokens.IssueRefreshToken(null, null, clientId);
