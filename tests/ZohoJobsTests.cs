@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Net.Http;
+using System.Web;
 using Newtonsoft.Json.Linq;
 using Xunit;
 using ZALDENO;
@@ -27,6 +29,21 @@ namespace Tests
             string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + "_" + name);
             File.WriteAllText(path, text);
             return path;
+        }
+
+        /// <summary>In the web application (its own domain): points the library at the stand-ins named in the request's query.</summary>
+        static System.Collections.Specialized.NameValueCollection PointAtHosts()
+        {
+            var q = HttpContext.Current.Request.QueryString;
+            ZohoAPI.BaseURL = ZU.BooksWebURL = q["zoho"];
+            ZU.AccountsURL = q["zoho"] + "accounts.zoho.com";
+            BU.AddOnURL = BU.SiteURL = q["web"];
+            return q;
+        }
+
+        static string HostsQuery(string more = "")
+        {
+            return "zoho=" + Uri.EscapeDataString(ZohoAPI.BaseURL) + "&web=" + Uri.EscapeDataString(BU.AddOnURL) + more;
         }
 
         [Fact]
@@ -59,6 +76,30 @@ namespace Tests
                 refresh = access = "";
                 ZU.GetZohoAccessToken(eZohoApp.ZohoBooks, ZU.TalreviaZohoClientIdForCom, ZU.TalreviaClientSecretForCom, "1000.7c1e0a52d3b94f0e.incode01", ref refresh, ref access);
                 Assert.Equal("", access + refresh);
+            }
+        }
+
+        [Fact]
+        public void TheConsentRedirectLeadsToAGrantCodeThatGivesTokens()
+        {
+            using (var hosts = new Hosts(tally: false))
+            {
+                WebResult page = Web.Run(() => { PointAtHosts(); ZU.RedirectURLForAccessCredencial(eZohoApp.ZohoCRM); return null; }, query: HostsQuery());
+                Assert.Equal(302, page.Status);
+                Assert.Contains(page.SetCookies, c => c.StartsWith("ZohoApp=4"));
+                string consent = page.Headers["Location"];
+                Assert.StartsWith(ZohoAPI.BaseURL + "accounts.zoho.com/oauth/v2/auth?client_id=YOUR_CLIENT_ID&redirect_uri=" + BU.AddOnURL + "ZohoSignup.aspx&scope=ZohoCRM.users.all,", consent);
+                // The accounts server sends the browser back to the site with a code; the site exchanges it for tokens.
+                Uri back = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false }).GetAsync(consent).Result.Headers.Location;
+                Assert.Equal(BU.AddOnURL + "ZohoSignup.aspx", back.GetLeftPart(UriPartial.Path));
+                Assert.Equal("4", HttpUtility.ParseQueryString(back.Query)["state"]);
+                ZU.AccountsURL = ZohoAPI.BaseURL + "accounts.zoho.com";
+                string refresh = "", access = "";
+                ZU.GetZohoAccessToken(eZohoApp.ZohoCRM, ZU.TalreviaZohoClientIdForCom, ZU.TalreviaClientSecretForCom, HttpUtility.ParseQueryString(back.Query)["code"], ref refresh, ref access);
+                Assert.True(hosts.Zoho.Tokens.IsValidAccessToken(access));
+                // Asked for a new tab, the page opens the consent page in a new window.
+                Assert.Contains("OpenNewWindow('" + ZohoAPI.BaseURL + "accounts.zoho.com/oauth/v2/auth?client_id=YOUR_CLIENT_ID",
+                    Web.Run(() => { PointAtHosts(); ZU.RedirectURLForAccessCredencial(eZohoApp.ZohoBooks, true); return null; }, query: HostsQuery()).Body);
             }
         }
 
@@ -167,6 +208,48 @@ namespace Tests
             Assert.Equal("1307012000001669031", ZU.GetItemCustomView("665961181", eItemCustomView.GroupNumberAssigned));
             Assert.Equal("123456789132456", ZU.GetItemCustomView(Org, eItemCustomView.NoSKUGenerated));
             Assert.Equal("1598569000003936204", ZU.GetSalesOrderCustomView(101, eSalesOrderCustomView.OpenOrPartiallyInvoiced));
+        }
+
+        [Fact]
+        public void ItemDocumentsAreDownloadedIntoTheSitesTempFolder()
+        {
+            using (var hosts = new Hosts(tally: false))
+            {
+                // With an OAuth token (in the header) and with a legacy token (40 characters or less, in the query).
+                foreach (string token in new[] { ZU.GetAuthToken(eZohoApp.ZohoBooks, 101), hosts.Zoho.Tokens.IssueLegacyToken().token })
+                {
+                    var files = (List<string>)Web.Run(() =>
+                    {
+                        var q = PointAtHosts();
+                        return ZU.GetItemFiles(ZU.Get<LineItem>("460000000060001", q["org"], AuthToken: q["token"], ClientId: 101), q["org"], q["token"], 101);
+                    }, query: HostsQuery("&org=" + Org + "&token=" + token)).Value;
+                    Assert.StartsWith("%PDF-1.4", File.ReadAllText(files.Single()));
+                }
+            }
+        }
+
+        [Fact]
+        public void EnvelopesTakeTheContactsAddressAndTheDocumentsAddressIds()
+        {
+            using (new Hosts(tally: false))
+            {
+                // The ids of an invoice's addresses among its customer's, and a payment made's vendor addresses.
+                DataTable dt = new DataTable();
+                string contact = "", bill = "", ship = "", caption = "";
+                var addresses = new List<Address>();
+                ZU.GetModuleWiseAddressForEnvelop(false, eModule.invoices, "460000000070002", Org, 101, ref dt, ref contact, ref bill, ref ship, ref caption, ref addresses);
+                Assert.Equal("460000000020002 460000000021003 460000000021003", contact + " " + bill + " " + ship);   // it ships to the billing address: the first match
+                Assert.Equal("<b>Customer:</b> Karnataka Retail Stores, <b>Invoice#:</b> INV-000002", caption);
+                ZU.GetModuleWiseAddressForEnvelop(false, eModule.paymentsmade, "460000000074001", Org, 101, ref dt, ref contact, ref bill, ref ship, ref caption, ref addresses);
+                Assert.Equal("460000000020003 460000000021005 460000000021006", contact + " " + bill + " " + ship);
+                ZU.GetModuleWiseAddressForEnvelop(true, eModule.invoices, "460000000070002", Org, 101, ref dt, ref contact, ref bill, ref ship, ref caption, ref addresses);
+                Assert.Equal("INV-000002", dt.Rows[0]["Inv_invoice_number"]);
+                Assert.Equal("12 Park Road, Pune", "12 Park Road , , Pune".SetCorrectAddress());
+
+                // In a request any client but two opens the page that loads the envelope.
+                Assert.Contains("OpenNewWindow('ZBPrintEnvelope.aspx?ContactId=460000000020001&OrganizationId=60001234567');",
+                    Web.Run(() => { ZU.PrintEnvelope("460000000020001", PointAtHosts()["org"], "test"); return null; }, query: HostsQuery("&org=" + Org), clientId: 101).Body);
+            }
         }
 
         [Fact]

@@ -465,6 +465,10 @@ namespace ZALDENO
         /// </summary>
         public static string AccountsURL = "https://accounts.zoho.com";
         /// <summary>
+        /// Zoho Books' web host, where item documents and images are downloaded from (zoho.in for India).
+        /// </summary>
+        public static string BooksWebURL = "https://books.zoho.com/";
+        /// <summary>
         /// Local caches are shared across callers and hold whatever was last loaded into them.
         /// </summary>
         public static List<ChartOfAccount> lstChartOfAccountLocal = new List<ChartOfAccount>();

@@ -48,7 +48,7 @@ namespace ZALDENO
             {
                 foreach (Document objDocument in objItem.documents)
                 {
-                    string FileUrl = "https://books.zoho.com/DocTemplates_ItemImage_" + objDocument.document_id + ".zbfs?organization_id=" + OrgId;
+                    string FileUrl = BooksWebURL + "DocTemplates_ItemImage_" + objDocument.document_id + ".zbfs?organization_id=" + OrgId;
                     string ZipFile = System.Web.HttpContext.Current.Server.MapPath(BU.GettempDownloadPath() + "/DocTemplates_ItemImage_" + objDocument.document_id + "." + objDocument.file_type);
                     // The token length picks the transport. Tokens longer than 40 characters go
                     // through GetFileResponseData. Shorter ones are sent as an authtoken query
@@ -152,7 +152,7 @@ namespace ZALDENO
                     }
                     else
                     {
-                        MapPath = "https://books.zoho.com/DocTemplates_ItemImage_" + ImageDocumentId + ".zbfs?organization_id=" + OrgId;
+                        MapPath = BooksWebURL + "DocTemplates_ItemImage_" + ImageDocumentId + ".zbfs?organization_id=" + OrgId;
                         // An OrgId longer than 9 characters switches the host to the .in domain.
                         // Shorter or empty ids keep .com.
                         if (!Validation.zIsNullOrEmpty(OrgId) && OrgId.Length > 9) MapPath = MapPath.Replace("zoho.com", "zoho.in");

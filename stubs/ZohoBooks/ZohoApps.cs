@@ -1,5 +1,5 @@
-// Stand-in for Zoho CRM, Zoho Analytics (API v1 and v2), Zoho WorkDrive and Zoho accounts' legacy authtoken API, used by
-// tests and local runs; not the real services. Served beside the Books API (ZohoBooksServer.cs) on the same port:
+// Stand-in for Zoho CRM, Zoho Analytics (API v1 and v2), Zoho WorkDrive, Zoho accounts' consent page and legacy authtoken API
+// and a few more Books calls, used by tests and local runs; not the real services. Served beside the Books API (ZohoBooksServer.cs) on the same port:
 //   crm/v2/<Module>[/search?criteria=(Field:equals:value)]?page=&per_page=   -> {"data":[...],"info":{page,per_page,count,more_records}}
 //          (200 a page at most); GET <Module>/<id>; POST/PUT <Module>[/<id>] {"data":[{..}]}; DELETE <Module>/<id>;
 //          POST <Module>/actions/add_tags|remove_tags?ids=&tag_names=; POST <Module>/<id>/Attachments (multipart "file")
@@ -17,7 +17,10 @@
 //          POST upload?filename=&parent_id=&override-name-exist= (multipart "content"). Data: data/workdrive/files.json.
 //   apiauthtoken/nb/create?SCOPE=&EMAIL_ID=&PASSWORD=   (accounts, legacy) -> text AUTHTOKEN=..\nRESULT=TRUE, or CAUSE=..\nRESULT=FALSE
 //          Users: data/accounts.json [{email, password}].
-// Every call but the legacy one needs a token of tokens.json (TokenStore.cs). What is posted is kept in memory only.
+//   GET oauth/v2/auth?client_id=&redirect_uri=&scope=&response_type=code&state=   (accounts, consent) -> 302 to redirect_uri?state=&code=
+//   GET contacts/<id>/address (Books) -> the contact's addresses; GET DocTemplates_ItemImage_<document id>.zbfs?organization_id=
+//          (Books web host) -> an item's document or image from data/<org>/documents/
+// Every call but the accounts' ones needs a token of tokens.json (TokenStore.cs). What is posted is kept in memory only.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -416,6 +419,56 @@ namespace Stubs.ZohoBooks
                 return Ok("The item image has been uploaded.");
             }
             return Error(404, 5, "Invalid URL Passed");
+        }
+
+        readonly Dictionary<string, Tuple<string, string>> issuedCodes = new Dictionary<string, Tuple<string, string>>();
+
+        /// <summary>The consent page (GET oauth/v2/auth): the user agrees at once; the browser is sent back to redirect_uri with a
+        /// new code, good at this data centre's accounts server only.</summary>
+        Answer OAuthConsent(Request r, string dc)
+        {
+            string clientId = r.Q("client_id"), redirect = r.Q("redirect_uri");
+            if (OAuthClient(clientId) == null) return Json(400, new JObject { ["error"] = "invalid_client" });
+            if (string.IsNullOrEmpty(redirect) || string.IsNullOrEmpty(r.Q("scope")) || r.Q("response_type") != "code") return Json(400, new JObject { ["error"] = "invalid_request" });
+            string code = "1000." + TokenStore.NewToken().Substring(5, 32);
+            lock (issuedCodes) issuedCodes[code] = Tuple.Create(clientId, dc ?? "com");
+            return new Answer { Status = 302, Json = new JObject(), Location = redirect + (redirect.Contains("?") ? "&" : "?") + "state=" + Uri.EscapeDataString(r.Q("state") ?? "")
+                + "&code=" + code + "&location=" + (dc == "in" ? "in" : "us") + "&accounts-server=" + Uri.EscapeDataString("https://accounts.zoho." + (dc ?? "com")) };
+        }
+
+        bool IssuedCode(string code, string clientId, string dc)
+        {
+            Tuple<string, string> issued;
+            lock (issuedCodes) return code != null && issuedCodes.TryGetValue(code, out issued) && issued.Item1 == clientId && (dc == null || dc == issued.Item2);
+        }
+
+        /// <summary>Contacts/&lt;id&gt;/address: the billing and shipping addresses and the other addresses of the contact.</summary>
+        Answer ContactAddresses(string orgId, ZohoModule m, string id)
+        {
+            var d = Find(orgId, m, id);
+            if (d == null) return NotFound(m);
+            var list = new JArray(new[] { d["billing_address"], d["shipping_address"] }.OfType<JObject>().Concat((d["addresses"] as JArray ?? new JArray()).OfType<JObject>()).Select(a => a.DeepClone()));
+            return Ok("success", "addresses", list);
+        }
+
+        /// <summary>An item's document or image file (DocTemplates_ItemImage_&lt;document id&gt;.zbfs?organization_id=, token in the
+        /// header or as authtoken): data/&lt;organization_id&gt;/documents/&lt;document id&gt;.&lt;file type&gt;.</summary>
+        Answer ItemDocument(Request r)
+        {
+            if (!tokens.IsValidAccessToken(r.Token ?? r.Q("authtoken"))) return Error(401, 57, "You are not authorized to perform this operation");
+            string orgId = r.Q("organization_id"), docId = r.Segments[0].Substring("DocTemplates_ItemImage_".Length).Replace(".zbfs", "");
+            JObject doc;
+            lock (store.Sync)
+            {
+                if (!store.IsOrganization(orgId)) return Error(400, 2, "Invalid value passed for organization_id");
+                // An item's documents, or its image (image_document_id, image_name, image_type).
+                doc = store.Docs(orgId, "items").SelectMany(i => (i["documents"] as JArray ?? new JArray()).OfType<JObject>()
+                    .Concat(new[] { new JObject { ["document_id"] = i["image_document_id"], ["file_name"] = i["image_name"], ["file_type"] = i["image_type"] } }))
+                    .FirstOrDefault(x => Str(x["document_id"]) == docId);
+            }
+            string path = doc == null ? null : Path.Combine(dataDir, orgId, "documents", docId + "." + Str(doc["file_type"]));
+            if (path == null || !File.Exists(path)) return Error(404, 1002, "The document does not exist.");
+            return new Answer { File = File.ReadAllBytes(path), FileName = Str(doc["file_name"]) };
         }
 
         /// <summary>Zoho accounts' legacy authtoken: a new token for a known user and password (it never expires).</summary>

@@ -89,6 +89,8 @@ namespace Stubs.ZohoBooks
             public int Status = 200;
             public JObject Json;
             public string Text;          // a plain-text answer (the legacy authtoken API) instead of Json
+            public byte[] File;          // a file (with its FileName) instead of Json
+            public string FileName, Location;
         }
 
         static void ParsePairs(string text, Dictionary<string, string> into)
@@ -123,9 +125,11 @@ namespace Stubs.ZohoBooks
             }
             try
             {
-                byte[] bytes = Encoding.UTF8.GetBytes(a.Text ?? a.Json.ToString(Formatting.None));
+                byte[] bytes = a.File ?? Encoding.UTF8.GetBytes(a.Text ?? (a.Json == null ? "" : a.Json.ToString(Formatting.None)));
                 ctx.Response.StatusCode = a.Status;
-                ctx.Response.ContentType = a.Text != null ? "text/plain;charset=UTF-8" : "application/json;charset=UTF-8";
+                ctx.Response.ContentType = a.File != null ? "application/octet-stream" : a.Text != null ? "text/plain;charset=UTF-8" : "application/json;charset=UTF-8";
+                if (a.FileName != null) ctx.Response.AddHeader("Content-Disposition", "attachment; filename=\"" + a.FileName + "\"");
+                if (a.Location != null) ctx.Response.RedirectLocation = a.Location;
                 ctx.Response.ContentLength64 = bytes.Length;
                 ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
                 ctx.Response.OutputStream.Close();
@@ -176,12 +180,14 @@ namespace Stubs.ZohoBooks
             var s = r.Segments;
             if (s.Length == 3 && s[0].Equals("oauth", StringComparison.OrdinalIgnoreCase) && s[1].Equals("v2", StringComparison.OrdinalIgnoreCase) && s[2].Equals("token", StringComparison.OrdinalIgnoreCase))
                 return r.Method == "POST" ? OAuthToken(r, dc) : Error(405, 5, "Invalid URL Passed");
+            if (s.Length == 3 && s[0].Equals("oauth", StringComparison.OrdinalIgnoreCase) && s[2].Equals("auth", StringComparison.OrdinalIgnoreCase)) return OAuthConsent(r, dc);
             Answer other = RouteApps(r);
             if (other != null) return other;
 
             int skip;
             if (s.Length >= 2 && (s[0].Equals("books", StringComparison.OrdinalIgnoreCase) || s[0].Equals("invoice", StringComparison.OrdinalIgnoreCase)) && s[1].Equals("v3", StringComparison.OrdinalIgnoreCase)) skip = 2;
             else if (s.Length >= 2 && s[0].Equals("inventory", StringComparison.OrdinalIgnoreCase) && s[1].Equals("v1", StringComparison.OrdinalIgnoreCase)) skip = 2;
+            else if (s.Length == 1 && s[0].StartsWith("DocTemplates_ItemImage_", StringComparison.OrdinalIgnoreCase)) return ItemDocument(r);
             else return Error(404, 5, "Invalid URL Passed");
 
             string[] rest;
@@ -199,6 +205,7 @@ namespace Stubs.ZohoBooks
                 if (rest.Length == 0 && r.Method == "GET") return List(r, orgId, module);
                 if (rest.Length == 0 && r.Method == "POST") return Create(r, orgId, module);
                 if (rest.Length == 1 && r.Method == "GET") return ById(orgId, module, rest[0]);
+                if (rest.Length == 2 && r.Method == "GET" && module.File == "contacts" && rest[1] == "address") return ContactAddresses(orgId, module, rest[0]);
                 if (rest.Length == 1 && r.Method == "PUT") return Update(r, orgId, module, rest[0]);
                 if (rest.Length == 1 && r.Method == "DELETE") return Delete(orgId, module, rest[0]);
                 if (rest.Length == 3 && r.Method == "POST" && rest[1].Equals("status", StringComparison.OrdinalIgnoreCase)) return ChangeStatus(orgId, module, rest[0], rest[2]);
@@ -565,12 +572,17 @@ namespace Stubs.ZohoBooks
 
         #region accounts (OAuth) stand-in
 
+        JObject OAuthClient(string clientId)
+        {
+            var oauthFile = Path.Combine(dataDir, "oauth.json");
+            var clients = File.Exists(oauthFile) ? (JArray)ZohoStore.ParseJson(File.ReadAllText(oauthFile))["clients"] : new JArray();
+            return clients.OfType<JObject>().FirstOrDefault(c => Str(c["client_id"]) == clientId);
+        }
+
         Answer OAuthToken(Request r, string dc)
         {
             string grant = r.QF("grant_type"), clientId = r.QF("client_id"), secret = r.QF("client_secret");
-            var oauthFile = Path.Combine(dataDir, "oauth.json");
-            var clients = File.Exists(oauthFile) ? (JArray)ZohoStore.ParseJson(File.ReadAllText(oauthFile))["clients"] : new JArray();
-            var client = clients.OfType<JObject>().FirstOrDefault(c => Str(c["client_id"]) == clientId);
+            var client = OAuthClient(clientId);
             if (client == null || Str(client["client_secret"]) != secret) return new Answer { Json = new JObject { ["error"] = "invalid_client" } };
 
             if (grant == "authorization_code")
@@ -578,7 +590,8 @@ namespace Stubs.ZohoBooks
                 string code = r.QF("code");
                 // A code is good only at the accounts server of the data centre that issued it (codes: zoho.com, in_codes: zoho.in).
                 bool known = (dc != "in" && client["codes"] is JArray && ((JArray)client["codes"]).Any(c => Str(c) == code))
-                    || (dc != "com" && client["in_codes"] is JArray && ((JArray)client["in_codes"]).Any(c => Str(c) == code));
+                    || (dc != "com" && client["in_codes"] is JArray && ((JArray)client["in_codes"]).Any(c => Str(c) == code))
+                    || IssuedCode(code, clientId, dc);
                 if (!known || !tokens.UseCode(code)) return new Answer { Json = new JObject { ["error"] = "invalid_code" } };
                 var access = tokens.IssueAccessToken(null, null, clientId);
                 var refresh = tokens.IssueRefreshToken(null, null, clientId);

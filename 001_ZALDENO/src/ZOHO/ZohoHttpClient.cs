@@ -60,7 +60,7 @@ namespace ZALDENO.ZOHO
 		}
 
 		/// <summary>
-		/// The ZPara members that are Zoho parameters (lower-case names), set ones only, as
+		/// The ZPara members that are Zoho parameters (lower-case names), set (non-empty) ones only, as
 		/// name/value texts. authtoken (a header) and lstWAFilePath (stored data) are not
 		/// parameters; the WorkDrive paging members take Zoho's names page[limit] and
 		/// page[offset].
@@ -74,7 +74,7 @@ namespace ZALDENO.ZOHO
 				string Name = Prop.Name;
 				if (!char.IsLower(Name[0]) || Name == "authtoken" || Name == "lstWAFilePath") continue;
 				object Value = Prop.GetValue(objZPara, null);
-				if (Value == null) continue;
+				if (Value == null || Value as string == "") continue;
 				if (Name == "page_limit_wd") Name = "page[limit]";
 				else if (Name == "page_offset_wd") Name = "page[offset]";
 				string Text;
