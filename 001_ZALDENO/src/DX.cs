@@ -125,7 +125,7 @@ namespace ZALDENO
             new ZALDENO.SMSSubscriptionPaymentDetailLog()
             {
                 SMSSubscriptionId = obj.SMSSubscriptionId,
-                SMSSubscriptionPaymentDetailId = obj.SMSSubscriptionPaymentDetailId,
+                SMSSubscriptionPaymentDetailId = SMSSubscriptionPaymentDetailId,
                 SMSRate = obj.SMSRate,
                 DiscountAmount = obj.DiscountAmount,
                 IsPaymentReceive = obj.IsPaymentReceive,
