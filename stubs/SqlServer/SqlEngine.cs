@@ -3,6 +3,8 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.IO;
+using System.Text.RegularExpressions;
 using Mono.Data.Sqlite;
 
 namespace Stubs.SqlServer
@@ -36,7 +38,7 @@ namespace Stubs.SqlServer
     }
 
     /// <summary>One client connection's session on the database file.</summary>
-    public sealed class SqlEngine : IDisposable
+    public sealed partial class SqlEngine : IDisposable
     {
         private readonly SqliteConnection db;
 
@@ -44,12 +46,23 @@ namespace Stubs.SqlServer
         {
             db = new SqliteConnection("Data Source=" + dbFile);
             db.Open();
+            using (var c = db.CreateCommand()) { c.CommandText = "PRAGMA busy_timeout = 30000"; c.ExecuteNonQuery(); }
         }
 
         /// <summary>Makes the database file from the T-SQL schema file when it does not exist yet.</summary>
         public static void CreateDatabase(string dbFile, string schemaFile)
         {
-            throw new NotImplementedException();
+            if (File.Exists(dbFile))
+                return;
+            string tmp = dbFile + ".new";
+            File.Delete(tmp);
+            using (var e = new SqlEngine(tmp))
+            {
+                foreach (string batch in Regex.Split(File.ReadAllText(schemaFile), @"^\s*GO\s*$", RegexOptions.Multiline | RegexOptions.IgnoreCase))
+                    e.Execute(batch, new List<SqlParam>());
+                using (var c = e.db.CreateCommand()) { c.CommandText = "PRAGMA journal_mode = WAL"; c.ExecuteNonQuery(); }
+            }
+            File.Move(tmp, dbFile);
         }
 
         /// <summary>
@@ -58,7 +71,40 @@ namespace Stubs.SqlServer
         /// </summary>
         public List<SqlResult> Execute(string batch, IList<SqlParam> parameters)
         {
-            throw new NotImplementedException();
+            var vars = new Dictionary<string, Var>(StringComparer.OrdinalIgnoreCase);
+            foreach (var p in parameters)
+                vars[p.Name.TrimStart('@')] = new Var { Value = Store(p.Value) };
+            var results = new List<SqlResult>();
+            var run = new Run { Vars = vars, Results = results };
+            try
+            {
+                var toks = TSql.Tokenize(batch);
+                int pos = 0;
+                var prog = new List<Node>();
+                while (pos < toks.Count)
+                {
+                    var n = ParseStatement(toks, ref pos);
+                    if (n != null) prog.Add(n);
+                }
+                RunBlock(prog, run);
+            }
+            catch (SqliteException e)
+            {
+                throw new SqlEngineException(e.Message.Replace("\r\n", " ") + (run.Statement == null ? "" : " (statement: " + Short(run.Statement) + ")"), 50000);
+            }
+            finally
+            {
+                TFn.Failure = null;
+                foreach (string t in run.Temps)
+                {
+                    Exec("DROP TABLE IF EXISTS temp.\"" + t + "\"", null);
+                    temps.Remove(t);
+                }
+            }
+            foreach (var p in parameters)
+                if (p.IsOutput && vars.TryGetValue(p.Name.TrimStart('@'), out var v))
+                    p.Value = Output(v.Value, p.Value);
+            return results;
         }
 
         public void Dispose() => db.Dispose();
