@@ -103,7 +103,10 @@ CREATE TABLE Address
     Pincode   INT,
     CityId    INT,
     StateId   INT,
-    CountryId INT
+    CountryId INT,
+    AreaId    INT,
+    Latitude  FLOAT,
+    Longitude FLOAT
 );
 
 CREATE TABLE ClientAuthority
