@@ -139,6 +139,8 @@ namespace Stubs.SqlServer
                 else if (d.Equals("INTEGER", StringComparison.OrdinalIgnoreCase)) ty = IdentityType(res.Columns[i]);
                 else if (hints.TryGetValue(res.Columns[i], out var h)) ty = h;
                 decl.Add(ty);
+                // An expression without a name has none in SQL Server either.
+                if (d.Length == 0 && res.Columns[i].IndexOfAny(new[] { ' ', '(' }) >= 0) res.Columns[i] = "";
                 res.Types.Add(ty != null ? ClrOf(ty) : Infer(raw.Select(x => x[i])));
             }
             var scales = decl.Select(ScaleOf).ToList();
@@ -250,9 +252,48 @@ namespace Stubs.SqlServer
             return h;
         }
 
+        static readonly string[] Precedence = { "datetime", "float", "real", "decimal", "money", "bigint", "int", "smallint", "tinyint", "bit", "nvarchar", "varchar" };
+
+        static string Highest(IEnumerable<string> types)
+        {
+            var ts = types.ToList();
+            if (ts.Count == 0 || ts.Any(x => x == null)) return null;
+            return ts.OrderBy(x => { int i = Array.IndexOf(Precedence, x.Split('(')[0]); return i < 0 ? Precedence.Length : i; }).First();
+        }
+
         string ExprType(List<Tok> e)
         {
             if (e.Count == 0) return null;
+            if (e[0].Is("CASE") && e[e.Count - 1].Is("END"))
+            {
+                // The branches' type of highest precedence, as SQL Server types a CASE.
+                var branches = new List<string>(); int d = 0, cs = 0, b = -1;
+                for (int i = 1; i < e.Count; i++)
+                {
+                    var k = e[i];
+                    bool top = d == 0 && cs == 0;
+                    if (top && (k.Is("WHEN") || k.Is("THEN") || k.Is("ELSE") || (k.Is("END") && i == e.Count - 1)))
+                    {
+                        if (b >= 0) { var br = e.GetRange(b, i - b); if (!(br.Count == 1 && br[0].Is("NULL"))) branches.Add(ExprType(br)); }
+                        b = k.Is("THEN") || k.Is("ELSE") ? i + 1 : -1;
+                        continue;
+                    }
+                    if (k.K == TK.LP) d++; else if (k.K == TK.RP) d--; else if (k.Is("CASE")) cs++; else if (k.Is("END")) cs--;
+                }
+                return Highest(branches);
+            }
+            {
+                // Arithmetic: the operands' type of highest precedence.
+                var ops = new List<List<Tok>>(); var cur = new List<Tok>(); int d = 0;
+                foreach (var k in e)
+                {
+                    if (k.K == TK.LP) d++; else if (k.K == TK.RP) d--;
+                    if (d == 0 && k.K == TK.Op && "+-*/%".Contains(k.T) && cur.Count > 0) { ops.Add(cur); cur = new List<Tok>(); continue; }
+                    cur.Add(k);
+                }
+                ops.Add(cur);
+                if (ops.Count > 1) return Highest(ops.Select(ExprType));
+            }
             if (e.Count == 1)
                 return e[0].K == TK.Str ? "varchar(max)" : e[0].K == TK.Num ? (e[0].T.Contains(".") ? "decimal(18," + (e[0].T.Length - e[0].T.IndexOf('.') - 1) + ")" : "int")
                     : e[0].K == TK.Word || e[0].K == TK.Quoted ? ColumnType(null, e[0].T) : null;
