@@ -492,6 +492,15 @@ namespace Stubs.SqlServer
             else
             {
                 catalog = null;
+                // A date written as other text (a literal in a statement) is stored in the sortable form too.
+                foreach (var dc in cols.Where(x => x.Key != identity && ClrOf(x.Value) == typeof(DateTime)))
+                {
+                    string q = "\"" + dc.Key + "\"", tn = "\"" + name + "\"";
+                    string when = " WHEN NEW." + q + " IS NOT NULL AND NEW." + q + " NOT GLOB '[0-9][0-9][0-9][0-9]-[0-9][0-9]-[0-9][0-9] [0-9][0-9]:[0-9][0-9]:[0-9][0-9].[0-9][0-9][0-9]'"
+                        + " BEGIN UPDATE " + tn + " SET " + q + " = tsql_convert('datetime', NEW." + q + ") WHERE rowid = NEW.rowid; END";
+                    Exec("CREATE TRIGGER \"tsql_" + name + "_" + dc.Key + "_i\" AFTER INSERT ON " + tn + when, run);
+                    Exec("CREATE TRIGGER \"tsql_" + name + "_" + dc.Key + "_u\" AFTER UPDATE OF " + q + " ON " + tn + when, run);
+                }
                 // The identity column's T-SQL type is kept here: SQLite needs INTEGER for a rowid alias.
                 Exec("CREATE TABLE IF NOT EXISTS tsql_identity (tbl TEXT PRIMARY KEY, col TEXT, type TEXT)", run);
                 if (identity != null)
