@@ -170,13 +170,55 @@ namespace Stubs.SqlServer
                     if (v == null) throw new SqlEngineException("The stand-in does not support " + k.T + ".", 50000);
                     t[i] = new Tok(TK.Raw, v);
                 }
-                else if (k.Is("APPLY")) throw new SqlEngineException("The stand-in does not support CROSS/OUTER APPLY.", 50000);
             }
+            Apply(t);
             FunctionRewrites(t);
             TopToLimit(t);
             ForXmlPath(t);
             AliasEquals(t);
             return PlusChains(t);
+        }
+
+        /// <summary>
+        /// CROSS|OUTER APPLY (SELECT [TOP n] ... FROM T [a] ...) alias -> [LEFT] JOIN T alias ON alias.rowid IN
+        /// (SELECT rowid FROM T [a] ...): the shape where the applied query reads one table.
+        /// </summary>
+        static void Apply(List<Tok> t)
+        {
+            for (int i = 0; i + 1 < t.Count; i++)
+            {
+                if (!t[i + 1].Is("APPLY")) continue;
+                bool outer = t[i].Is("OUTER");
+                if (!outer && !t[i].Is("CROSS")) throw new SqlEngineException("Incorrect syntax near APPLY.", 102);
+                if (i + 3 >= t.Count || t[i + 2].K != TK.LP || !t[i + 3].Is("SELECT"))
+                    throw new SqlEngineException("The stand-in supports APPLY only over a (SELECT ...) subquery.", 50000);
+                int e = Close(t, i + 2);
+                int from = -1, d = 0;
+                for (int j = i + 4; j < e; j++)
+                {
+                    if (t[j].K == TK.LP) d++; else if (t[j].K == TK.RP) d--;
+                    else if (d == 0 && t[j].Is("FROM")) { from = j; break; }
+                }
+                int after = from + 2;
+                if (after < e && (t[after].Is("AS"))) after++;
+                if (after < e && (t[after].K == TK.Word || t[after].K == TK.Quoted) && !NotValue.Contains(t[after].T)) after++;
+                bool one = from > 0 && (after >= e || t[after].Is("WHERE") || t[after].Is("ORDER"));
+                if (!one || e + 1 >= t.Count || (t[e + 1].K != TK.Word && t[e + 1].K != TK.Quoted))
+                    throw new SqlEngineException("The stand-in supports APPLY only over a subquery that reads one table, given an alias.", 50000);
+                var alias = t[e + 1];
+                var sub = new List<Tok> { t[i + 3] };
+                int top = i + 4;
+                if (t[top].Is("TOP")) { int te = t[top + 1].K == TK.LP ? Close(t, top + 1) : top + 1; sub.AddRange(t.GetRange(top, te - top + 1)); }
+                sub.Add(new Tok(TK.Word, "rowid"));
+                sub.AddRange(t.GetRange(from, e - from));
+                var join = new List<Tok>();
+                if (outer) join.Add(new Tok(TK.Word, "LEFT"));
+                join.Add(new Tok(TK.Word, "JOIN")); join.Add(t[from + 1]); join.Add(alias); join.Add(new Tok(TK.Word, "ON"));
+                join.Add(alias); join.Add(new Tok(TK.Dot, ".")); join.Add(new Tok(TK.Word, "rowid")); join.Add(new Tok(TK.Word, "IN"));
+                join.Add(new Tok(TK.LP, "(")); join.AddRange(sub); join.Add(new Tok(TK.RP, ")"));
+                t.RemoveRange(i, e + 2 - i);
+                t.InsertRange(i, join);
+            }
         }
 
         static bool Next(List<Tok> t, int i, TK k) => i + 1 < t.Count && t[i + 1].K == k;
