@@ -179,9 +179,13 @@ namespace Stubs.SqlServer
             }
         }
 
-        void RunBlock(List<Node> nodes, Run run)
+        void RunBlock(List<Node> nodes, Run run, bool batch = false)
         {
-            foreach (var n in nodes) RunNode(n, run);
+            try { foreach (var n in nodes) RunNode(n, run); }
+            catch (Flow f) when (batch)
+            {
+                if (f.Kind != "RETURN") throw new SqlEngineException("The " + f.Kind + " statement must be inside a WHILE loop.", 135);
+            }
         }
 
         void RunNode(Node n, Run run)
@@ -304,8 +308,7 @@ namespace Stubs.SqlServer
             {
                 case "SELECT":
                     {
-                        if (s.Count > 2 && s[1].K == TK.Var && s[2].IsOp("="))
-                            throw new SqlEngineException("The stand-in does not support SELECT @variable = ... (use SET).", 50000);
+                        if (s.Count > 2 && s[1].K == TK.Var && s[2].IsOp("=")) { SelectAssign(s, run); return; }
                         int into = Find(s, "INTO"), from = Find(s, "FROM");
                         if (into > 0 && (from < 0 || into < from))
                         {
@@ -366,6 +369,33 @@ namespace Stubs.SqlServer
                     throw new SqlEngineException("Could not find stored procedure '" + (s.Count > 1 ? s[1].T : "") + "' (the stand-in runs no stored procedures).", 2812);
             }
             throw new SqlEngineException("The stand-in does not support the statement: " + Short(s), 50000);
+        }
+
+        /// <summary>SELECT @a = expr, ... [FROM ...]: each row assigns in turn, so the last row's values stay; no row leaves them.</summary>
+        void SelectAssign(List<Tok> s, Run run)
+        {
+            int from = Find(s, "FROM");
+            var items = TSql.SplitCommas(s, 1, from < 0 ? s.Count : from);
+            var sel = new List<Tok> { s[0] };
+            var names = new List<string>();
+            foreach (var it in items)
+            {
+                if (it.Count < 3 || it[0].K != TK.Var || !it[1].IsOp("=")) throw new SqlEngineException("A SELECT statement that assigns a value to a variable must not be combined with data-retrieval operations.", 141);
+                if (!run.Vars.ContainsKey(it[0].T.Substring(1))) throw new SqlEngineException("Must declare the scalar variable \"" + it[0].T + "\".", 137);
+                names.Add(it[0].T.Substring(1));
+                if (sel.Count > 1) sel.Add(new Tok(TK.Comma, ","));
+                sel.AddRange(it.Skip(2));
+            }
+            if (from >= 0) sel.AddRange(s.Skip(from));
+            using (var c = Command(TSql.Rewrite(sel), run))
+            using (var r = c.ExecuteReader())
+                while (r.Read())
+                    for (int i = 0; i < names.Count; i++)
+                    {
+                        var v = run.Vars[names[i]]; var x = r.GetValue(i);
+                        v.Value = v.Type == null ? (x is DBNull ? null : x) : TSqlValues.Convert2(v.Type, x is DBNull ? null : x, null);
+                    }
+            Check();
         }
 
         /// <summary>SELECT ... INTO target: runs the select, makes the table with the result's types and fills it.</summary>

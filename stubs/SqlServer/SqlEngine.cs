@@ -86,7 +86,7 @@ namespace Stubs.SqlServer
                     var n = ParseStatement(toks, ref pos);
                     if (n != null) prog.Add(n);
                 }
-                RunBlock(prog, run);
+                RunBlock(prog, run, true);
             }
             catch (SqliteException e)
             {

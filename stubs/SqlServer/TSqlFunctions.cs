@@ -384,6 +384,18 @@ namespace Stubs.SqlServer
             : string.Concat(Enumerable.Repeat(TSqlValues.Text(a[0]), Math.Max(0, Convert.ToInt32(a[1]))));
     }
 
+    [SqliteFunction(Name = "tsql_str", Arguments = -1, FuncType = FunctionType.Scalar)]
+    public class FnStr : TFn
+    {
+        protected override object Call(object[] a)
+        {
+            if (a[0] is DBNull) return DBNull.Value;
+            int len = a.Length > 1 ? Convert.ToInt32(a[1]) : 10, dec = a.Length > 2 ? Convert.ToInt32(a[2]) : 0;
+            string s = Math.Round(Convert.ToDouble(TSqlValues.Number(a[0])), dec, MidpointRounding.AwayFromZero).ToString("F" + dec, TSqlValues.Inv);
+            return s.Length > len ? new string('*', len) : s.PadLeft(len);
+        }
+    }
+
     [SqliteFunction(Name = "tsql_space", Arguments = 1, FuncType = FunctionType.Scalar)]
     public class FnSpace : TFn { protected override object Call(object[] a) => a[0] is DBNull ? (object)DBNull.Value : new string(' ', Math.Max(0, Convert.ToInt32(a[0]))); }
 }
