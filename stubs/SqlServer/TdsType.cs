@@ -13,13 +13,14 @@ namespace Stubs.SqlServer
     /// <summary>
     /// A TDS type (nullable forms only, as Mono's SqlClient sends them): INTN, BITN, FLTN, MONEYN,
     /// DATETIMN, DECIMALN/NUMERICN, GUID, DATE, DATETIME2, (N)(VAR)CHAR and (VAR)BINARY, the
-    /// variable ones in their "max" (PLP) form when Length is 0xFFFF.
+    /// variable ones in their "max" (PLP) form when Length is 0xFFFF, and (N)TEXT and IMAGE (a long
+    /// statement comes as NTEXT).
     /// </summary>
     public sealed class TdsType
     {
         public const byte IntN = 0x26, BitN = 0x68, FltN = 0x6D, MoneyN = 0x6E, DateTimeN = 0x6F, DecimalN = 0x6A,
             NumericN = 0x6C, Guid = 0x24, Date = 0x28, DateTime2 = 0x2A, VarBinary = 0xA5, Binary = 0xAD,
-            VarChar = 0xA7, Char = 0xAF, NVarChar = 0xE7, NChar = 0xEF;
+            VarChar = 0xA7, Char = 0xAF, NVarChar = 0xE7, NChar = 0xEF, Text = 0x23, NText = 0x63, Image = 0x22;
 
         /// <summary>SQL_Latin1_General_CP1_CI_AS: code page 1252 for varchar values.</summary>
         public static readonly byte[] Collation = { 0x09, 0x04, 0xD0, 0x00, 0x34 };
@@ -33,6 +34,7 @@ namespace Stubs.SqlServer
 
         private bool IsShortLength => Type == VarBinary || Type == Binary || Type == VarChar || Type == Char || Type == NVarChar || Type == NChar;
         private bool IsPlp => IsShortLength && Length == 0xFFFF;
+        private bool IsLong => Type == Text || Type == NText || Type == Image;
 
         /// <summary>The column type for a result's CLR type; all nullable, sized to cover the values.</summary>
         public static TdsType For(Type type, IEnumerable<object> values)
@@ -81,6 +83,13 @@ namespace Stubs.SqlServer
                     t.Length = r.ReadUInt16();
                     t.TypeCollation = r.ReadBytes(5);
                     break;
+                case Image:
+                    t.Length = r.ReadInt32();
+                    break;
+                case Text: case NText:
+                    t.Length = r.ReadInt32();
+                    t.TypeCollation = r.ReadBytes(5);
+                    break;
                 default:
                     throw new SqlEngineException("The stand-in takes no parameters of TDS type 0x" + t.Type.ToString("X2"));
             }
@@ -92,6 +101,8 @@ namespace Stubs.SqlServer
             w.Write(Type);
             if (IsShortLength)
                 w.Write((ushort)Length);
+            else if (IsLong)
+                w.Write(Length);
             else if (Type != Date && Type != DateTime2)
                 w.Write((byte)Length);
             if (Type == DecimalN || Type == NumericN)
@@ -117,8 +128,8 @@ namespace Stubs.SqlServer
             }
             else
             {
-                int n = IsShortLength ? r.ReadUInt16() : r.ReadByte();
-                if (n == (IsShortLength ? 0xFFFF : 0))
+                int n = IsLong ? r.ReadInt32() : IsShortLength ? r.ReadUInt16() : r.ReadByte();
+                if (n == (IsLong ? -1 : IsShortLength ? 0xFFFF : 0))
                     return null;
                 data = r.ReadBytes(n);
             }
@@ -143,6 +154,11 @@ namespace Stubs.SqlServer
                     }
                     w.Write(0);
                 }
+            }
+            else if (IsLong)
+            {
+                w.Write(data == null ? -1 : data.Length);
+                if (data != null) w.Write(data);
             }
             else if (IsShortLength)
             {
@@ -185,9 +201,9 @@ namespace Stubs.SqlServer
                         units = units << 8 | b[i];
                     return DateTime.MinValue.AddDays(b[b.Length - 3] | b[b.Length - 2] << 8 | b[b.Length - 1] << 16)
                         .AddTicks(units * (long)Math.Pow(10, 7 - Scale));
-                case VarBinary: case Binary:
+                case VarBinary: case Binary: case Image:
                     return b;
-                case NVarChar: case NChar:
+                case NVarChar: case NChar: case NText:
                     return Encoding.Unicode.GetString(b);
                 default:
                     return Encoding.GetEncoding(1252).GetString(b);
@@ -241,9 +257,9 @@ namespace Stubs.SqlServer
                     int timeLength = Scale <= 2 ? 3 : Scale <= 4 ? 4 : 5;
                     long units = d2.TimeOfDay.Ticks / (long)Math.Pow(10, 7 - Scale);
                     return BitConverter.GetBytes(units).Take(timeLength).Concat(BitConverter.GetBytes((d2.Date - DateTime.MinValue).Days).Take(3)).ToArray();
-                case VarBinary: case Binary:
+                case VarBinary: case Binary: case Image:
                     return (byte[])v;
-                case NVarChar: case NChar:
+                case NVarChar: case NChar: case NText:
                     return Encoding.Unicode.GetBytes(Convert.ToString(v, inv));
                 default:
                     return Encoding.GetEncoding(1252).GetBytes(Convert.ToString(v, inv));
