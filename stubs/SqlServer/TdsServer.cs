@@ -217,6 +217,7 @@ namespace Stubs.SqlServer
         {
             SkipAllHeaders(r);
             string batch = Encoding.Unicode.GetString(r.ReadBytes((int)(r.BaseStream.Length - r.BaseStream.Position)));
+            long start = w.BaseStream.Position;
             try
             {
                 List<SqlResult> results = engine.Execute(batch, new List<SqlParam>());
@@ -227,6 +228,7 @@ namespace Stubs.SqlServer
             }
             catch (Exception ex)
             {
+                w.BaseStream.SetLength(start); // no half-written result before the error
                 WriteError(w, ex);
                 WriteDone(w, Done, DoneError, 0, 0);
             }
@@ -273,6 +275,7 @@ namespace Stubs.SqlServer
                 bool more = s.Position < s.Length;
 
                 int first = procId == SpExecuteSql ? 2 : 0;
+                long start = w.BaseStream.Position;
                 try
                 {
                     if (failure != null)
@@ -292,6 +295,7 @@ namespace Stubs.SqlServer
                 }
                 catch (Exception ex)
                 {
+                    w.BaseStream.SetLength(start);
                     WriteError(w, ex);
                     WriteDone(w, DoneProc, (ushort)(DoneError | (more ? DoneMore : 0)), 0, 0);
                 }
