@@ -3,7 +3,7 @@
 //
 // Serves http://127.0.0.1:<port>/ :
 //   GET    {books|invoice}/v3/<module>?organization_id=..&page=&per_page=&sort_column=&sort_order=A|D
-//          &date_start=&date_end=&last_modified_time=&search_text=&filter_by=Status.X&branch_ids=
+//          &date_start=&date_end=&last_modified_time=&search_text=&name_contains=&filter_by=Status.X&branch_ids=
 //          &contact_type=&transaction_type=&is_tcs_request=&is_tds_request= (+ any other document field = value)
 //          -> {"code":0,"message":"success","<list key>":[...],"page_context":{page,per_page,has_more_page,...}}
 //          (list entries leave out the arrays of the full document, as Zoho does; per_page at most 200)
@@ -219,7 +219,7 @@ namespace Stubs.ZohoBooks
         static readonly HashSet<string> ControlParams = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
         {
             "organization_id", "page", "per_page", "sort_column", "sort_order", "search_text", "date_start", "date_end",
-            "last_modified_time", "filter_by", "branch_ids", "branch_id", "is_tcs_request", "is_tds_request", "JSONString", "authtoken"
+            "last_modified_time", "filter_by", "branch_ids", "branch_id", "is_tcs_request", "is_tds_request", "JSONString", "authtoken", "name_contains"
         };
 
         /// <summary>The documents of a module as listed: taxes also list the tax groups (tax_type "tax_group"), as Zoho does.</summary>
@@ -267,6 +267,10 @@ namespace Stubs.ZohoBooks
         Answer List(Request r, string orgId, ZohoModule m)
         {
             IEnumerable<JObject> docs = ListSource(orgId, m, r);
+
+            string nameContains = r.Q("name_contains");
+            if (!string.IsNullOrEmpty(nameContains))
+                docs = docs.Where(d => (Str(d["name"]) ?? "").IndexOf(nameContains, StringComparison.OrdinalIgnoreCase) >= 0);
 
             string search = r.Q("search_text");
             if (!string.IsNullOrEmpty(search))

@@ -1,0 +1,163 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.SqlClient;
+using System.Linq;
+using System.Threading;
+using Xunit;
+using ZALDENO;
+using ZALDENO.ZOHO;
+
+namespace Tests
+{
+    /// <summary>
+    /// The Zoho jobs that keep what they learn: master-data look-ups and caches, tokens and organisations stored in the
+    /// database (a fresh one from Schema.sql served by stubs/SqlServer, as DatabaseTests makes it), against the ZohoBooks
+    /// and ProductWeb stand-ins.
+    /// </summary>
+    public class ZohoStoreTests
+    {
+        const string Org = "60001234567";
+
+        static T Wait<T>(Func<T> read, Func<T, bool> done)
+        {
+            T value = read();
+            for (int i = 0; i < 100 && !done(value); i++) { Thread.Sleep(50); value = read(); }
+            return value;
+        }
+
+        /// <summary>A client row under the product's client id (Client.ClientId is an identity column).</summary>
+        static void AddClient(int clientId, int? maxOrganization)
+        {
+            DBHelper.ExecuteSqlNonQuery("SET IDENTITY_INSERT Client ON; INSERT INTO Client (ClientId, ClientName, MaxOrganization, eStatus) VALUES (@ClientId, @ClientName, @MaxOrganization, 1); SET IDENTITY_INSERT Client OFF", false,
+                new List<SqlParameter> { new SqlParameter("@ClientId", clientId), new SqlParameter("@ClientName", "Client " + clientId), new SqlParameter("@MaxOrganization", (object)maxOrganization ?? DBNull.Value) });
+        }
+
+        [Fact]
+        public void MasterDataIsLookedUpByNameOrIdAndKeptPerOrganisation()
+        {
+            using (var hosts = new Hosts(tally: false))
+            {
+                string token = ZU.GetAuthToken(eZohoApp.ZohoBooks, 101);
+                Assert.Equal("460000000040005", ZU.GetChartOfAccount("cost of goods sold", Org, token, 101).account_id);
+                Assert.Equal("Sales", ZU.GetChartOfAccount("460000000040001", Org, token, 101, false).account_name);
+                Assert.Null(ZU.GetChartOfAccount("No Such Account", Org, token, 101).account_id);
+                Assert.Equal(30, ZU.GetChartOfAccountLocalList(Org, ClientId: 101).Count);
+                Assert.Equal("460000000050002", ZU.GetCategory("interior paints", Org, token, eZohoApp.ZohoBooks, ClientId: 101).category_id);
+                Assert.Equal("Bhiwandi Depot", ZU.GetWarehouse("460000000095002", Org, ZU.GetAuthToken(eZohoApp.ZohoInventory, 101)).warehouse_name);
+                // Taxes: a tax group is a tax too; TCS and TDS taxes are kept apart.
+                Assert.Equal("460000000030020", ZU.GetTaxIdFromName("gst18", Org, token, 101).tax_id);
+                Assert.Null(ZU.GetTaxIdFromName("Professional Fees (194J)", Org, token, 101).tax_id);
+                Assert.Equal("460000000030010", ZU.GetOtherTax("Professional Fees (194J)", Org, token, 101).tax_id);
+                Assert.Equal("460000000030011", ZU.GetOtherTax("460000000030011", Org, token, 101).tax_id);
+                // An item's tax for a registered customer: GST within the state, IGST across states.
+                Assert.Equal("460000000030020", ZU.GetItemTaxId("460000000020001", "460000000060001", Org, 101));
+                Assert.Equal("460000000030006", ZU.GetItemTaxId("460000000020002", "460000000060003", Org, 101));
+                Assert.Equal("", ZU.GetItemTaxId("460000000020003", "460000000060001", Org, 101));   // no tax preference
+
+                // What was read is answered from memory afterwards, Zoho or not.
+                hosts.Zoho.Stop();
+                Assert.Equal("460000000040005", ZU.GetChartOfAccount("Cost of Goods Sold", Org, token, 101).account_id);
+                Assert.Equal("460000000030021", ZU.GetTaxIdFromName("460000000030021", Org, token, 101).tax_id);
+                Assert.Equal("Andheri Godown", ZU.GetWarehouse("andheri godown", Org).warehouse_name);
+            }
+        }
+
+        [Fact]
+        public void ItemsAndContactsAreFoundInTheDatabaseFirstThenInZoho()
+        {
+            using (new DatabaseTests())
+            using (new Hosts(tally: false))
+            {
+                string token = ZU.GetAuthToken(eZohoApp.ZohoBooks, 101);
+                // Zoho's name search is a "contains": only the exact name counts, in any case.
+                Assert.Equal("", ZU.GetItemIdFromName("Paint", "", Org, token, ClientId: 101));
+                Assert.Equal("460000000060001", ZU.GetItemIdFromName("royal emulsion 1l", "", Org, token, ClientId: 101));
+                Assert.Equal("460000000060001", Wait(() => DX.SelectList(new ZohoItem { OrganizationId = Org, SKU = "RE-1L" }), l => l.Count > 0).Single().ZohoItemId);
+                // A stored item answers without Zoho, found by SKU when its name changed.
+                ZU.UpsertItem(new LineItem { item_id = "460000000069999", name = "Old Primer", sku = "OP-1" }, Org);
+                Wait(() => DX.SelectList(new ZohoItem { ZohoItemId = "460000000069999" }), l => l.Count > 0);
+                Assert.Equal("460000000069999", ZU.GetItemIdFromName("Wall Primer 1L", "OP-1", Org, token, ClientId: 101));
+                ZU.UpsertItem(new ZohoItem { ZohoItemId = "460000000069999", ItemName = "Wall Primer 1L", SKU = "OP-1", OrganizationId = Org, eStatus = 1 });
+                Assert.Equal("Wall Primer 1L", Wait(() => DX.SelectList(new ZohoItem { ZohoItemId = "460000000069999" }).Single().ItemName, n => n == "Wall Primer 1L"));
+                Assert.Equal("", ZU.GetItemIdFromName("", "", Org, token));
+
+                Assert.Equal("460000000020003", ZU.GetContactIdFromName("Patel Suppliers", Org, token));
+                Assert.Equal("460000000020003", DX.SelectList(new ZohoContact { ContactName = "Patel Suppliers", OrganizationId = Org }).Single().ZohoContactId);
+            }
+        }
+
+        [Fact]
+        public void TokensAreKeptPerClientAndAppAndAGrantCodeOrTheLoginPasswordGivesThem()
+        {
+            using (new DatabaseTests())
+            using (var hosts = new Hosts(tally: false))
+            {
+                ZU.AccountsURL = ZohoAPI.BaseURL + "accounts.zoho.com";
+                ZU.SetAuthToken("1000.7c1e0a52d3b94f0e.grantcode01", "", "0123456789abcdef0123456789abcdef", 101);
+                // A new grant replaces the row; a short (legacy) token held is kept as BooksAuthToken.
+                ZU.SetAuthToken("1000.7c1e0a52d3b94f0e.grantcode02", "", "", 101);
+                ZohoAuthToken row = DX.SelectList(new ZohoAuthToken { ClientId = 101 }).Single();
+                Assert.Equal("1000.7c1e0a52d3b94f0e.grantcode02 0123456789abcdef0123456789abcdef", row.GrantToken + " " + row.BooksAuthToken);
+
+                string access = ZU.GetAccessToken(new ZohoAuthToken(), eZohoApp.ZohoBooks, 101);
+                Assert.True(hosts.Zoho.Tokens.IsValidAccessToken(access));
+                row = DX.SelectList(new ZohoAuthToken { ClientId = 101 }).Single();
+                Assert.Equal(access, row.AuthToken);
+                Assert.NotNull(hosts.Zoho.Tokens.FindRefreshToken(row.RefreshToken));
+                Assert.Equal("", ZU.GetAccessToken(new ZohoAuthToken(), eZohoApp.ZohoCRM, 101));   // no CRM grant stored
+
+                // Exchanged for a client, the tokens are stored for it.
+                string refresh = "", crm = "";
+                ZU.GetZohoAccessToken(eZohoApp.ZohoCRM, ZU.TalreviaZohoClientIdForCom, ZU.TalreviaClientSecretForCom, "1000.7c1e0a52d3b94f0e.grantcode03", ref refresh, ref crm, "", 101);
+                Assert.Equal(crm, DX.SelectList(new ZohoAuthToken { ClientId = 101, eZohoApp = (int)eZohoApp.ZohoCRM }).Single().AuthToken);
+
+                // The legacy authtoken is asked for with the client's stored login password.
+                LoginUtilities.CreateLogin(101, "accounts@demotraders.example", "Demo@123");
+                string legacy = ZU.RegisterAuthToken(eZohoApp.ZohoBooks, 101);
+                Assert.Equal(32, legacy.Length);
+                Assert.True(hosts.Zoho.Tokens.IsValidAccessToken(legacy));
+                LoginUtilities.CreateLogin(102, "accounts@demotraders.example", "Wrong@123");
+                Assert.Equal("", ZU.RegisterAuthToken(eZohoApp.ZohoBooks, 102));
+            }
+        }
+
+        [Fact]
+        public void OrganisationsAreSyncedWithinTheClientsLimit()
+        {
+            using (new DatabaseTests())
+            using (new Hosts(tally: false))
+            {
+                Func<int, List<string>> stored = c => DX.SelectList(new ZohoOrganization { ClientId = c }).Select(o => o.OrganizationId).OrderBy(o => o).ToList();
+                // No limit set: the client may add none.
+                AddClient(102, null);
+                ZU.SyncOrganization(102);
+                Assert.Empty(stored(102));
+                // 0: no limit. Zoho's trial organisation and the one without a plan period are left out.
+                AddClient(101, 0);
+                ZU.SyncOrganization(101);
+                Assert.Equal(new[] { "60001234567", "60007654321" }, stored(101));
+                DataTable local = DX.Select(new Query { OrganizationId = Org, ClientId = 101 }, eSP.qry_ZohoOrganization);
+                Assert.Equal("Mumbai", local.Rows[0]["CityName"]);
+                Organization org = ZU.GetOrganizationFromLocalDB(Org, 101);
+                Assert.Equal("Demo Traders Pvt Ltd|Unit 4, Andheri Industrial Estate|400069|Maharashtra|India", org.name + "|" + org.address.street_address1 + "|" + org.address.zip + "|" + org.address.state + "|" + org.address.country);
+                Assert.Equal(new[] { 101 }, ZU.GetOrganizationClient(Org));
+                Assert.Equal("60001234567", ZU.GetOrganizationId(101));
+                Assert.Contains(ZU.GetAdminOrganization(), o => o.OrganizationName == "Demo Services LLP (60007654321)");
+                // A limit of 1 keeps the first and drops the rest.
+                DBHelper.ExecuteSqlNonQuery("UPDATE Client SET MaxOrganization = 1 WHERE ClientId = @ClientId", false, new List<SqlParameter> { new SqlParameter("@ClientId", 101) });
+                ZU.SyncOrganization(101);
+                Assert.Equal(new[] { "60001234567" }, stored(101));
+
+                // Places are found by name or added.
+                int india = BU.GetCountryId(" India ");
+                Assert.Equal(india, BU.GetCountryId("India"));
+                int state = BU.GetStateId(india, "Maharashtra"), city = BU.GetCityId(state, "Mumbai");
+                Assert.Equal(city, BU.GetCityId(state, "Mumbai"));
+                Assert.NotEqual(city, BU.GetCityId(state, "Pune"));
+                Assert.Equal(BU.GetAreaId(city, "Andheri", 400069), BU.GetAreaId(city, "Andheri", 400069));
+                Assert.Equal("91", ZU.GetClientCountryCode(101));
+            }
+        }
+    }
+}
