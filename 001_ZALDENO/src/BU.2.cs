@@ -48,7 +48,7 @@ namespace ZALDENO
 
         public static string GetFileURI(string ImagePath)
         {
-            return GetRootURI() + ImagePath.Replace("//", "##").Replace("..", "").Replace("~", "").Replace("//", "/");
+            return GetRootURI().TrimEnd('/') + ImagePath.Replace("//", "##").Replace("..", "").Replace("~", "").Replace("//", "/");
         }
 
         public static string GetFileURI(bool FullPath, ePhotoSize PhotoSize, eFolder Folder, string Id, string Extention)
@@ -181,7 +181,9 @@ namespace ZALDENO
             string FolderPath = HttpContext.Current.Server.MapPath(GetFolderPath(true, ePhotoSize.Original, Folder));
 
             string FileName = Folder.ToString() + "_" + FolderPkId + Extention;
-            string VirtualPath = FolderPath + "\\" + FileName;
+            // "/" as separator: System.Drawing hands its paths to native code, where MONO_IOMAP does not
+            // turn "\" into "/".
+            string VirtualPath = FolderPath + "/" + FileName;
 
             if (!File.Exists(VirtualPath))
                 return false;
@@ -195,7 +197,7 @@ namespace ZALDENO
                     string TargatePath = HttpContext.Current.Server.MapPath(GetFolderPath(true, odPhotoSize.ePhotoSize, Folder));
                     if (!Directory.Exists(TargatePath))
                         Directory.CreateDirectory(TargatePath);
-                    string ThumbFilePath = TargatePath + "\\" + FileName;
+                    string ThumbFilePath = TargatePath + "/" + FileName;
                     System.Drawing.Image bitmap1 = resizeImage(bmpImage, (int)odPhotoSize.Weight, (int)odPhotoSize.Height);
                     try
                     {

@@ -60,8 +60,8 @@ namespace ZALDENO
                         d = d.Replace('\r', ' ');
                         d = d.Replace('\n', ' ');
                         // Braces are doubled only because the line that appends the cell goes
-                        // through AppendFormat; the delimiter overload below uses Append, so its
-                        // doubling leaves "{{" in the output file.
+                        // through AppendFormat; the delimiter overload below uses Append and
+                        // does not double them.
                         d = d.Replace("{", "{{");
                         d = d.Replace("}", "}}");
                         d = d.Trim();
@@ -126,8 +126,6 @@ namespace ZALDENO
                         d = d.Replace("\t", "");
                         d = d.Replace('\r', ' ');
                         d = d.Replace('\n', ' ');
-                        d = d.Replace("{", "{{");
-                        d = d.Replace("}", "}}");
                         d = d.Trim();
                         if (d.StartsWith("\"")) d = d.Substring(1, d.Length - 1);
                         sbExcelFile.Append(d);
@@ -377,9 +375,14 @@ namespace ZALDENO
         public static bool OpenExcelFile(string strFilePath, string SheetName, ref DataTable dt, ref List<string> lstSheetName, ref string error, bool GetOnlyColumn = false)
         {
             string connectionString = GetConnectionString(strFilePath, true);
-            OleDbConnection connection = new OleDbConnection(connectionString);
+            OleDbConnection connection = null;
             try
             {
+                // A text file is left to the text readers below without trying OLE DB, where it
+                // fails anyway; Mono has no OLE DB (its OleDbConnection cannot even be made).
+                if (Path.GetExtension(strFilePath).ToLower() != ".xls" && Path.GetExtension(strFilePath).ToLower() != ".xlsx")
+                    throw new NotSupportedException("Not an Excel file.");
+                connection = new OleDbConnection(connectionString);
                 connection.Open();
             }
             catch (Exception ex)

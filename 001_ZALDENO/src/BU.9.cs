@@ -691,9 +691,8 @@ namespace ZALDENO
             }
             catch { }
 
-            // This folds the doubled spaces left by an empty "And" or empty decimals. Only one
-            // pass is made, so runs of three or more spaces can still leave a double space.
-            return val.Replace("  ", " ");
+            // This folds the runs of spaces left by an empty "And" or empty decimals.
+            return Regex.Replace(val, " {2,}", " ");
         }
 
         /// <summary>

@@ -236,7 +236,7 @@ namespace ZALDENO
                 case "drc":
                 case "f4a":
                 case "f4b":
-                case "f4p ":
+                case "f4p":
                 case "f4v":
                 case "flv":
                 case "m2v":
