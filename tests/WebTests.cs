@@ -271,7 +271,7 @@ namespace Tests
             var server = new HttpListener();
             server.Prefixes.Add("http://127.0.0.1:" + port + "/");
             server.Start();
-            var serving = System.Threading.Tasks.Task.Run(() =>
+            var serving = new System.Threading.Thread(() =>
             {
                 for (int i = 0; i < 2; i++)
                 {
@@ -282,9 +282,10 @@ namespace Tests
                     c.Response.Close();
                 }
             });
+            serving.Start();
             Assert.Equal("GET /API/x.aspx?CF=4", BU.APICall("http://127.0.0.1:" + port + "/API/x.aspx?CF=4"));
             Assert.Equal("0", BU.APICall("http://127.0.0.1:" + port + "/fail"));
-            serving.Wait();
+            serving.Join();
             server.Close();
             Assert.Equal("0", BU.APICall("http://127.0.0.1:" + port + "/"));
         }
@@ -315,6 +316,64 @@ namespace Tests
                 return new[] { txt.Text, ddl.SelectedValue, BU.GetGlobalCookie("OrgId", "none"), BU.GetGlobalCookie("Other", "none"), BU.GetSearchCookie("none") };
             }).Value;
             Assert.Equal(new[] { "Pen", "Ink", "60001", "none", "" }, v);
+        }
+
+        [Fact]
+        public void GridPagingAndFieldHelpers()
+        {
+            Func<object> perPage = () =>
+            {
+                var ddl = new DropDownList();
+                BU.LoadDisplayPerPage(ref ddl, false);
+                return ddl.Items.Count + " " + ddl.SelectedValue;
+            };
+            Web.Run(perPage);
+            Assert.Equal("4 50", Web.Run(perPage).Value);
+            var v = (string[])Web.Run(() =>
+            {
+                var dt = new DataTable();
+                dt.Columns.Add("Name");
+                dt.Columns.Add("Qty");
+                dt.Rows.Add("Pen", "2");
+                var grd = new GridView { AutoGenerateColumns = false, DataSource = dt };
+                grd.Columns.Add(new CheckBoxField());
+                grd.Columns.Add(new BoundField { DataField = "Qty", HeaderText = "Quantity" });
+                grd.Columns.Add(new BoundField { DataField = "Name", HeaderText = "Name" });
+                ((Page)HttpContext.Current.Handler).Form.Controls.Add(grd);
+                grd.DataBind();
+
+                var pages = new List<string>();
+                int page = 1;
+                var query = new Query();
+                var txt = new TextBox { Text = "9" };
+                var total = new Label { Text = "120" };
+                foreach (ePageIndex move in new[] { ePageIndex.Next, ePageIndex.Next, ePageIndex.Next, ePageIndex.Prev, ePageIndex.Custom, ePageIndex.Last, ePageIndex.AllPage })
+                {
+                    BU.GetPageIndex(move, 50, ref page, ref query, ref txt, ref total);
+                    pages.Add(page + ":" + query.FromRow + "-" + query.ToRow);
+                }
+                BU.GetPageIndexZoho(ePageIndex.Next, 50, ref page, ref txt);
+                int zoho = page;
+                BU.GetPageIndexZoho(ePageIndex.AllPage, 50, ref page, ref txt);
+                LinkButton first = new LinkButton(), prev = new LinkButton(), next = new LinkButton(), last = new LinkButton();
+                string record = BU.PageRecordString(120, 50, first, prev, txt, next, last) + next.Enabled + BU.PageRecordString(0, 0, first, prev, txt, next, last) + next.Enabled;
+
+                string icon = "", css = "form-control", tip = "";
+                var mail = new TextBox { Text = "a@b.com" };
+                BU.SetDataTypeToTextBox(mail, eFieldDataType.Email, ref icon, ref css, ref tip);
+                string field = icon + "|" + tip + "|" + mail.Attributes["ZValidation"] + "|" + BU.ValideDataFromTextBox(mail, eFieldDataType.Email)
+                    + BU.ValideDataFromTextBox(new TextBox { Text = "101" }, eFieldDataType.Percent) + BU.ValideDataFromTextBox(new TextBox { Text = "12.5" }, eFieldDataType.Percent)
+                    + BU.ValideDataFromTextBox(new TextBox { Text = "x" }, eFieldDataType.String_);
+                var div = new System.Web.UI.HtmlControls.HtmlGenericControl("div");
+                BU.addClass(div, "active");
+                BU.addClass(div, "ACTIVE");
+                string added = BU.GetCustomAttributeValue(div, "class");
+                BU.removeClass(div, "active");
+                return new[] { string.Join(" ", pages), zoho + " " + page, record, field, added + "|" + div.Attributes["class"].Trim() + "|",
+                    BU.GetCellValueByName(grd.Rows[0], "Name") + BU.GetColumnIndexByName(grd, "Name") + BU.GetColumnIndexByName(grd, "name") };
+            }).Value;
+            Assert.Equal(new[] { "2:51-100 3:101-150 3:101-150 2:51-100 2:51-100 3:101-150 1:101-150", "2 0", "<b>120</b> / <b>3</b>TrueNo RecordFalse",
+                "<i class='fa fa-envelope-o'></i>|Enter Only Email|e=blur|v=IsNullEmail|m=|TrueFalseTrueTrue", " active||", "Pen20" }, v);
         }
 
         [Fact]
