@@ -35,7 +35,10 @@ namespace Tests
         public static WebResult Run(Func<object> code, string path = "/run.test", string query = "", int clientId = 0,
             Dictionary<string, string> form = null, Dictionary<string, Tuple<string, byte[]>> files = null)
         {
-            var request = new WebRequest { Path = path.TrimStart('/'), Query = query, ClientId = clientId, Code = code };
+            // The application uses the database this domain's DBHelper points at, and its Zoho stand-in if one is set;
+            // Zoho's own host never.
+            var request = new WebRequest { Path = path.TrimStart('/'), Query = query, ClientId = clientId, Code = code, ConnString = DBHelper.ConnString,
+                ZohoURL = ZALDENO.ZOHO.ZohoAPI.BaseURL.StartsWith("http://127.0.0.1") ? ZALDENO.ZOHO.ZohoAPI.BaseURL : "http://127.0.0.1:1/" };
             if (form != null || files != null)
             {
                 var body = new MemoryStream();
@@ -91,7 +94,7 @@ namespace Tests
     [Serializable]
     public class WebRequest
     {
-        public string Path, Query, Cookies;
+        public string Path, Query, Cookies, ConnString, ZohoURL;
         public byte[] Body;
         public int ClientId;
         public Func<object> Code;
@@ -157,8 +160,8 @@ namespace Tests
 
     /// <summary>
     /// The page web.config maps *.test to (a page with a ScriptManager in its form, as the site's pages have, so scripts the
-    /// library registers are rendered): signs the
-    /// request's client into the session and runs its code. A redirect ends the request as it does on a site.
+    /// library registers are rendered): signs the request's client into the session, points the library at the test's
+    /// database and hosts and runs its code. A redirect ends the request as it does on a site.
     /// </summary>
     public class WebHandler : Page, IRequiresSessionState
     {
@@ -173,6 +176,8 @@ namespace Tests
         protected override void OnLoad(EventArgs e)
         {
             var worker = (Worker)((IServiceProvider)Context).GetService(typeof(HttpWorkerRequest));
+            DBHelper.ConnString = worker.Request.ConnString;
+            ZALDENO.ZOHO.ZohoAPI.BaseURL = worker.Request.ZohoURL;
             if (worker.Request.ClientId != 0)
                 Session[LoginUtilities.SessionId] = worker.Request.ClientId;
             try
