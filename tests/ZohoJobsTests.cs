@@ -211,8 +211,9 @@ namespace Tests
         }
 
         [Fact]
-        public void ItemDocumentsAreDownloadedIntoTheSitesTempFolder()
+        public void ItemDocumentsAndImagesAreDownloadedIntoTheSitesTempFolder()
         {
+            using (new DatabaseTests())
             using (var hosts = new Hosts(tally: false))
             {
                 // With an OAuth token (in the header) and with a legacy token (40 characters or less, in the query).
@@ -225,6 +226,12 @@ namespace Tests
                     }, query: HostsQuery("&org=" + Org + "&token=" + token)).Value;
                     Assert.StartsWith("%PDF-1.4", File.ReadAllText(files.Single()));
                 }
+                // The image is fetched once with the client's stored token, then found in the temp folder.
+                ZU.SetAuthToken("", "", ZU.GetAuthToken(eZohoApp.ZohoBooks, 101), 101);
+                string url = (string)Web.Run(() => ZU.GetItemImageFileURL("460000000090002", PointAtHosts()["org"], 101), query: HostsQuery("&org=" + Org)).Value;
+                Assert.True(url.EndsWith("/tempDownload/DocTemplates_ItemImage_460000000090002_royal-emulsion.jpg"), url);
+                Assert.Equal("JPEG royal-emulsion\n", File.ReadAllText(Path.Combine(Web.AppDir, "tempDownload", "DocTemplates_ItemImage_460000000090002_royal-emulsion.jpg")));
+                Assert.Equal(url, Web.Run(() => ZU.GetItemImageFileURL("460000000090002", "1", 101), query: HostsQuery()).Value);
             }
         }
 
@@ -250,6 +257,21 @@ namespace Tests
                 Assert.Contains("OpenNewWindow('ZBPrintEnvelope.aspx?ContactId=460000000020001&OrganizationId=60001234567');",
                     Web.Run(() => { ZU.PrintEnvelope("460000000020001", PointAtHosts()["org"], "test"); return null; }, query: HostsQuery("&org=" + Org), clientId: 101).Body);
             }
+        }
+
+        [Fact]
+        public void AQCReportIsHandedToItsPrintPageThroughTheSession()
+        {
+            string err = "";
+            Assert.Null(ZU.GetQCReportPrintDetails(new List<string>(), eModule.invoices, Org, ref err).lstModuleDetail);
+            Assert.Equal("Please Select Invoice.", err);
+            WebResult page = Web.Run(() =>
+            {
+                BU.PrintQCReportDetail(new QCReportPrintDetail { QCMainModule = (int)eModule.invoices, OrganizationId = "60001234567", lstModuleDetail = new List<QCReportModuleDetail>() });
+                return ((QCReportPrintDetail)HttpContext.Current.Session["QCReportPrintDetail"]).OrganizationId;
+            }, clientId: 101);
+            Assert.Equal(Org, page.Value);
+            Assert.Contains("OpenNewWindow('ZBPrintQCReport_New.aspx');", page.Body);
         }
 
         [Fact]

@@ -157,6 +157,10 @@ namespace Tests
                 Assert.NotEqual(city, BU.GetCityId(state, "Pune"));
                 Assert.Equal(BU.GetAreaId(city, "Andheri", 400069), BU.GetAreaId(city, "Andheri", 400069));
                 Assert.Equal("91", ZU.GetClientCountryCode(101));
+                // One organisation's fixed custom fields.
+                var pharma = new Organization { organization_id = ZU.TALDERIOPharmaLimitedOrgId };
+                ZU.AddStaticCF(ref pharma);
+                Assert.Equal("IECode=ABCDE1234F PAN=ABCDE1234F", string.Join(" ", pharma.custom_fields.Select(c => c.label + "=" + c.value)));
             }
         }
     }
