@@ -384,6 +384,9 @@ namespace Tests
                 ZU.GetOrCreateWorkDriveFolder("Archive", WDRoot, "", "", 101, ref err, false);
                 Assert.Equal("Archive Folder Not Found.", err);
                 Assert.Equal("Orders 2024-25", ZU.RenameWorkDriveFolder(orders.id, "Orders 2024-25", "", 101, ref err).attributes.name);
+                // The same change sent as a patch through Create.
+                var patch = new WorkDriveCreateFolder { data = new WorkDriveFiles { type = "files", attributes = new Attributes { name = "Orders FY25" } } };
+                Assert.Equal("Orders FY25", patch.Create<WorkDriveFiles>("", "", eZohoApp.ZohoWorkDrive, true, 101, new ZPara { ModuleName = "files/{ModuleId}", ModuleId = orders.id }, true).attributes.name);
 
                 // A file uploaded; the same name again is refused unless it may replace the file.
                 string file = TempFile("list.pdf", "%PDF-1.4");
