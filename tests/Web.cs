@@ -28,16 +28,17 @@ namespace Tests
         /// <summary>
         /// Requests path?query (a page post when form or files are given; files are name -> (file name, bytes), read by a
         /// FileUpload of that ID added to the page's Form) with clientId, unless 0, signed into the session (kept from request
-        /// to request), runs code in the page (HttpContext.Current.Handler) and returns what it returned, the response and its
+        /// to request), on 127.0.0.1:port (where a stand-in may serve the rest of the site, such as API/ZOHO/CFBOL.aspx),
+        /// runs code in the page (HttpContext.Current.Handler) and returns what it returned, the response and its
         /// status; an exception there comes back as an exception here. code must capture nothing (it crosses into the
         /// application's domain): it reads its input from the request.
         /// </summary>
         public static WebResult Run(Func<object> code, string path = "/run.test", string query = "", int clientId = 0,
-            Dictionary<string, string> form = null, Dictionary<string, Tuple<string, byte[]>> files = null)
+            Dictionary<string, string> form = null, Dictionary<string, Tuple<string, byte[]>> files = null, int port = 80)
         {
             // The application uses the database this domain's DBHelper points at, and its Zoho stand-in if one is set;
             // Zoho's own host never.
-            var request = new WebRequest { Path = path.TrimStart('/'), Query = query, ClientId = clientId, Code = code, ConnString = DBHelper.ConnString,
+            var request = new WebRequest { Path = path.TrimStart('/'), Query = query, ClientId = clientId, Code = code, Port = port, ConnString = DBHelper.ConnString,
                 ZohoURL = ZALDENO.ZOHO.ZohoAPI.BaseURL.StartsWith("http://127.0.0.1") ? ZALDENO.ZOHO.ZohoAPI.BaseURL : "http://127.0.0.1:1/" };
             if (form != null || files != null)
             {
@@ -96,7 +97,7 @@ namespace Tests
     {
         public string Path, Query, Cookies, ConnString, ZohoURL;
         public byte[] Body;
-        public int ClientId;
+        public int ClientId, Port;
         public Func<object> Code;
     }
 
@@ -134,6 +135,7 @@ namespace Tests
 
         public Worker(WebRequest request, TextWriter output) : base(request.Path, request.Query, output) { Request = request; }
 
+        public override int GetLocalPort() => Request.Port;
         public override string GetHttpVerbName() => Request.Body == null ? "GET" : "POST";
         public override string GetKnownRequestHeader(int index)
         {

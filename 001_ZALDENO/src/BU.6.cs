@@ -215,7 +215,10 @@ namespace ZALDENO
             if (IsGetDt)
             {
                 dtSave = DX.Select(new GridHelper { GridHelperId = 0 }).Clone();
-                dtSave.Columns.Add(CS.Filter);
+                // GridHelper rows keep their Filter, so the table may have the column already (as
+                // SetReport also checks).
+                if (!dtSave.Columns.Contains(CS.Filter))
+                    dtSave.Columns.Add(CS.Filter);
             }
             for (int i = 0; i < grdFilter.Rows.Count; i++)
             {
