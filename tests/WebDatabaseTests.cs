@@ -128,6 +128,17 @@ namespace Tests
                     return new[] { settings.Rows.Count.ToString(), html, BU.GetPageHeader(cs, ePage.CustomerStatement), BU.GetPageHeader(cs, ePage.Outstanding) };
                 };
                 int port = new Uri(BU.AddOnURL).Port;
+                // A firm Zoho does not know is read from the database, with its address.
+                int india = DX.Insert(new Country { CountryName = "India", eStatus = 1 });
+                int punjab = DX.Insert(new State { StateName = "Punjab", CountryId = india, eStatus = 1 });
+                int city = DX.Insert(new City { CityName = "Amritsar", StateId = punjab, eStatus = 1 });
+                DBHelper.ExecuteSqlNonQuery("INSERT INTO Address (Address1, Address2, Pincode, CityId, StateId, CountryId) VALUES (@Address1, @Address2, @Pincode, @CityId, @StateId, @CountryId)", false,
+                    new System.Collections.Generic.List<System.Data.SqlClient.SqlParameter> { new System.Data.SqlClient.SqlParameter("@Address1", "12 Mall Road"), new System.Data.SqlClient.SqlParameter("@Address2", "Near Gate"),
+                        new System.Data.SqlClient.SqlParameter("@Pincode", 143001), new System.Data.SqlClient.SqlParameter("@CityId", city), new System.Data.SqlClient.SqlParameter("@StateId", punjab), new System.Data.SqlClient.SqlParameter("@CountryId", india) });
+                DX.Insert(new ZohoOrganization { ClientId = 101, OrganizationId = "60009", OrganizationName = "Local Firm", OrgAddressId = 1 });
+                Assert.Equal("Local Firm|12 Mall Road, Near Gate, Amritsar-143001, Punjab, India", Web.Run(() =>
+                    BU.GetReportHeader("##OrganizationName##|##OrganizationAddress##", ePage.Outstanding, 0, "60009"), clientId: 101, port: port).Value);
+
                 var v = (string[])Web.Run(report, clientId: 101, port: port).Value;
                 Assert.Equal("7", v[0]);
                 string html = v[1];

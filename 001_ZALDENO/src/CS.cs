@@ -90,6 +90,7 @@ namespace ZALDENO
         public const string CItem = "CItem";
         public const string city = "city";
         public const string CityId = "CityId";
+        public const string CityName = "CityName";
         public const string ClientId = "ClientId";
         public const string ClientName = "ClientName";
         public const string CN_Amount = "CN_Amount";

@@ -213,7 +213,7 @@ namespace ZALDENO
                     street_address2 = dt.Rows[0][CS.Address2].ToString(),
                     address = dt.Rows[0][CS.Address1].ToString() + ", " + dt.Rows[0][CS.Address2].ToString(),
                     street2 = dt.Rows[0][CS.Address2].ToString(),
-                    city = dt.Rows[0][CS.Address1].ToString(),
+                    city = dt.Rows[0][CS.CityName].ToString(),
                     zip = dt.Rows[0][CS.Pincode].ToString(),
                     state = dt.Rows[0][CS.StateName].ToString(),
                     country = dt.Rows[0][CS.CountryName].ToString()
