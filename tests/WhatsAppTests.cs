@@ -175,6 +175,7 @@ namespace Tests
         {
             string folder = Path.Combine(Path.GetTempPath(), "walog_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
+            List<JObject> given = null;
             try
             {
                 using (var hosts = new Hosts(tally: false))
@@ -182,18 +183,28 @@ namespace Tests
                     {
                         Ui.Folder = folder;
                         var form = Open();
+                        var status = Get<ComboBox>(form, "cmbWAStatus");
+                        Assert.Equal(new[] { "", "Pending", "Sent", "Failed", "Skipped", "Inactive" }, status.Items.Cast<object>().Select(status.GetItemText));
                         Org(form, "60001234567");
                         April(form);
                         Assert.Equal(4, Ids(form).Count);
                         Ui.Click(form, "btnExport_Click");
                         Assert.Single(Ui.Messages, m => m.StartsWith("Export Successfully: File saved to : "));
+                        given = Get<List<JObject>>(hosts.Web, "waLog").Where(r => (string)r["OrganizationId"] == "60001234567").ToList();
                     }));
                 string[] lines = File.ReadAllLines(Path.Combine(folder, "WhatsApp_Log.xls")).Where(l => l != "").ToArray();
+                string[] head = lines[0].Split('\t');
                 Assert.Equal(7, lines.Length);
-                Assert.Contains("NotificationText", lines[0].Split('\t'));
-                Assert.DoesNotContain(CS.ZohoWhatsAppMsgId, lines[0].Split('\t'));
-                Assert.Contains(lines, l => l.Contains("Purchase order PO-77 sent to Mumbai Packaging Co.") && l.Contains("09-04-2024 10:10:00"));
-                Assert.Contains(lines, l => l.Contains("INV-000001 of Rs 7,670.00 is attached."));
+                Assert.DoesNotContain(CS.ZohoWhatsAppMsgId, head);
+                // Each row as the stand-in gave it: module and status by name, the times as dd-MM-yyyy HH:mm:ss (LastUpdateTime,
+                // a "date" column to ZU.ListToDatatable, re-read in the current culture and kept as its day).
+                Func<JObject, string, string> time = (r, f) => r[f].Type == JTokenType.Null ? "" : DateTime.Parse((string)r[f]).ToString(f == CS.LastUpdateTime ? "dd-MM-yyyy" : "dd-MM-yyyy HH:mm:ss");
+                var expected = given.Select(r => new[] { (string)r["NotificationText"], ((eModule)(int)r["eModule"]).GetDescription(), ((eWhatsAppStatus)(int)r["eWhatsAppStatus"]).GetDescription(),
+                    time(r, CS.InsertTime), time(r, CS.LastUpdateTime), time(r, CS.SentTime), time(r, CS.ScheduleTime) });
+                var columns = new[] { CS.NotificationText, CS.Module, CS.Status, CS.InsertTime, CS.LastUpdateTime, CS.SentTime, CS.ScheduleTime }.Select(c => Array.IndexOf(head, c)).ToArray();
+                var written = lines.Skip(1).Select(l => l.Split('\t')).Select(cells => columns.Select(i => i < 0 ? null : cells[i]).ToArray());
+                Assert.Equal(expected.OrderBy(r => r[0]), written.OrderBy(r => r[0]));
+                Assert.Contains(new[] { "Dear Sharma Enterprises, invoice INV-000001 of Rs 7,670.00 is attached.", "Invoice", "Sent", "02-04-2024 12:31:05", "02-04-2024", "02-04-2024 12:31:40", "" }, written);
             }
             finally { Ui.Folder = null; Directory.Delete(folder, true); }
         }

@@ -188,6 +188,11 @@ namespace ZALDENO
         {
 
             DataTable dt = DX.Select(objQuery, eSP.qry_Get_ZohoWhatsAppMsg_for_Log);
+            return FormatWALog(dt);
+        }
+        /// <summary>The readable columns of GetWALog, added to log rows read by qry_Get_ZohoWhatsAppMsg_for_Log.</summary>
+        public static DataTable FormatWALog(DataTable dt)
+        {
             dt.Columns.Add(CS.ModuleFormatted, typeof(string));
             dt.Columns.Add(CS.StatusFormatted, typeof(string));
             dt.Columns.Add(CS.TotalFiles, typeof(int));

@@ -159,21 +159,16 @@ namespace ZALDENO
 
     /// <summary>
     /// State of a WhatsApp message (ZohoWhatsAppMsg.eWhatsAppStatus); 1 = pending, as the queries
-    /// in Queries.17 pick the messages to send. 002_DALTATRA's Scheduled is Pending and its Error is
-    /// SentFail (ToString() gives Pending and SentFail).
+    /// in Queries.17 pick the messages to send.
     /// </summary>
     public enum eWhatsAppStatus
     {
-        [Description("Pending")]
-        Scheduled = 1,
         [Description("Pending")]
         Pending = 1,
         [Description("Sent")]
         SentSuccess = 2,
         [Description("Failed")]
         SentFail = 3,
-        [Description("Failed")]
-        Error = 3,
         [Description("Skipped")]
         Skip = 4,
         [Description("Inactive")]

@@ -304,9 +304,9 @@ namespace DALTATRA
             foreach (DataRow dr in dt.Rows)
             {
                 int eWAStatus = Convert.ToInt32(dr[CS.eWhatsAppStatus]);
-                // Rows in the Error status are pre-selected, so Resend acts on failed messages by
+                // Rows in the SentFail status are pre-selected, so Resend acts on failed messages by
                 // default.
-                try { dr[CS.Select] = (eWAStatus == (int)eWhatsAppStatus.Error); } catch { }
+                try { dr[CS.Select] = (eWAStatus == (int)eWhatsAppStatus.SentFail); } catch { }
                 try { dr[CS.Module] = ((eModule)Convert.ToInt32(dr[CS.eModule])).GetDescription(); } catch { }
                 try { dr[CS.Status] = ((eWhatsAppStatus)eWAStatus).GetDescription(); } catch { }
                 // TotalRecord is taken from the first row that has one. The server repeats the
@@ -406,7 +406,7 @@ namespace DALTATRA
         }
         private void btnResend_Click(object sender, EventArgs e)
         {
-            ChangeStatus(eWhatsAppStatus.Scheduled);
+            ChangeStatus(eWhatsAppStatus.Pending);
         }
       
         private void btnSkip_Click(object sender, EventArgs e)
@@ -416,8 +416,8 @@ namespace DALTATRA
 
         /// <summary>
         /// Sends the ids of the selected rows that qualify to the status service (CF=5) as a JSON
-        /// array. Resend takes any row not already Scheduled. Skip takes only rows that are
-        /// Scheduled. The grid reloads only after the service reports success.
+        /// array. Resend takes any row not already Pending. Skip takes only rows that are
+        /// Pending. The grid reloads only after the service reports success.
         /// </summary>
         private void ChangeStatus(eWhatsAppStatus NewStatus)
         {
@@ -427,7 +427,7 @@ namespace DALTATRA
             {
                 if (Convert.ToBoolean(dr.Cells[CS.Select].Value)) {
                     int DrStatus = Convert.ToInt32(dr.Cells[CS.eWhatsAppStatus].Value);
-                    if ((NewStatus == eWhatsAppStatus.Scheduled && DrStatus != (int)eWhatsAppStatus.Scheduled) || ((NewStatus == eWhatsAppStatus.Skip && DrStatus == (int)eWhatsAppStatus.Scheduled)))
+                    if ((NewStatus == eWhatsAppStatus.Pending && DrStatus != (int)eWhatsAppStatus.Pending) || ((NewStatus == eWhatsAppStatus.Skip && DrStatus == (int)eWhatsAppStatus.Pending)))
                     {
                         lstWAIds.Add(Convert.ToInt32(dr.Cells[CS.ZohoWhatsAppMsgId].Value));
                     }
@@ -435,7 +435,7 @@ namespace DALTATRA
             }
             if (lstWAIds.Count > 0)
             {
-                if (MessageBox.Show($"Are you sure to {(NewStatus == eWhatsAppStatus.Scheduled ? "Resend" : "Skip")} {lstWAIds.Count} Message(s)?", "Confirm", MessageBoxButtons.YesNo) == DialogResult.Yes)
+                if (MessageBox.Show($"Are you sure to {(NewStatus == eWhatsAppStatus.Pending ? "Resend" : "Skip")} {lstWAIds.Count} Message(s)?", "Confirm", MessageBoxButtons.YesNo) == DialogResult.Yes)
                 {
                     bool Success = false;
                     string resMsg = "";
@@ -462,7 +462,7 @@ namespace DALTATRA
                         {
                             Success = true;
                             ResTitle = "Success";
-                            resMsg = Validation.zIsNullOrEmpty(Response.Message) ? "Selected Message(s) will be " + (NewStatus == eWhatsAppStatus.Scheduled ? "Resent" : "Skipped") : Response.Message;
+                            resMsg = Validation.zIsNullOrEmpty(Response.Message) ? "Selected Message(s) will be " + (NewStatus == eWhatsAppStatus.Pending ? "Resent" : "Skipped") : Response.Message;
 
                         }
                         else { ResTitle = "Fail"; resMsg = Validation.zIsNullOrEmpty(Response.Message) ? "Something went wrong" : Response.Message; }
@@ -474,7 +474,7 @@ namespace DALTATRA
             }
             else
             {
-                MessageBox.Show("There is No Message to " + (NewStatus == eWhatsAppStatus.Scheduled ? "Resend" : "Skip"), "Oops...", MessageBoxButtons.OK);
+                MessageBox.Show("There is No Message to " + (NewStatus == eWhatsAppStatus.Pending ? "Resend" : "Skip"), "Oops...", MessageBoxButtons.OK);
             }
             this.Cursor = Cursors.Default;
         }

@@ -16,7 +16,7 @@
 //        client's organisations (ClientId) with that status / module, the mobile number or group name containing MobileNo,
 //        and inside any of the given date ranges (dates dd-MM-yyyy, whole days); newest insert first; 500 rows a page
 //        (ZU.WALogRecordPPage; WALogRecordPPage here) unless IsExport=True; each row carries RowIndex and TotalRecord
-//        (all matching rows).
+//        (all matching rows) and the readable columns BU.GetWALog adds (ModuleFormatted, StatusFormatted, TotalFiles, WAFiles).
 //   POST API/WhatsApp/WhatsApp.aspx?CF=5&WhatsAppStatus=<int>, body JSON [id, id, ...]
 //        -> as the service's resend/skip: only 1 (Pending, resend) or 4 (Skip), else "Please Provide Valid Status.";
 //        sets those rows to that status (LastUpdateTime = now) and says how many changed.
@@ -26,6 +26,7 @@
 // whatsapplog.json in the data folder; WhatsApp status changes are kept in memory for the life of the server.
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -35,6 +36,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Stubs.ZohoBooks;
 using Utility;
+using ZALDENO;
 
 namespace Stubs.ProductWeb
 {
@@ -263,22 +265,24 @@ namespace Stubs.ProductWeb
                 foreach (var f in new[] { "InsertTime", "LastUpdateTime", "SentTime", "ScheduleTime" })
                 {
                     var t = Time(r[f]);
-                    r[f] = t == null ? null : t.Value.ToString("yyyy-MM-dd'T'HH:mm:ss", CultureInfo.InvariantCulture);
-                    r[f + "Formatted"] = t == null ? null : t.Value.ToString("dd-MM-yyyy HH:mm:ss", CultureInfo.InvariantCulture);
+                    r[f] = t == null ? null : (JToken)t.Value.ToString("yyyy-MM-dd'T'HH:mm:ss", CultureInfo.InvariantCulture);
+                    r[f + "Formatted"] = t == null ? null : (JToken)t.Value.ToString("dd-MM-yyyy HH:mm:ss", CultureInfo.InvariantCulture);
                 }
                 var org = orgs.FirstOrDefault(o => (string)o["OrganizationId"] == (string)r["OrganizationId"]);
                 var client = clients.FirstOrDefault(c => (int?)c["ClientId"] == (int?)r["ClientId"]);
                 r["OrganizationName"] = org == null ? null : org["OrganizationName"];
                 r["ClientName"] = client == null ? null : client["ClientName"];
                 r["Org_ClientName"] = (org == null ? "" : (string)org["OrganizationName"]) + " (" + (client == null ? "" : (string)client["ClientName"]) + ")";
-                // Null fields are left out, so the client's defaults stand.
-                foreach (var p in r.Properties().Where(p => p.Value.Type == JTokenType.Null || (p.Value is JValue && ((JValue)p.Value).Value == null)).ToList()) p.Remove();
             }
+            // The service's own columns from each row: ModuleFormatted, StatusFormatted, TotalFiles and WAFiles (BU.GetWALog).
+            var log = JArray.FromObject(BU.FormatWALog(new JArray(page_rows).ToObject<DataTable>()));
+            // Null fields are left out, so the client's defaults stand.
+            foreach (var p in log.Children<JObject>().SelectMany(r => r.Properties()).Where(p => p.Value.Type == JTokenType.Null).ToList()) p.Remove();
             return new JObject
             {
                 ["Success"] = Success,
                 ["Message"] = total == 0 ? "No Record Found." : total + " Record(s) Found.",
-                ["lstZBWhatsAppLog"] = new JArray(page_rows)
+                ["lstZBWhatsAppLog"] = log
             };
         }
 
