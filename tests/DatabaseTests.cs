@@ -94,24 +94,26 @@ namespace Tests
         public void J02_NamedQuery_BindsTheObjectsPropertiesAndInLists()
         {
             int client = new Client { ClientName = "Asha Traders", eStatus = 1 }.Insert();
-            int staff = new SMSMemberGroup { ClientId = client }.Insert(), buyers = new SMSMemberGroup { ClientId = client }.Insert(), others = new SMSMemberGroup { ClientId = client }.Insert();
-            new List<SMSMember>
+            int staff = new SMSMemberGroup { ClientId = client }.Insert(), buyers = new SMSMemberGroup { ClientId = client }.Insert();
+            new List<SMSTemplate>
             {
-                new SMSMember { ClientId = client, SMSMemberGroupId = staff, MemberName = "Anil", MobileNo = "9800000001", eStatus = 1 },
-                new SMSMember { ClientId = client, SMSMemberGroupId = buyers, MemberName = "Bala", MobileNo = "9800000002", eStatus = 1 },
-                new SMSMember { ClientId = client, SMSMemberGroupId = others, MemberName = "Chitra", MobileNo = "9800000003", eStatus = 1 },
+                new SMSTemplate { ClientId = client, SMSMemberGroupId = staff, EventId = 1, TemplateName = "Birthday", SMSText = "Happy birthday", eSMSLanguage = 2, eStatus = 1 },
+                new SMSTemplate { ClientId = client, SMSMemberGroupId = buyers, EventId = 2, TemplateName = "Diwali", SMSText = "Happy Diwali", eSMSLanguage = 3, eStatus = 1 },
+                new SMSTemplate { ClientId = client, SMSMemberGroupId = staff, EventId = 3, TemplateName = "Offer", SMSText = "10% off", eSMSLanguage = 2, eStatus = 1 },
             }.Insert();
 
-            DataTable all = DX.Select(new Query(), eSP.qry_SMSMember);
-            Assert.Equal(new[] { "Anil", "Bala", "Chitra" }, Column(all, "MemberName").OrderBy(n => n));
-            Assert.Equal("Asha Traders", all.Rows[0]["ClientName"]);
+            // qry_SMSTemplate is one of the texts over 4000 characters, which the client sends in another form.
+            DataTable all = DX.Select(new Query(), eSP.qry_SMSTemplate);
+            Assert.Equal(new[] { "Birthday", "Diwali", "Offer" }, Column(all, "TemplateName").OrderBy(n => n));
+            DataRow diwali = all.Select("TemplateName = 'Diwali'")[0];
+            Assert.Equal(("Asha Traders", "Hindi", "12"), (diwali["ClientName"], diwali["SMSLanguage"], Convert.ToString(diwali["SMSLength"])));
 
-            DataTable some = DX.Select(new Query { SMSMemberGroupIdIn = staff + "," + others }, eSP.qry_SMSMember);
-            Assert.Equal(new[] { "Anil", "Chitra" }, Column(some, "MemberName").OrderBy(n => n));
-            Assert.Equal(new[] { "2", "2" }, Column(some, "TotalRecord"));
-
-            Assert.Equal(new[] { "Bala" }, Column(DX.Select(new Query { MobileNo = "9800000002", ClientId = client }, eSP.qry_SMSMember), "MemberName"));
-            Assert.Empty(DX.Select(new Query { ClientId = client + 1 }, eSP.qry_SMSMember).Rows);
+            DataTable staffs = DX.Select(new Query { SMSMemberGroupIdIn = staff + "," + (buyers + 1) }, eSP.qry_SMSTemplate);
+            Assert.Equal(new[] { "Birthday", "Offer" }, Column(staffs, "TemplateName").OrderBy(n => n));
+            Assert.Equal(new[] { "2", "2" }, Column(staffs, "TotalRecord"));
+            Assert.Equal(new[] { "Diwali", "Offer" }, Column(DX.Select(new Query { EventIdIn = "2,3", ClientId = client }, eSP.qry_SMSTemplate), "TemplateName").OrderBy(n => n));
+            Assert.Equal(new[] { "Diwali" }, Column(DX.Select(new Query { FromRow = 2, ToRow = 2 }, eSP.qry_SMSTemplate), "TemplateName"));
+            Assert.Empty(DX.Select(new Query { ClientId = client + 1 }, eSP.qry_SMSTemplate).Rows);
         }
 
         [Fact]
