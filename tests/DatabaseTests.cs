@@ -53,6 +53,8 @@ namespace Tests
             int nepal = new Country { CountryName = "Nepal", CountryCode = "NP", eStatus = 1 }.Insert();
             Assert.Equal(india + 1, nepal);
             Assert.Equal(2, new List<Country> { new Country { CountryName = "Bhutan", eStatus = 2 }, new Country { CountryName = "Sri Lanka", eStatus = 2 } }.Insert());
+            Assert.Equal(2, new List<Country> { new Country { CountryId = nepal + 1, Description = "Neighbour" }, new Country { CountryId = nepal + 2, Description = "Neighbour" } }.Update());
+            Assert.Equal(2, new Country { Description = "Neighbour" }.SelectCount());
 
             Assert.Equal(1, new Country { CountryId = india, CurrencyCode = "INR" }.Update());
             Country read = new Country { CountryId = india }.SelectList<Country>().Single();
