@@ -251,7 +251,7 @@ namespace Stubs.SqlServer
 
         object Scalar(List<Tok> select, Run run)
         {
-            using (var c = Command(TSql.Rewrite(select), run))
+            using (var c = Command(TSql.Rewrite(select, ColumnType), run))
             using (var r = c.ExecuteReader())
             {
                 object v = r.Read() ? r.GetValue(0) : null;
@@ -317,7 +317,7 @@ namespace Stubs.SqlServer
                             Materialize(target, s, run);
                             return;
                         }
-                        using (var c = Command(TSql.Rewrite(s), run))
+                        using (var c = Command(TSql.Rewrite(s, ColumnType), run))
                         using (var r = c.ExecuteReader())
                         {
                             var res = Read(r, Hints(s), out _);
@@ -332,7 +332,7 @@ namespace Stubs.SqlServer
                         if (first == "DELETE" && !s[1].Is("FROM")) s.Insert(1, new Tok(TK.Word, "FROM"));
                         if (first == "INSERT" && Find(s, "EXEC") > 0) throw new SqlEngineException("The stand-in does not support INSERT ... EXEC.", 50000);
                         if (first == "INSERT" && Find(s, "OUTPUT") > 0 || first != "INSERT" && Find(s, "OUTPUT") > 0) throw new SqlEngineException("The stand-in does not support OUTPUT clauses.", 50000);
-                        using (var c = Command(TSql.Rewrite(s), run))
+                        using (var c = Command(TSql.Rewrite(s, ColumnType), run))
                         {
                             int n = c.ExecuteNonQuery();
                             Check();
@@ -387,7 +387,7 @@ namespace Stubs.SqlServer
                 sel.AddRange(it.Skip(2));
             }
             if (from >= 0) sel.AddRange(s.Skip(from));
-            using (var c = Command(TSql.Rewrite(sel), run))
+            using (var c = Command(TSql.Rewrite(sel, ColumnType), run))
             using (var r = c.ExecuteReader())
                 while (r.Read())
                     for (int i = 0; i < names.Count; i++)
@@ -403,7 +403,7 @@ namespace Stubs.SqlServer
         {
             SqlResult res;
             List<string> decl;
-            using (var c = Command(TSql.Rewrite(select), run))
+            using (var c = Command(TSql.Rewrite(select, ColumnType), run))
             using (var r = c.ExecuteReader())
             {
                 res = Read(r, Hints(select), out decl);
@@ -422,7 +422,7 @@ namespace Stubs.SqlServer
             }
             Exec("CREATE " + (temp ? "TEMP " : "") + "TABLE \"" + target + "\" (" + string.Join(", ", defs) + ")", run);
             if (temp) { temps[target] = cols; run.Temps.Add(target); } else catalog = null;
-            using (var tx = db.BeginTransaction())
+            using (var tx = db.BeginTransaction(System.Data.IsolationLevel.ReadCommitted))
             using (var c = db.CreateCommand())
             {
                 c.CommandText = "INSERT INTO \"" + target + "\" VALUES (" + string.Join(", ", res.Columns.Select((x, i) => "@p" + i)) + ")";

@@ -88,7 +88,7 @@ namespace Stubs.SqlServer
                 }
                 RunBlock(prog, run, true);
             }
-            catch (SqliteException e)
+            catch (Exception e) when (!(e is SqlEngineException))
             {
                 throw new SqlEngineException(e.Message.Replace("\r\n", " ") + (run.Statement == null ? "" : " (statement: " + Short(run.Statement) + ")"), 50000);
             }

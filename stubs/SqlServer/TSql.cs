@@ -150,7 +150,7 @@ namespace Stubs.SqlServer
         /// `alias = expr`, CONVERT/CAST, date and string functions, '+' (tsql_add picks concatenation
         /// or addition from the values), @@IDENTITY.
         /// </summary>
-        public static List<Tok> Rewrite(List<Tok> src)
+        public static List<Tok> Rewrite(List<Tok> src, Func<string, string, string> columnType = null)
         {
             var t = new List<Tok>(src);
             // Table hints: WITH (NOLOCK) and (NOLOCK).
@@ -172,7 +172,7 @@ namespace Stubs.SqlServer
                 }
             }
             Apply(t);
-            FunctionRewrites(t);
+            FunctionRewrites(t, columnType);
             TopToLimit(t);
             ForXmlPath(t);
             AliasEquals(t);
@@ -223,7 +223,7 @@ namespace Stubs.SqlServer
 
         static bool Next(List<Tok> t, int i, TK k) => i + 1 < t.Count && t[i + 1].K == k;
 
-        static void FunctionRewrites(List<Tok> t)
+        static void FunctionRewrites(List<Tok> t, Func<string, string, string> columnType)
         {
             for (int i = 0; i < t.Count; i++)
             {
@@ -250,6 +250,14 @@ namespace Stubs.SqlServer
                     t.RemoveRange(i + 2, c - (i + 2));
                     t.Insert(i + 2, new Tok(TK.Str, ty.ToString().ToLowerInvariant()));
                     t[i] = new Tok(TK.Word, "tsql_convert");
+                    // A DECIMAL column keeps its scale when made text (50.00), as SQL Server writes it.
+                    int ce = Close(t, i + 1), n = ce - (i + 4);
+                    string ct = columnType == null || t[i + 3].K != TK.Comma ? null
+                        : n == 1 && t[i + 4].K == TK.Word ? columnType(null, t[i + 4].T)
+                        : n == 3 && t[i + 4].K == TK.Word && t[i + 5].K == TK.Dot ? columnType(t[i + 4].T, t[i + 6].T) : null;
+                    int comma = ct == null ? -1 : ct.IndexOf(',');
+                    if (comma > 0 && (ct.StartsWith("decimal") || ct.StartsWith("numeric")))
+                        t.InsertRange(ce, new[] { new Tok(TK.Comma, ","), new Tok(TK.Word, "NULL"), new Tok(TK.Comma, ","), new Tok(TK.Num, ct.Substring(comma + 1).TrimEnd(')').Trim()) });
                     continue;
                 }
                 if (k.Is("CAST") || k.Is("TRY_CAST"))

@@ -57,7 +57,7 @@ namespace Stubs.SqlServer
         }
 
         /// <summary>CONVERT(type, value, style) / CAST(value AS type) on stored values.</summary>
-        public static object Convert2(string type, object v, int? style)
+        public static object Convert2(string type, object v, int? style, int scale = -1)
         {
             if (v == null || v is DBNull) return null;
             string t = type.Trim().ToLowerInvariant();
@@ -72,7 +72,8 @@ namespace Stubs.SqlServer
             switch (t)
             {
                 case "varchar": case "nvarchar": case "char": case "nchar": case "text": case "ntext": case "sysname":
-                    string s = IsStoredDate(v) ? DateStyle(ToDate(v).Value, style ?? 0) : Text(v);
+                    string s = IsStoredDate(v) ? DateStyle(ToDate(v).Value, style ?? 0)
+                        : scale >= 0 && (v is long || v is double) ? Convert.ToDouble(v).ToString("F" + scale, Inv) : Text(v);
                     if (p < 0 && (t == "varchar" || t == "nvarchar")) len = 30;
                     if (t == "char" || t == "nchar") { if (p < 0) len = 1; }
                     if (len.HasValue && s.Length > len.Value) s = s.Substring(0, len.Value);
@@ -88,10 +89,10 @@ namespace Stubs.SqlServer
                     var nd = Number(v);
                     if (t != "float" && t != "real")
                     {
-                        int scale = 0;
-                        if (p >= 0) { var parts = type.Substring(type.IndexOf('(') + 1).TrimEnd(')').Split(','); if (parts.Length > 1) int.TryParse(parts[1].Trim(), out scale); }
-                        else if (t == "money" || t == "smallmoney") scale = 4;
-                        return Math.Round(Convert.ToDouble(nd), scale, MidpointRounding.AwayFromZero);
+                        int sc = 0;
+                        if (p >= 0) { var parts = type.Substring(type.IndexOf('(') + 1).TrimEnd(')').Split(','); if (parts.Length > 1) int.TryParse(parts[1].Trim(), out sc); }
+                        else if (t == "money" || t == "smallmoney") sc = 4;
+                        return Math.Round(Convert.ToDouble(nd), sc, MidpointRounding.AwayFromZero);
                     }
                     return Convert.ToDouble(nd);
                 case "date":
@@ -253,7 +254,7 @@ namespace Stubs.SqlServer
         protected override object Call(object[] a)
         {
             int? style = a.Length > 2 && !(a[2] is DBNull) ? (int?)Convert.ToInt32(a[2]) : null;
-            return TSqlValues.Convert2(a[0].ToString(), a[1], style) ?? DBNull.Value;
+            return TSqlValues.Convert2(a[0].ToString(), a[1], style, a.Length > 3 ? Convert.ToInt32(a[3]) : -1) ?? DBNull.Value;
         }
     }
 
