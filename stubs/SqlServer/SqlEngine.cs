@@ -90,7 +90,9 @@ namespace Stubs.SqlServer
             }
             catch (Exception e) when (!(e is SqlEngineException))
             {
-                throw new SqlEngineException(e.Message.Replace("\r\n", " ") + (run.Statement == null ? "" : " (statement: " + Short(run.Statement) + ")"), 50000);
+                // Constraint failures carry SQL Server's numbers (2627 duplicate key, 515 NULL into NOT NULL).
+                int number = e.Message.Contains("UNIQUE constraint failed") ? 2627 : e.Message.Contains("NOT NULL constraint failed") ? 515 : 50000;
+                throw new SqlEngineException(e.Message.Replace("\r\n", " ") + (run.Statement == null ? "" : " (statement: " + Short(run.Statement) + ")"), number);
             }
             finally
             {
