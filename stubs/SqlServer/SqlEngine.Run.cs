@@ -62,13 +62,13 @@ namespace Stubs.SqlServer
             var r = new List<Tok>();
             int d = 0, cs = 0;
             bool sawSet = false, sawRows = false;
-            if (kind != "EXPR") r.Add(t[p++]);
+            if (kind != "EXPR" && kind != "INIT") r.Add(t[p++]);
             while (p < t.Count)
             {
                 var k = t[p];
                 if (d == 0 && cs == 0)
                 {
-                    if (k.K == TK.Semi) break;
+                    if (k.K == TK.Semi || (k.K == TK.Comma && kind == "INIT")) break;
                     if (k.K == TK.Word && Starters.Contains(k.T))
                     {
                         bool part = false;
@@ -136,7 +136,7 @@ namespace Stubs.SqlServer
                             if (p < t.Count && t[p].Is("TABLE")) throw new SqlEngineException("The stand-in does not support table variables (DECLARE @" + name + " TABLE).", 50000);
                             string ty = ReadType(t, ref p);
                             List<Tok> init = null;
-                            if (p < t.Count && t[p].IsOp("=")) { p++; init = ReadUntil(t, ref p, "EXPR"); if (init.Count > 0 && init[init.Count - 1].K == TK.Comma) { } }
+                            if (p < t.Count && t[p].IsOp("=")) { p++; init = ReadUntil(t, ref p, "INIT"); }
                             list.Add(new Node { Kind = "DECLARE", Name = name, Type = ty, A = init });
                             if (p < t.Count && t[p].K == TK.Comma) { p++; continue; }
                             break;

@@ -430,8 +430,7 @@ namespace Stubs.SqlServer
             bool IsValue(List<Tok> u)
             {
                 var f = u[0];
-                if (f.K == TK.LP) return !(u.Count > 1 && u[1].Is("SELECT")) || true;
-                return f.K == TK.Num || f.K == TK.Str || f.K == TK.Var || f.K == TK.Quoted || f.K == TK.Raw || f.Is("CASE")
+                return f.K == TK.LP || f.K == TK.Num || f.K == TK.Str || f.K == TK.Var || f.K == TK.Quoted || f.K == TK.Raw || f.Is("CASE")
                     || (f.K == TK.Word && !NotValue.Contains(f.T));
             }
             bool IsMul(List<Tok> u) => u.Count == 1 && u[0].K == TK.Op && (u[0].T == "*" || u[0].T == "/" || u[0].T == "%");
