@@ -645,7 +645,7 @@ namespace ZALDENO
             string[] strAspxPages = Directory.GetFiles(HttpContext.Current.Server.MapPath("/"), "*.aspx", SearchOption.TopDirectoryOnly);
             foreach (string strAspxPage in strAspxPages)
             {
-                string PageName = strAspxPage.Substring(strAspxPage.LastIndexOf("\\") + 1);
+                string PageName = Path.GetFileName(strAspxPage);
                 // The name is cut at the first dot and lowercased, so "Report.Print.aspx" becomes
                 // "report".
                 lstAspxPages.Add(PageName.Substring(0, PageName.IndexOf(".")).ToLower());

@@ -179,7 +179,7 @@ namespace ZALDENO
             if (dt.Rows.Count > 0) return dt.Rows[0][CS.BookValue].ToString();
             else
             {
-                string DefaultBookValue = GetDefaultBookNameValue(BookNameId, OrgId);
+                string DefaultBookValue = GetDefaultBookNameValue(BookNameId, OrgId, ClientId);
                 // The default is saved under an empty BookValueId, not under the BookValueId
                 // requested. A later call with the same non-empty id will miss again and recompute
                 // the default.
@@ -219,7 +219,7 @@ namespace ZALDENO
         /// Only ItemAccountId has a default. Every other value yields an empty string, which the
         /// caller then does not store.
         /// </summary>
-        public static string GetDefaultBookNameValue(eBookNameValue NameValue, string OrgId)
+        public static string GetDefaultBookNameValue(eBookNameValue NameValue, string OrgId, int? ClientId = null)
         {
             var ResultId = string.Empty;
             switch (NameValue)
@@ -227,9 +227,9 @@ namespace ZALDENO
                 case eBookNameValue.ItemAccountId:
                     try
                     {
-                        // Fetched with an empty auth token, so the credentials are left to GetList
-                        // to resolve.
-                        List<ZOHO.ChartOfAccount> chartOfAccounts = GetList<ZOHO.ChartOfAccountList>(new ZOHO.ZPara(), OrgId, false, "", string.Empty).chartofaccounts;
+                        // Fetched with an empty auth token, so GetList resolves the credentials of
+                        // ClientId (the signed-in client when none is given).
+                        List<ZOHO.ChartOfAccount> chartOfAccounts = GetList<ZOHO.ChartOfAccountList>(new ZOHO.ZPara(), OrgId, false, "", string.Empty, ClientId: ClientId).chartofaccounts;
                         // Exact, case-sensitive account name. When no account matches, the index
                         // below throws, the catch swallows it, and the result stays empty.
                         List<ZOHO.ChartOfAccount> _Accounts = chartOfAccounts.Where(O => O.account_name == "Cost of Goods Sold").ToList();
