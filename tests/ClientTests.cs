@@ -107,6 +107,7 @@ namespace Tests
             Grant(client, eAuthority.BooksContact, 30);
             Grant(client, eAuthority.BooksInvoice, -1);
             Grant(client, eAuthority.BooksBill, 30, view: false);
+            Grant(client, eAuthority.SMSCompose, -1);
             Grant(disabled, eAuthority.BooksContact, 30);
 
             Authority a = BU.GetAuthority(eAuthority.BooksItem, admin);
@@ -122,6 +123,7 @@ namespace Tests
             Assert.Equal((false, true), Page("zbinvoice", client));                                  // expired: the row tells it apart
             Assert.Equal((true, false), Page("zbinvoice", client, displayReport: (int)eDisplayReport.On)); // ... but the display report runs today
             Assert.Equal((false, false), Page("zbitem", client));                                    // never granted
+            Assert.Equal((false, true), Page("smscompose", client));
             Assert.Equal((false, false), Page("zbbill", client));                                    // granted without view
             Assert.Equal((false, false), Page("zbcontact", disabled));                               // not active: every right dropped
             Assert.Equal((true, false), Page("home", disabled));
@@ -158,6 +160,7 @@ namespace Tests
             Func<object> cheque = () => { Db(); var m = new ZMessage(); return BU.IsBooksChequePrintingPermission(ref m) + " " + m.Message; };
             Assert.Equal("False " + expired, InWeb(books, cheque).Value);
             Assert.Equal("True ", InWeb(sms, cheque).Value);
+            Assert.Equal("False Your Subscription for this feature is Expired", InWeb(NewClient("None", (int)eDesignation.Client), cheque).Value);
 
             Func<object> redirect = () => { Db(); BU.SetRedirection(); return null; };
             Assert.EndsWith("/ZBContact.aspx", InWeb(books, redirect).Headers["Location"]);
