@@ -75,12 +75,12 @@ namespace Stubs.SqlServer
                         var prev = r.Count > 0 ? r[r.Count - 1] : null;
                         if (k.Is("SELECT"))
                             part = (prev != null && (prev.Is("UNION") || prev.Is("ALL") || prev.Is("EXCEPT") || prev.Is("INTERSECT")))
-                                || (kind == "INSERT" && !sawRows) || prev?.K == TK.LP;
+                                || ((kind == "INSERT" || kind == "WITH") && !sawRows) || prev?.K == TK.LP;
                         else if (k.Is("SET") && kind == "UPDATE" && !sawSet) part = sawSet = true;
                         else if (k.Is("WITH") && p + 1 < t.Count && t[p + 1].K == TK.LP) part = true;
                         if (!part) break;
                     }
-                    if (kind == "INSERT" && (k.Is("VALUES") || k.Is("SELECT"))) sawRows = true;
+                    if ((kind == "INSERT" || kind == "WITH") && (k.Is("VALUES") || k.Is("SELECT"))) sawRows = true;
                 }
                 if (k.K == TK.LP) d++;
                 else if (k.K == TK.RP) d--;
@@ -321,6 +321,20 @@ namespace Stubs.SqlServer
                         using (var r = c.ExecuteReader())
                         {
                             var res = Read(r, Hints(s), out _);
+                            Check();
+                            run.Results.Add(res);
+                        }
+                        return;
+                    }
+                case "WITH":
+                    {
+                        // A common table expression before one SELECT: SQLite reads the same form.
+                        int main = Find(s, "SELECT");
+                        if (main < 0 || Find(s, "INTO", main) > 0) throw new SqlEngineException("The stand-in supports WITH only before a SELECT without INTO.", 50000);
+                        using (var c = Command(TSql.Rewrite(s, ColumnType), run))
+                        using (var r = c.ExecuteReader())
+                        {
+                            var res = Read(r, Hints(s.Skip(main).ToList()), out _);
                             Check();
                             run.Results.Add(res);
                         }
