@@ -141,7 +141,7 @@ namespace Stubs.SqlServer
             { "ISNULL", "coalesce" }, { "LEN", "tsql_len" }, { "CHARINDEX", "tsql_charindex" }, { "LEFT", "tsql_left" },
             { "RIGHT", "tsql_right" }, { "SUBSTRING", "tsql_substring" }, { "GETDATE", "tsql_getdate" }, { "SYSDATETIME", "tsql_getdate" },
             { "GETUTCDATE", "tsql_getutcdate" }, { "FORMAT", "tsql_format" }, { "STUFF", "tsql_stuff" }, { "NEWID", "tsql_newid" },
-            { "CONCAT", "tsql_concat" }, { "STR", "tsql_str" }, { "REPLICATE", "tsql_replicate" }, { "CEILING", "ceil" }, { "SPACE", "tsql_space" },
+            { "CONCAT", "tsql_concat" }, { "STR", "tsql_str" }, { "SCOPE_IDENTITY", "last_insert_rowid" }, { "REPLICATE", "tsql_replicate" }, { "CEILING", "ceil" }, { "SPACE", "tsql_space" },
         };
         static readonly HashSet<string> DateFns = new HashSet<string>(StringComparer.OrdinalIgnoreCase) { "DATEDIFF", "DATEADD", "DATEPART", "DATENAME" };
 
