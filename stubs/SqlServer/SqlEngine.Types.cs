@@ -41,7 +41,7 @@ namespace Stubs.SqlServer
             return stored;
         }
 
-        public static Type ClrOf(string tsql)
+        static Type ClrOf(string tsql)
         {
             string t = tsql.ToLowerInvariant();
             if (t.StartsWith("tsql_")) t = t.Substring(5);
