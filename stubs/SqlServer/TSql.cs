@@ -141,7 +141,7 @@ namespace Stubs.SqlServer
             { "ISNULL", "coalesce" }, { "LEN", "tsql_len" }, { "CHARINDEX", "tsql_charindex" }, { "LEFT", "tsql_left" },
             { "RIGHT", "tsql_right" }, { "SUBSTRING", "tsql_substring" }, { "GETDATE", "tsql_getdate" }, { "SYSDATETIME", "tsql_getdate" },
             { "GETUTCDATE", "tsql_getutcdate" }, { "FORMAT", "tsql_format" }, { "STUFF", "tsql_stuff" }, { "NEWID", "tsql_newid" },
-            { "CONCAT", "tsql_concat" }, { "STR", "tsql_str" }, { "REPLICATE", "tsql_replicate" }, { "CEILING", "ceil" }, { "SPACE", "tsql_space" },
+            { "CONCAT", "tsql_concat" }, { "STR", "tsql_str" }, { "SCOPE_IDENTITY", "last_insert_rowid" }, { "REPLICATE", "tsql_replicate" }, { "CEILING", "ceil" }, { "SPACE", "tsql_space" },
         };
         static readonly HashSet<string> DateFns = new HashSet<string>(StringComparer.OrdinalIgnoreCase) { "DATEDIFF", "DATEADD", "DATEPART", "DATENAME" };
 
@@ -150,7 +150,7 @@ namespace Stubs.SqlServer
         /// `alias = expr`, CONVERT/CAST, date and string functions, '+' (tsql_add picks concatenation
         /// or addition from the values), @@IDENTITY.
         /// </summary>
-        public static List<Tok> Rewrite(List<Tok> src)
+        public static List<Tok> Rewrite(List<Tok> src, Func<string, string, string> columnType = null)
         {
             var t = new List<Tok>(src);
             // Table hints: WITH (NOLOCK) and (NOLOCK).
@@ -172,7 +172,7 @@ namespace Stubs.SqlServer
                 }
             }
             Apply(t);
-            FunctionRewrites(t);
+            FunctionRewrites(t, columnType);
             TopToLimit(t);
             ForXmlPath(t);
             AliasEquals(t);
@@ -223,7 +223,7 @@ namespace Stubs.SqlServer
 
         static bool Next(List<Tok> t, int i, TK k) => i + 1 < t.Count && t[i + 1].K == k;
 
-        static void FunctionRewrites(List<Tok> t)
+        static void FunctionRewrites(List<Tok> t, Func<string, string, string> columnType)
         {
             for (int i = 0; i < t.Count; i++)
             {
@@ -250,6 +250,14 @@ namespace Stubs.SqlServer
                     t.RemoveRange(i + 2, c - (i + 2));
                     t.Insert(i + 2, new Tok(TK.Str, ty.ToString().ToLowerInvariant()));
                     t[i] = new Tok(TK.Word, "tsql_convert");
+                    // A DECIMAL column keeps its scale when made text (50.00), as SQL Server writes it.
+                    int ce = Close(t, i + 1), n = ce - (i + 4);
+                    string ct = columnType == null || t[i + 3].K != TK.Comma ? null
+                        : n == 1 && t[i + 4].K == TK.Word ? columnType(null, t[i + 4].T)
+                        : n == 3 && t[i + 4].K == TK.Word && t[i + 5].K == TK.Dot ? columnType(t[i + 4].T, t[i + 6].T) : null;
+                    int comma = ct == null ? -1 : ct.IndexOf(',');
+                    if (comma > 0 && (ct.StartsWith("decimal") || ct.StartsWith("numeric")))
+                        t.InsertRange(ce, new[] { new Tok(TK.Comma, ","), new Tok(TK.Word, "NULL"), new Tok(TK.Comma, ","), new Tok(TK.Num, ct.Substring(comma + 1).TrimEnd(')').Trim()) });
                     continue;
                 }
                 if (k.Is("CAST") || k.Is("TRY_CAST"))
@@ -422,8 +430,7 @@ namespace Stubs.SqlServer
             bool IsValue(List<Tok> u)
             {
                 var f = u[0];
-                if (f.K == TK.LP) return !(u.Count > 1 && u[1].Is("SELECT")) || true;
-                return f.K == TK.Num || f.K == TK.Str || f.K == TK.Var || f.K == TK.Quoted || f.K == TK.Raw || f.Is("CASE")
+                return f.K == TK.LP || f.K == TK.Num || f.K == TK.Str || f.K == TK.Var || f.K == TK.Quoted || f.K == TK.Raw || f.Is("CASE")
                     || (f.K == TK.Word && !NotValue.Contains(f.T));
             }
             bool IsMul(List<Tok> u) => u.Count == 1 && u[0].K == TK.Op && (u[0].T == "*" || u[0].T == "/" || u[0].T == "%");
