@@ -253,25 +253,19 @@ namespace Tests
                 Assert.Equal("INV-000002", dt.Rows[0]["Inv_invoice_number"]);
                 Assert.Equal("12 Park Road, Pune", "12 Park Road , , Pune".SetCorrectAddress());
 
-                // In a request any client but two opens the page that loads the envelope.
+                // In a request of the site: client 353 gets its envelope through the session, any other client the page that loads it.
+                int site = new Uri(BU.AddOnURL).Port;
+                WebResult page = Web.Run(() =>
+                {
+                    ZU.PrintEnvelope("460000000020001", PointAtHosts()["org"], "test");
+                    var e = (Envelope)HttpContext.Current.Session["objEnvelope"];
+                    return e.ContcatFullAddress + "|" + e.ContcatPerson + "|" + e.ContactMobile + "|" + e.OrgName + "|" + e.OrgAddress;
+                }, query: HostsQuery("&org=" + Org), clientId: 353, port: site);
+                Assert.Equal("22 Linking Road, Bandra West,</br>Mumbai-400050, Maharashtra, India|Ravi Sharma|9820011111|Demo Traders Pvt Ltd|Unit 4, Andheri Industrial Estate, Andheri East,</br>Mumbai-400069, Maharashtra, India", page.Value);
+                Assert.Contains("OpenNewWindow('ZBPrintEnvelopeElveTia.aspx');", page.Body);
                 Assert.Contains("OpenNewWindow('ZBPrintEnvelope.aspx?ContactId=460000000020001&OrganizationId=60001234567');",
                     Web.Run(() => { ZU.PrintEnvelope("460000000020001", PointAtHosts()["org"], "test"); return null; }, query: HostsQuery("&org=" + Org), clientId: 101).Body);
             }
-        }
-
-        [Fact]
-        public void AQCReportIsHandedToItsPrintPageThroughTheSession()
-        {
-            string err = "";
-            Assert.Null(ZU.GetQCReportPrintDetails(new List<string>(), eModule.invoices, Org, ref err).lstModuleDetail);
-            Assert.Equal("Please Select Invoice.", err);
-            WebResult page = Web.Run(() =>
-            {
-                BU.PrintQCReportDetail(new QCReportPrintDetail { QCMainModule = (int)eModule.invoices, OrganizationId = "60001234567", lstModuleDetail = new List<QCReportModuleDetail>() });
-                return ((QCReportPrintDetail)HttpContext.Current.Session["QCReportPrintDetail"]).OrganizationId;
-            }, clientId: 101);
-            Assert.Equal(Org, page.Value);
-            Assert.Contains("OpenNewWindow('ZBPrintQCReport_New.aspx');", page.Body);
         }
 
         [Fact]

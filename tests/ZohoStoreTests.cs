@@ -4,6 +4,7 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Linq;
 using System.Threading;
+using System.Web;
 using Xunit;
 using ZALDENO;
 using ZALDENO.ZOHO;
@@ -54,6 +55,9 @@ namespace Tests
                 Assert.Equal("460000000030020", ZU.GetItemTaxId("460000000020001", "460000000060001", Org, 101));
                 Assert.Equal("460000000030006", ZU.GetItemTaxId("460000000020002", "460000000060003", Org, 101));
                 Assert.Equal("", ZU.GetItemTaxId("460000000020003", "460000000060001", Org, 101));   // no tax preference
+
+                // In a request of the site the warehouses are read with the signed-in client's token.
+                Assert.Equal("Andheri Godown, Bhiwandi Depot", Web.Run(() => string.Join(", ", ZU.GetWarehouseList("60001234567", "").Select(w => w.warehouse_name)), clientId: 101, port: new Uri(BU.AddOnURL).Port).Value);
 
                 // What was read is answered from memory afterwards, Zoho or not.
                 hosts.Zoho.Stop();
@@ -119,6 +123,38 @@ namespace Tests
                 Assert.True(hosts.Zoho.Tokens.IsValidAccessToken(legacy));
                 LoginUtilities.CreateLogin(102, "accounts@demotraders.example", "Wrong@123");
                 Assert.Equal("", ZU.RegisterAuthToken(eZohoApp.ZohoBooks, 102));
+            }
+        }
+
+        [Fact]
+        public void QCReportsAreFoundForTheSelectedDocumentsItemsOrTheWholeDocument()
+        {
+            using (new DatabaseTests())
+            using (new Hosts(tally: false))
+            {
+                // Report 1 tests an item of INV-000002, report 2 the whole of INV-000001.
+                Action<string, object[]> sql = (text, values) => DBHelper.ExecuteSqlNonQuery(text, false, values.Select((v, i) => new SqlParameter("@p" + i, v)).ToList());
+                sql("INSERT INTO QCReport (OrganizationId) VALUES (@p0); INSERT INTO QCReport (OrganizationId) VALUES (@p0)", new object[] { Org });
+                sql("INSERT INTO QCHeader (HeaderSrNo, QCReportId) VALUES (1, 1); INSERT INTO QCHeader (HeaderSrNo, QCReportId) VALUES (1, 2); INSERT INTO QCColumnHeader (QCHeaderId) VALUES (1)", new object[0]);
+                sql("INSERT INTO QCColumn (ColumnName, LineItemId, ModuleId, QCColumnHeaderId, QCRowId, eModule) VALUES (@p0, @p1, @p2, 1, 1, @p3)", new object[] { "Viscosity", "460000000060002", "460000000070002", (int)eModule.invoices });
+                sql("INSERT INTO QCParagraph (LineItemId, ModuleId, ParagraphValue, QCHeaderId, eModule) VALUES ('0', @p0, @p1, 2, @p2)", new object[] { "460000000070001", "Passed.", (int)eModule.invoices });
+
+                // In a request of the site, as the QC pages ask: the documents are read from Zoho with the signed-in client's token.
+                WebResult page = Web.Run(() =>
+                {
+                    string err = "";
+                    QCReportPrintDetail detail = ZU.GetQCReportPrintDetails(new List<string> { "460000000070002", "460000000070001", "460000000070004" }, eModule.invoices, "60001234567", ref err);
+                    BU.PrintQCReportDetail(detail);
+                    string none = "";
+                    ZU.GetQCReportPrintDetails(new List<string> { "460000000070004" }, eModule.invoices, "60001234567", ref none);
+                    return string.Join("|", detail.lstModuleDetail.Select(d => d.QCReportId + " " + d.ModuleId + " " + d.ItemId + " " + d.ItemName + " " + d.ModuleNo + " " + d.ModuleDate + " " + d.ContactName)) + "|" + err + none;
+                }, clientId: 101, port: new Uri(BU.AddOnURL).Port);
+                Assert.Equal("1 460000000070002 460000000060002 Wall Primer 4L INV-000002 04-04-2024 Karnataka Retail Stores|2 460000000070001   INV-000001 02-04-2024 Sharma Enterprises"
+                    + "|There is No QC Report Created for Selected Invoice.", page.Value);
+                Assert.Contains("OpenNewWindow('ZBPrintQCReport_New.aspx');", page.Body);
+                string empty = "";
+                Assert.Null(ZU.GetQCReportPrintDetails(new List<string>(), eModule.invoices, Org, ref empty).lstModuleDetail);
+                Assert.Equal("Please Select Invoice.", empty);
             }
         }
 
