@@ -494,15 +494,15 @@ namespace ZALDENO
                     Port = Port,
                     EnableSsl = UseSSL,
                     DeliveryMethod = SmtpDeliveryMethod.Network,
-                    UseDefaultCredentials = true,
+                    UseDefaultCredentials = false, // Mono's SmtpClient throws on true; the explicit pair below is what is sent either way
                     Timeout = 99999999
                 };
-                // Explicit credentials are set after UseDefaultCredentials = true in the
-                // initializer. The explicit pair is what the client sends.
+                // The explicit pair is what the client sends.
                 objSmtpClient.Credentials = new NetworkCredential(UserName, Password);// form address with password
                 // An idle time of 1 ms means the pooled connection is dropped almost at once, so
                 // each send opens a fresh connection.
-                objSmtpClient.ServicePoint.MaxIdleTime = 1;//in MilliSeconds //as per FAQ  of MaxIdleTime also prevent 'Unable to Load the SSL error' https://accounts.google.com/DisplayUnlockCaptcha
+                try { objSmtpClient.ServicePoint.MaxIdleTime = 1; } catch (NotImplementedException) { } // Mono has no ServicePoint here and opens a connection per send anyway
+                //in MilliSeconds //as per FAQ  of MaxIdleTime also prevent 'Unable to Load the SSL error' https://accounts.google.com/DisplayUnlockCaptcha
                 MailMessage objMailMessage = new MailMessage()
                 {
                     From = objMailAddress,
@@ -633,11 +633,12 @@ namespace ZALDENO
                 Port = Port,
                 EnableSsl = IsUseSSL,
                 DeliveryMethod = SmtpDeliveryMethod.Network,
-                UseDefaultCredentials = true,
+                UseDefaultCredentials = false, // as in SendMail_OLD: Mono throws on true
                 Timeout = 100000
             };
             objSmtpClient.Credentials = new NetworkCredential(UserName, Password);// form address with password
-            objSmtpClient.ServicePoint.MaxIdleTime = 1;//in MilliSeconds //as per FAQ of MaxIdleTime also prevent 'Unable to Load the SSL error' https://accounts.google.com/DisplayUnlockCaptcha
+            try { objSmtpClient.ServicePoint.MaxIdleTime = 1; } catch (NotImplementedException) { } // as in SendMail_OLD
+            //in MilliSeconds //as per FAQ of MaxIdleTime also prevent 'Unable to Load the SSL error' https://accounts.google.com/DisplayUnlockCaptcha
             MailMessage objMailMessage = new MailMessage()
             {
                 From = objMailAddress,

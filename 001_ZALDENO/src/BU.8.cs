@@ -406,7 +406,7 @@ namespace ZALDENO {
         public static String GetRFQVendorResponseURL(int RFQId, String ZohoContactId, eVendorResponse VendorResponse) {
             // Every key and value in the query string is passed through CC.Encrypt, so the
             // response page must decrypt both the parameter names and their values.
-            return "http://portal.example/" + "ZBRFQVendorResponse.aspx?" + CC.Encrypt(CS.RFQId) + "=" + CC.Encrypt(RFQId) + "&" + CC.Encrypt(CS.ZohoContactId) + "=" + CC.Encrypt(ZohoContactId) + "&" + CC.Encrypt(CS.Status) + "=" + CC.Encrypt((int)VendorResponse);
+            return PortalURL + "ZBRFQVendorResponse.aspx?" + CC.Encrypt(CS.RFQId) + "=" + CC.Encrypt(RFQId) + "&" + CC.Encrypt(CS.ZohoContactId) + "=" + CC.Encrypt(ZohoContactId) + "&" + CC.Encrypt(CS.Status) + "=" + CC.Encrypt((int)VendorResponse);
         }
 
 
