@@ -597,10 +597,10 @@ namespace ZALDENO
             // "334" only triggers when that id is 0 or empty.
             if (string.IsNullOrEmpty(ParentId)) ParentId = GetClientId().ToString();
             // When there is no client id (empty or "0") and the mailbox is Personal, the fixed
-            // owner "334" is used instead. Any other MailBoxFor with an empty ParentId stops with
-            // an error, so non-personal mailboxes never fall back to that owner.
+            // owner "334" is used instead. Any other MailBoxFor with no client id stops with an
+            // error, so non-personal mailboxes never fall back to that owner.
             if ((string.IsNullOrEmpty(ParentId) || ParentId == "0") && MailBoxFor == eMailBoxFor.Personal) ParentId = "334";
-            else if (string.IsNullOrEmpty(ParentId)) { ErrorMsg = "ParentId not Provided"; return false; }
+            else if (string.IsNullOrEmpty(ParentId) || ParentId == "0") { ErrorMsg = "ParentId not Provided"; return false; }
             
             // The mailbox is selected by purpose and owner. When several match, only the first row
             // is used.

@@ -9,7 +9,7 @@
 //          (list entries leave out the arrays of the full document, as Zoho does; per_page at most 200)
 //   GET    .../<module>/<id>                  -> {"code":0,"message":"success","<singular>":{full document}}
 //   POST   .../<module>                       (JSON body, or form/multipart/query field JSONString) -> created document, kept
-//   PUT    .../<module>/<id>                  -> fields merged into the document
+//   PUT    .../<module>/<id>                  -> fields merged into the document (custom_fields by label)
 //   DELETE .../<module>/<id>
 //   POST   .../<module>/<id>/status/<status>  -> status changed (e.g. invoices/<id>/status/void)
 //   POST   oauth/v2/token                     grant_type=authorization_code (client_id, client_secret, code)
@@ -383,7 +383,15 @@ namespace Stubs.ZohoBooks
             var changes = ReadPosted(r);
             if (changes == null) return Error(400, 4, "Invalid value passed for JSONString");
             var doc = (JObject)d.DeepClone();
-            foreach (var p in changes.Properties()) doc[p.Name] = p.Value.DeepClone();
+            foreach (var p in changes.Properties())
+                if (p.Name == "custom_fields" && doc[p.Name] is JArray held)
+                    // Zoho changes the custom fields named (by label) and keeps the others
+                    foreach (JObject cf in p.Value.OfType<JObject>())
+                    {
+                        var same = held.OfType<JObject>().FirstOrDefault(h => (string)h["label"] == (string)cf["label"]);
+                        if (same != null) same.Merge(cf); else held.Add(cf.DeepClone());
+                    }
+                else doc[p.Name] = p.Value.DeepClone();
             doc[m.IdField] = id;
             string problem = Complete(orgId, m, doc, d);
             if (problem != null) return Error(400, 4, problem);

@@ -1,0 +1,38 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net.Sockets;
+using System.Threading;
+
+namespace Tests
+{
+    /// <summary>
+    /// Debian's aiosmtpd, a real SMTP server, on a free 127.0.0.1 port; it keeps each mail it receives in a Maildir,
+    /// which Mails reads. Dispose stops it.
+    /// </summary>
+    public sealed class Smtp : IDisposable
+    {
+        public readonly int Port = Hosts.FreePort();
+        readonly string dir = Path.Combine(Path.GetTempPath(), "smtp_" + Guid.NewGuid().ToString("N"));
+        readonly Process server;
+
+        public Smtp()
+        {
+            server = Process.Start(new ProcessStartInfo("/usr/bin/python3", "-m aiosmtpd -n -l 127.0.0.1:" + Port + " -c aiosmtpd.handlers.Mailbox " + dir) { UseShellExecute = false });
+            for (int i = 0; i < 100; i++, Thread.Sleep(100))
+                try { new TcpClient("127.0.0.1", Port).Close(); return; } catch (SocketException) { }
+            throw new Exception("aiosmtpd did not start on port " + Port);
+        }
+
+        /// <summary>The mails received so far, as the server wrote them (headers with X-RcptTo, then the MIME body).</summary>
+        public string[] Mails => Directory.Exists(Path.Combine(dir, "new"))
+            ? Directory.GetFiles(Path.Combine(dir, "new")).OrderBy(f => File.GetLastWriteTimeUtc(f)).Select(File.ReadAllText).ToArray() : new string[0];
+
+        public void Dispose()
+        {
+            try { server.Kill(); server.WaitForExit(); } catch (InvalidOperationException) { }
+            try { Directory.Delete(dir, true); } catch { }
+        }
+    }
+}
