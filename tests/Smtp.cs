@@ -27,7 +27,7 @@ namespace Tests
 
         /// <summary>The mails received so far, as the server wrote them (headers with X-RcptTo, then the MIME body).</summary>
         public string[] Mails => Directory.Exists(Path.Combine(dir, "new"))
-            ? Directory.GetFiles(Path.Combine(dir, "new")).OrderBy(f => File.GetLastWriteTimeUtc(f)).Select(File.ReadAllText).ToArray() : new string[0];
+            ? Directory.GetFiles(Path.Combine(dir, "new")).OrderBy(f => f, StringComparer.Ordinal).Select(File.ReadAllText).ToArray() : new string[0];
 
         public void Dispose()
         {
