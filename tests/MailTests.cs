@@ -1,4 +1,11 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.SqlClient;
 using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Web;
 using Xunit;
 using ZALDENO;
 
@@ -69,6 +76,119 @@ namespace Tests
                 Assert.False(BU.SendMail_OLD("ravi@sharmaent.example", "Reminder", "", "", false, ref err, 102));
                 Assert.Equal("Email or Password not Provided", err);
                 Assert.Single(smtp.Mails);
+            }
+        }
+
+        const string Org = "60001234567", Vendor = "460000000020003"; // Patel Suppliers in the Zoho stand-in
+
+        static int Sql(string sql, params object[] values)
+        {
+            var ps = values.Select((v, i) => new SqlParameter("@p" + i, v ?? DBNull.Value)).ToList();
+            DBHelper.ExecuteSqlNonQuery(sql, false, ps);
+            return Convert.ToInt32(DBHelper.ExecuteSqlDataTable("SELECT MAX(" + sql.Split(' ')[2] + "Id) FROM " + sql.Split(' ')[2], false, null).Rows[0][0]);
+        }
+
+        static int Client(string name, int designation = 2) => DX.Insert(new Client { ClientName = name, MobileNo = "9820000000", eStatus = 1, DesignationId = designation });
+
+        [Fact]
+        public void AnRfqIsMailedToEachVendorWithItsItemsAndResponseLinks()
+        {
+            using (new Db())
+            using (new Hosts(tally: false))
+            using (var smtp = new Smtp())
+            {
+                int client = Client("Demo Traders");
+                DX.Insert(new ZohoOrganization { ClientId = client, OrganizationId = Org, OrganizationName = "Demo Traders Pvt Ltd" });
+                DX.Insert(Box(smtp, Org, eMailBoxFor.RFQ, "rfq@demotraders.example"));
+                int template = DX.Insert(new MailTemplate { MailSubject = "RFQ ##RFQNumber## from ##OrgName##", MailBody = "##ClientName## asks for a quote by ##RFQDate##.##Unknown##" });
+                BU.PortalURL = "http://127.0.0.1:1/";
+
+                string answer = (string)Web.Run(() =>
+                {
+                    Site.UseHosts();
+                    Site.AtProductWeb();
+                    var q = HttpContext.Current.Request.QueryString;
+                    Func<string, decimal, string, string, RFQVendorMail> line = (contact, qty, cf, test) => new RFQVendorMail
+                    { ZohoContactId = contact, Quantity = qty, TestMailId = test, lstRFQItemCF = new List<RFQItemCF> { new RFQItemCF { Name = "Size", Value = cf } } };
+                    var rfqs = new List<RFQ>
+                    {
+                        new RFQ { RFQId = 7, RFQNumber = 12, RFQDate = new DateTime(2024, 4, 5), MailTemplateId = int.Parse(q["template"]), lstRFQVendorMail = new List<RFQVendorMail>
+                            { line("460000000020003", 5, "10 mm", null), line("460000000020003", 2, "<20 mm>", null), line("460000000020004", 1, "30 mm", "qa@demotraders.example") } },
+                        new RFQ { RFQId = 8, lstRFQVendorMail = new List<RFQVendorMail> { line("460000000020003", 1, "", null) } }, // no template: left out
+                    };
+                    string msg = "";
+                    BU.SendRFQMailToVendor(rfqs, int.Parse(q["client"]), "60001234567", ref msg);
+                    return rfqs.Count + "|" + msg;
+                }, query: Site.HostQuery() + "&template=" + template + "&client=" + client, clientId: 101).Value;
+
+                Assert.Equal("1|", answer);
+                Assert.Equal(2, smtp.Mails.Length);
+                string vendor = smtp.Mails.Single(m => m.Contains("To: manish@patelsup.example")); // the contact's address, from Zoho
+                Assert.Contains("Subject: RFQ 12 from Demo Traders Pvt Ltd", vendor);
+                Assert.Contains("Demo Traders asks for a quote by 05-04-2024.", vendor);
+                Assert.DoesNotContain("##", vendor);
+                // one mail lists both of the vendor's items
+                Assert.Contains("<strong>Qty:</strong>5</div><div class='divItemCFDetail'><strong>Size:</strong>10 mm", vendor);
+                Assert.Contains("<strong>Size:</strong>&lt;20 mm&gt;", vendor);
+                foreach (var response in new[] { eVendorResponse.Accepted, eVendorResponse.AttemptLater, eVendorResponse.Refused })
+                    Assert.Contains("href='" + BU.GetRFQVendorResponseURL(7, Vendor, response) + "'", vendor);
+                Assert.StartsWith("http://127.0.0.1:1/ZBRFQVendorResponse.aspx?", BU.GetRFQVendorResponseURL(7, Vendor, eVendorResponse.Accepted));
+                // a test row goes to its test address with its contact's items
+                Assert.Contains("30 mm", smtp.Mails.Single(m => m.Contains("To: qa@demotraders.example")));
+            }
+        }
+
+        [Fact]
+        public void AnApprovedRfqNotifiesOnlyClientsAllowedRfqSalesAndMailsTheAcceptedVendors()
+        {
+            using (new Db())
+            using (new Hosts(tally: false))
+            using (var smtp = new Smtp())
+            {
+                int client = Client("Demo Traders"), allowed = Client("Sales desk"), expired = Client("Old desk"), admin = Client("Admin", 1);
+                DX.Insert(new ClientAuthority { ClientId = allowed, eAuthority = (int)eAuthority.BookRFQSales, IsAllowView = true, IsAllowAddEdit = true, ExpiryDate = DateTime.Today.AddDays(30) });
+                DX.Insert(new ClientAuthority { ClientId = expired, eAuthority = (int)eAuthority.BookRFQSales, IsAllowView = true, IsAllowAddEdit = true, ExpiryDate = DateTime.Today.AddDays(-1) });
+                DX.Insert(Box(smtp, Org, eMailBoxFor.RFQ, "rfq@demotraders.example"));
+                int template = DX.Insert(new MailTemplate { MailSubject = "RFQ ##RFQNumber## confirmed", MailBody = "Please deliver:" });
+                int rfq = Sql("INSERT INTO ZohoRFQ (ClientId, OrganizationId, RFQNumber, RFQDate, ApprovedMailTemplateId, eStatus) VALUES (@p0, @p1, @p2, @p3, @p4, 1)", client, Org, "12", new DateTime(2024, 4, 5), template);
+                int item = Sql("INSERT INTO ZohoRFQItem (RFQId) VALUES (@p0)", rfq);
+                Sql("INSERT INTO ZohoRFQItemVendor (RFQItemId, VendorRate, eAccepted) VALUES (@p0, 100, 1)", item); // every item accepted: status 6
+
+                Func<int, string> approve = old => (string)Web.Run(() =>
+                {
+                    Site.UseHosts();
+                    Site.AtProductWeb();
+                    var q = HttpContext.Current.Request.QueryString;
+                    var dtOld = new DataTable();
+                    dtOld.Columns.Add(CS.RFQStatus);
+                    dtOld.Rows.Add(q["old"]);
+                    var items = new List<RFQItem> { new RFQItem
+                    {
+                        Quantity = 5, lstRFQItemCF = new List<RFQItemCF> { new RFQItemCF { Name = "Size", Value = "10 mm" } },
+                        lstRFQItemVendor = new List<RFQItemVendor> { new RFQItemVendor { ZohoContactId = "460000000020003", eAccepted = 1, DeliveryDay = "3" } },
+                        lstRFQItemCategoryPara = new List<RFQItemCategoryPara>
+                        {
+                            new RFQItemCategoryPara { ParaName = "Weight", ParaValue = "5", UnitName = "kg", eFieldDataType = (int)eFieldDataType.Number },
+                            new RFQItemCategoryPara { ParaName = "Drawing", ParaValue = "drawing.pdf", ItemParaValueId = 9, eFieldDataType = (int)eFieldDataType.attachment },
+                        },
+                    } };
+                    var clients = q["clients"].Split(',').Select(int.Parse).ToList();
+                    BU.SendRFQApprovedNotifyAndMail(dtOld, int.Parse(q["rfq"]), items, new Client { ClientId = clients[0], ClientName = "Demo Traders" }, clients.Skip(1).ToList());
+                    return "";
+                }, query: Site.HostQuery() + "&old=" + old + "&rfq=" + rfq + "&clients=" + string.Join(",", client, allowed, expired, admin), clientId: 101).Value;
+                Func<List<Notification>> notes = () => DX.SelectList(new Notification { ComponantId = rfq, eComponantType = (int)eComponantType.ZohoRFQ });
+
+                approve(6); // already approved: nothing
+                approve(2);
+                for (int i = 0; i < 50 && notes().Count < 2; i++) Thread.Sleep(100); // stored on threads of their own
+                Assert.Equal(new[] { allowed, admin }, notes().Select(n => n.ClientId.Value).OrderBy(c => c));
+                Assert.Contains("#12: RFQ Confirmrd by Demo Traders: Size: 10 mm X 5 [3 Days]", notes()[0].NotificationText);
+
+                string mail = Assert.Single(smtp.Mails);
+                Assert.Contains("To: manish@patelsup.example", mail);
+                Assert.Contains("Subject: RFQ 12 confirmed", mail);
+                Assert.Contains("<strong>Weight:</strong><div>5 kg</div>", mail);
+                Assert.Contains(">drawing.pdf</a>", mail);
             }
         }
     }

@@ -1,0 +1,1 @@
+namespace Tests { class Db : System.IDisposable { public void Dispose() { } } }
