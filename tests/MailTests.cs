@@ -17,6 +17,12 @@ namespace Tests
         static MailBox Box(Smtp smtp, string parentId, eMailBoxFor boxFor, string email, string password = "secret", string bcc = null) =>
             new MailBox { eMailBoxFor = (int)boxFor, ParentId = parentId, Email = email, Password = password, Host = "127.0.0.1", Port = smtp.Port, IsUseSSL = false, BCC = bcc };
 
+        /// <summary>Waits for the settings GetNameValue stores on threads of their own (a default it hands out), so none outlives the database.</summary>
+        static void Settled(int client, int settings)
+        {
+            for (int i = 0; i < 100 && DX.SelectCount(new NameValue { ClientId = client }) < settings; i++) Thread.Sleep(100);
+        }
+
         [Fact]
         public void SendMailGoesOutThroughTheClientsMailbox()
         {
@@ -46,6 +52,7 @@ namespace Tests
                 Assert.True(BU.SendMail_OLD("ravi@sharmaent.example", "Reminder", "Please pay", "", false, ref err, 101), err);
                 Assert.Equal(2, smtp.Mails.Length);
                 Assert.Contains("Subject: Reminder", smtp.Mails[1]);
+                Settled(101, 8); // UserName, CC and BCC were not set
             }
         }
 
@@ -76,6 +83,7 @@ namespace Tests
                 Assert.False(BU.SendMail_OLD("ravi@sharmaent.example", "Reminder", "", "", false, ref err, 102));
                 Assert.Equal("Email or Password not Provided", err);
                 Assert.Single(smtp.Mails);
+                Settled(102, 6);
             }
         }
 
