@@ -103,7 +103,10 @@ CREATE TABLE Address
     Pincode   INT,
     CityId    INT,
     StateId   INT,
-    CountryId INT
+    CountryId INT,
+    AreaId    INT,
+    Latitude  DECIMAL(18,6),
+    Longitude DECIMAL(18,6)
 );
 
 CREATE TABLE ClientAuthority

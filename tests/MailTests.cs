@@ -89,11 +89,11 @@ namespace Tests
 
         const string Org = "60001234567", Vendor = "460000000020003"; // Patel Suppliers in the Zoho stand-in
 
-        static int Sql(string sql, params object[] values)
+        /// <summary>Inserts a row of a table the library has no model for; gives its id (column id).</summary>
+        static int Sql(string id, string sql, params object[] values)
         {
-            var ps = values.Select((v, i) => new SqlParameter("@p" + i, v ?? DBNull.Value)).ToList();
-            DBHelper.ExecuteSqlNonQuery(sql, false, ps);
-            return Convert.ToInt32(DBHelper.ExecuteSqlDataTable("SELECT MAX(" + sql.Split(' ')[2] + "Id) FROM " + sql.Split(' ')[2], false, null).Rows[0][0]);
+            DBHelper.ExecuteSqlNonQuery(sql, false, values.Select((v, i) => new SqlParameter("@p" + i, v)).ToList());
+            return Convert.ToInt32(DBHelper.ExecuteSqlDataTable("SELECT MAX(" + id + ") FROM " + sql.Split(' ')[2], false, new List<SqlParameter>()).Rows[0][0]);
         }
 
         static int Client(string name, int designation = 2) => DX.Insert(new Client { ClientName = name, MobileNo = "9820000000", eStatus = 1, DesignationId = designation });
@@ -113,9 +113,9 @@ namespace Tests
 
                 string answer = (string)Web.Run(() =>
                 {
+                    var q = HttpContext.Current.Request.QueryString;
                     Site.UseHosts();
                     Site.AtProductWeb();
-                    var q = HttpContext.Current.Request.QueryString;
                     Func<string, decimal, string, string, RFQVendorMail> line = (contact, qty, cf, test) => new RFQVendorMail
                     { ZohoContactId = contact, Quantity = qty, TestMailId = test, lstRFQItemCF = new List<RFQItemCF> { new RFQItemCF { Name = "Size", Value = cf } } };
                     var rfqs = new List<RFQ>
@@ -158,15 +158,15 @@ namespace Tests
                 DX.Insert(new ClientAuthority { ClientId = expired, eAuthority = (int)eAuthority.BookRFQSales, IsAllowView = true, IsAllowAddEdit = true, ExpiryDate = DateTime.Today.AddDays(-1) });
                 DX.Insert(Box(smtp, Org, eMailBoxFor.RFQ, "rfq@demotraders.example"));
                 int template = DX.Insert(new MailTemplate { MailSubject = "RFQ ##RFQNumber## confirmed", MailBody = "Please deliver:" });
-                int rfq = Sql("INSERT INTO ZohoRFQ (ClientId, OrganizationId, RFQNumber, RFQDate, ApprovedMailTemplateId, eStatus) VALUES (@p0, @p1, @p2, @p3, @p4, 1)", client, Org, "12", new DateTime(2024, 4, 5), template);
-                int item = Sql("INSERT INTO ZohoRFQItem (RFQId) VALUES (@p0)", rfq);
-                Sql("INSERT INTO ZohoRFQItemVendor (RFQItemId, VendorRate, eAccepted) VALUES (@p0, 100, 1)", item); // every item accepted: status 6
+                int rfq = Sql("RFQId", "INSERT INTO ZohoRFQ (ClientId, OrganizationId, RFQNumber, RFQDate, ApprovedMailTemplateId, eStatus) VALUES (@p0, @p1, @p2, @p3, @p4, 1)", client, Org, "12", new DateTime(2024, 4, 5), template);
+                int item = Sql("RFQItemId", "INSERT INTO ZohoRFQItem (RFQId) VALUES (@p0)", rfq);
+                Sql("RFQItemVendorId", "INSERT INTO ZohoRFQItemVendor (RFQItemId, VendorRate, eAccepted) VALUES (@p0, 100, 1)", item); // every item accepted: status 6
 
                 Func<int, string> approve = old => (string)Web.Run(() =>
                 {
+                    var q = HttpContext.Current.Request.QueryString;
                     Site.UseHosts();
                     Site.AtProductWeb();
-                    var q = HttpContext.Current.Request.QueryString;
                     var dtOld = new DataTable();
                     dtOld.Columns.Add(CS.RFQStatus);
                     dtOld.Rows.Add(q["old"]);

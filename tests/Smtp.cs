@@ -3,6 +3,8 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net.Sockets;
+using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 
 namespace Tests
@@ -25,9 +27,11 @@ namespace Tests
             throw new Exception("aiosmtpd did not start on port " + Port);
         }
 
-        /// <summary>The mails received so far, as the server wrote them (headers with X-RcptTo, then the MIME body).</summary>
+        /// <summary>The mails received so far, as the server wrote them (headers with X-RcptTo, then the MIME parts, base64 ones decoded).</summary>
         public string[] Mails => Directory.Exists(Path.Combine(dir, "new"))
-            ? Directory.GetFiles(Path.Combine(dir, "new")).OrderBy(f => f, StringComparer.Ordinal).Select(File.ReadAllText).ToArray() : new string[0];
+            ? Directory.GetFiles(Path.Combine(dir, "new")).OrderBy(f => f, StringComparer.Ordinal).Select(f => Regex.Replace(File.ReadAllText(f),
+                @"(?im)^content-transfer-encoding: base64\n((?:.+\n)*)\n([A-Za-z0-9+/=\n]+)", m => m.Groups[1].Value + "\n" + Encoding.UTF8.GetString(Convert.FromBase64String(m.Groups[2].Value)))).ToArray()
+            : new string[0];
 
         public void Dispose()
         {
