@@ -4,6 +4,7 @@ using System.Data;
 using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Web;
 using Newtonsoft.Json;
@@ -100,7 +101,7 @@ namespace Tests
                 })).ToList();
                 DBHelper.ExecuteSqlNonQuery("UPDATE ZohoWhatsAppMsg SET eModule = 1 WHERE ClientId = @ClientId", false, new List<SqlParameter> { new SqlParameter("@ClientId", client) }); // invoices
 
-                DataTable log = BU.GetWALog(new Query { ClientId = client, FromRow = 1, ToRow = ZU.WALogRecordPPage });
+                DataTable log = BU.GetWALog(new Query { ClientId = client, FromDate = DateTime.Today, ToDate = DateTime.Today.AddDays(1), FromRow = 1, ToRow = ZU.WALogRecordPPage });
                 Assert.Equal(3, log.Rows.Count);
                 DataRow failed = log.Select(CS.ZohoWhatsAppMsgId + " = " + ids[2])[0];
                 Assert.Equal("Failed", failed[CS.StatusFormatted]);
@@ -109,7 +110,7 @@ namespace Tests
                 Assert.Equal("https://x.example/a.pdf&#010;https://x.example/b.pdf", failed[CS.WAFiles]);
 
                 string tot = "", tryCount = "", pen = "", sent = "", fail = "", skip = "", inactive = "";
-                DataTable summary = BU.GetWALogSummaryDt(ref tryCount, ref tot, ref pen, ref sent, ref fail, ref skip, ref inactive, new Query { ClientId = client });
+                DataTable summary = BU.GetWALogSummaryDt(ref tryCount, ref tot, ref pen, ref sent, ref fail, ref skip, ref inactive, new Query { ClientId = client, FromDate = DateTime.Today, ToDate = DateTime.Today.AddDays(1) });
                 Assert.Equal(new object[] { "60001234567", "Demo Traders Pvt Ltd", 3, 3, "1 (33.3%)", "1 (33.3%)", "1 (33.3%)", "0 (00.0%)", "0 (00.0%)" }, summary.Rows.Cast<DataRow>().Single().ItemArray);
                 Assert.Equal(new[] { "3", "3", "0 (00.0%)" }, new[] { tot, tryCount, skip });
 
@@ -140,7 +141,8 @@ namespace Tests
                 // An organisation without its own text gets the built-in one, whose tags are the listed placeholders.
                 var text = ZU.GetNotificationText("60001234567", eModule.invoices, null);
                 Assert.Null(text.ZohoNotificationId);
-                Assert.All(ZU.GetWhatsAppPlaceHolder(eModule.invoices).Where(p => p.Value != "##Inv_Link##").Take(3), p => Assert.Contains(p.Value, text.NotificationText));
+                var offered = ZU.GetWhatsAppPlaceHolder(eModule.invoices).Select(p => p.Value).ToList();
+                Assert.All(Regex.Matches(text.NotificationText, "##[^#]+##").Cast<Match>(), tag => Assert.Contains(tag.Value, offered));
 
                 // Sent counts: the first makes the organisation's row from the built-in text, the next adds to it.
                 ZU.IncreaseWhatsAppSentCountThread("60001234567", eModule.invoices);
