@@ -105,8 +105,8 @@ CREATE TABLE Address
     StateId   INT,
     CountryId INT,
     AreaId    INT,
-    Latitude  DECIMAL(18,6),
-    Longitude DECIMAL(18,6)
+    Latitude  FLOAT,
+    Longitude FLOAT
 );
 
 CREATE TABLE ClientAuthority

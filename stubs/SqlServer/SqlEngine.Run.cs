@@ -62,13 +62,13 @@ namespace Stubs.SqlServer
             var r = new List<Tok>();
             int d = 0, cs = 0;
             bool sawSet = false, sawRows = false;
-            if (kind != "EXPR") r.Add(t[p++]);
+            if (kind != "EXPR" && kind != "INIT") r.Add(t[p++]);
             while (p < t.Count)
             {
                 var k = t[p];
                 if (d == 0 && cs == 0)
                 {
-                    if (k.K == TK.Semi) break;
+                    if (k.K == TK.Semi || (k.K == TK.Comma && kind == "INIT")) break;
                     if (k.K == TK.Word && Starters.Contains(k.T))
                     {
                         bool part = false;
@@ -136,7 +136,7 @@ namespace Stubs.SqlServer
                             if (p < t.Count && t[p].Is("TABLE")) throw new SqlEngineException("The stand-in does not support table variables (DECLARE @" + name + " TABLE).", 50000);
                             string ty = ReadType(t, ref p);
                             List<Tok> init = null;
-                            if (p < t.Count && t[p].IsOp("=")) { p++; init = ReadUntil(t, ref p, "EXPR"); if (init.Count > 0 && init[init.Count - 1].K == TK.Comma) { } }
+                            if (p < t.Count && t[p].IsOp("=")) { p++; init = ReadUntil(t, ref p, "INIT"); }
                             list.Add(new Node { Kind = "DECLARE", Name = name, Type = ty, A = init });
                             if (p < t.Count && t[p].K == TK.Comma) { p++; continue; }
                             break;
@@ -179,9 +179,13 @@ namespace Stubs.SqlServer
             }
         }
 
-        void RunBlock(List<Node> nodes, Run run)
+        void RunBlock(List<Node> nodes, Run run, bool batch = false)
         {
-            foreach (var n in nodes) RunNode(n, run);
+            try { foreach (var n in nodes) RunNode(n, run); }
+            catch (Flow f) when (batch)
+            {
+                if (f.Kind != "RETURN") throw new SqlEngineException("The " + f.Kind + " statement must be inside a WHILE loop.", 135);
+            }
         }
 
         void RunNode(Node n, Run run)
@@ -247,7 +251,7 @@ namespace Stubs.SqlServer
 
         object Scalar(List<Tok> select, Run run)
         {
-            using (var c = Command(TSql.Rewrite(select), run))
+            using (var c = Command(TSql.Rewrite(select, ColumnType), run))
             using (var r = c.ExecuteReader())
             {
                 object v = r.Read() ? r.GetValue(0) : null;
@@ -304,8 +308,7 @@ namespace Stubs.SqlServer
             {
                 case "SELECT":
                     {
-                        if (s.Count > 2 && s[1].K == TK.Var && s[2].IsOp("="))
-                            throw new SqlEngineException("The stand-in does not support SELECT @variable = ... (use SET).", 50000);
+                        if (s.Count > 2 && s[1].K == TK.Var && s[2].IsOp("=")) { SelectAssign(s, run); return; }
                         int into = Find(s, "INTO"), from = Find(s, "FROM");
                         if (into > 0 && (from < 0 || into < from))
                         {
@@ -314,7 +317,7 @@ namespace Stubs.SqlServer
                             Materialize(target, s, run);
                             return;
                         }
-                        using (var c = Command(TSql.Rewrite(s), run))
+                        using (var c = Command(TSql.Rewrite(s, ColumnType), run))
                         using (var r = c.ExecuteReader())
                         {
                             var res = Read(r, Hints(s), out _);
@@ -329,7 +332,7 @@ namespace Stubs.SqlServer
                         if (first == "DELETE" && !s[1].Is("FROM")) s.Insert(1, new Tok(TK.Word, "FROM"));
                         if (first == "INSERT" && Find(s, "EXEC") > 0) throw new SqlEngineException("The stand-in does not support INSERT ... EXEC.", 50000);
                         if (first == "INSERT" && Find(s, "OUTPUT") > 0 || first != "INSERT" && Find(s, "OUTPUT") > 0) throw new SqlEngineException("The stand-in does not support OUTPUT clauses.", 50000);
-                        using (var c = Command(TSql.Rewrite(s), run))
+                        using (var c = Command(TSql.Rewrite(s, ColumnType), run))
                         {
                             int n = c.ExecuteNonQuery();
                             Check();
@@ -368,12 +371,39 @@ namespace Stubs.SqlServer
             throw new SqlEngineException("The stand-in does not support the statement: " + Short(s), 50000);
         }
 
+        /// <summary>SELECT @a = expr, ... [FROM ...]: each row assigns in turn, so the last row's values stay; no row leaves them.</summary>
+        void SelectAssign(List<Tok> s, Run run)
+        {
+            int from = Find(s, "FROM");
+            var items = TSql.SplitCommas(s, 1, from < 0 ? s.Count : from);
+            var sel = new List<Tok> { s[0] };
+            var names = new List<string>();
+            foreach (var it in items)
+            {
+                if (it.Count < 3 || it[0].K != TK.Var || !it[1].IsOp("=")) throw new SqlEngineException("A SELECT statement that assigns a value to a variable must not be combined with data-retrieval operations.", 141);
+                if (!run.Vars.ContainsKey(it[0].T.Substring(1))) throw new SqlEngineException("Must declare the scalar variable \"" + it[0].T + "\".", 137);
+                names.Add(it[0].T.Substring(1));
+                if (sel.Count > 1) sel.Add(new Tok(TK.Comma, ","));
+                sel.AddRange(it.Skip(2));
+            }
+            if (from >= 0) sel.AddRange(s.Skip(from));
+            using (var c = Command(TSql.Rewrite(sel, ColumnType), run))
+            using (var r = c.ExecuteReader())
+                while (r.Read())
+                    for (int i = 0; i < names.Count; i++)
+                    {
+                        var v = run.Vars[names[i]]; var x = r.GetValue(i);
+                        v.Value = v.Type == null ? (x is DBNull ? null : x) : TSqlValues.Convert2(v.Type, x is DBNull ? null : x, null);
+                    }
+            Check();
+        }
+
         /// <summary>SELECT ... INTO target: runs the select, makes the table with the result's types and fills it.</summary>
         void Materialize(string target, List<Tok> select, Run run)
         {
             SqlResult res;
             List<string> decl;
-            using (var c = Command(TSql.Rewrite(select), run))
+            using (var c = Command(TSql.Rewrite(select, ColumnType), run))
             using (var r = c.ExecuteReader())
             {
                 res = Read(r, Hints(select), out decl);
@@ -392,7 +422,7 @@ namespace Stubs.SqlServer
             }
             Exec("CREATE " + (temp ? "TEMP " : "") + "TABLE \"" + target + "\" (" + string.Join(", ", defs) + ")", run);
             if (temp) { temps[target] = cols; run.Temps.Add(target); } else catalog = null;
-            using (var tx = db.BeginTransaction())
+            using (var tx = db.BeginTransaction(System.Data.IsolationLevel.ReadCommitted))
             using (var c = db.CreateCommand())
             {
                 c.CommandText = "INSERT INTO \"" + target + "\" VALUES (" + string.Join(", ", res.Columns.Select((x, i) => "@p" + i)) + ")";
@@ -492,6 +522,15 @@ namespace Stubs.SqlServer
             else
             {
                 catalog = null;
+                // A date written as other text (a literal in a statement) is stored in the sortable form too.
+                foreach (var dc in cols.Where(x => x.Key != identity && ClrOf(x.Value) == typeof(DateTime)))
+                {
+                    string q = "\"" + dc.Key + "\"", tn = "\"" + name + "\"";
+                    string when = " WHEN NEW." + q + " IS NOT NULL AND NEW." + q + " NOT GLOB '[0-9][0-9][0-9][0-9]-[0-9][0-9]-[0-9][0-9] [0-9][0-9]:[0-9][0-9]:[0-9][0-9].[0-9][0-9][0-9]'"
+                        + " BEGIN UPDATE " + tn + " SET " + q + " = tsql_convert('datetime', NEW." + q + ") WHERE rowid = NEW.rowid; END";
+                    Exec("CREATE TRIGGER \"tsql_" + name + "_" + dc.Key + "_i\" AFTER INSERT ON " + tn + when, run);
+                    Exec("CREATE TRIGGER \"tsql_" + name + "_" + dc.Key + "_u\" AFTER UPDATE OF " + q + " ON " + tn + when, run);
+                }
                 // The identity column's T-SQL type is kept here: SQLite needs INTEGER for a rowid alias.
                 Exec("CREATE TABLE IF NOT EXISTS tsql_identity (tbl TEXT PRIMARY KEY, col TEXT, type TEXT)", run);
                 if (identity != null)

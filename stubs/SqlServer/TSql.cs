@@ -141,7 +141,7 @@ namespace Stubs.SqlServer
             { "ISNULL", "coalesce" }, { "LEN", "tsql_len" }, { "CHARINDEX", "tsql_charindex" }, { "LEFT", "tsql_left" },
             { "RIGHT", "tsql_right" }, { "SUBSTRING", "tsql_substring" }, { "GETDATE", "tsql_getdate" }, { "SYSDATETIME", "tsql_getdate" },
             { "GETUTCDATE", "tsql_getutcdate" }, { "FORMAT", "tsql_format" }, { "STUFF", "tsql_stuff" }, { "NEWID", "tsql_newid" },
-            { "CONCAT", "tsql_concat" }, { "REPLICATE", "tsql_replicate" }, { "CEILING", "ceil" }, { "SPACE", "tsql_space" },
+            { "CONCAT", "tsql_concat" }, { "STR", "tsql_str" }, { "REPLICATE", "tsql_replicate" }, { "CEILING", "ceil" }, { "SPACE", "tsql_space" },
         };
         static readonly HashSet<string> DateFns = new HashSet<string>(StringComparer.OrdinalIgnoreCase) { "DATEDIFF", "DATEADD", "DATEPART", "DATENAME" };
 
@@ -150,7 +150,7 @@ namespace Stubs.SqlServer
         /// `alias = expr`, CONVERT/CAST, date and string functions, '+' (tsql_add picks concatenation
         /// or addition from the values), @@IDENTITY.
         /// </summary>
-        public static List<Tok> Rewrite(List<Tok> src)
+        public static List<Tok> Rewrite(List<Tok> src, Func<string, string, string> columnType = null)
         {
             var t = new List<Tok>(src);
             // Table hints: WITH (NOLOCK) and (NOLOCK).
@@ -170,18 +170,60 @@ namespace Stubs.SqlServer
                     if (v == null) throw new SqlEngineException("The stand-in does not support " + k.T + ".", 50000);
                     t[i] = new Tok(TK.Raw, v);
                 }
-                else if (k.Is("APPLY")) throw new SqlEngineException("The stand-in does not support CROSS/OUTER APPLY.", 50000);
             }
-            FunctionRewrites(t);
+            Apply(t);
+            FunctionRewrites(t, columnType);
             TopToLimit(t);
             ForXmlPath(t);
             AliasEquals(t);
             return PlusChains(t);
         }
 
+        /// <summary>
+        /// CROSS|OUTER APPLY (SELECT [TOP n] ... FROM T [a] ...) alias -> [LEFT] JOIN T alias ON alias.rowid IN
+        /// (SELECT rowid FROM T [a] ...): the shape where the applied query reads one table.
+        /// </summary>
+        static void Apply(List<Tok> t)
+        {
+            for (int i = 0; i + 1 < t.Count; i++)
+            {
+                if (!t[i + 1].Is("APPLY")) continue;
+                bool outer = t[i].Is("OUTER");
+                if (!outer && !t[i].Is("CROSS")) throw new SqlEngineException("Incorrect syntax near APPLY.", 102);
+                if (i + 3 >= t.Count || t[i + 2].K != TK.LP || !t[i + 3].Is("SELECT"))
+                    throw new SqlEngineException("The stand-in supports APPLY only over a (SELECT ...) subquery.", 50000);
+                int e = Close(t, i + 2);
+                int from = -1, d = 0;
+                for (int j = i + 4; j < e; j++)
+                {
+                    if (t[j].K == TK.LP) d++; else if (t[j].K == TK.RP) d--;
+                    else if (d == 0 && t[j].Is("FROM")) { from = j; break; }
+                }
+                int after = from + 2;
+                if (after < e && (t[after].Is("AS"))) after++;
+                if (after < e && (t[after].K == TK.Word || t[after].K == TK.Quoted) && !NotValue.Contains(t[after].T)) after++;
+                bool one = from > 0 && (after >= e || t[after].Is("WHERE") || t[after].Is("ORDER"));
+                if (!one || e + 1 >= t.Count || (t[e + 1].K != TK.Word && t[e + 1].K != TK.Quoted))
+                    throw new SqlEngineException("The stand-in supports APPLY only over a subquery that reads one table, given an alias.", 50000);
+                var alias = t[e + 1];
+                var sub = new List<Tok> { t[i + 3] };
+                int top = i + 4;
+                if (t[top].Is("TOP")) { int te = t[top + 1].K == TK.LP ? Close(t, top + 1) : top + 1; sub.AddRange(t.GetRange(top, te - top + 1)); }
+                sub.Add(new Tok(TK.Word, "rowid"));
+                sub.AddRange(t.GetRange(from, e - from));
+                var join = new List<Tok>();
+                if (outer) join.Add(new Tok(TK.Word, "LEFT"));
+                join.Add(new Tok(TK.Word, "JOIN")); join.Add(t[from + 1]); join.Add(alias); join.Add(new Tok(TK.Word, "ON"));
+                join.Add(alias); join.Add(new Tok(TK.Dot, ".")); join.Add(new Tok(TK.Word, "rowid")); join.Add(new Tok(TK.Word, "IN"));
+                join.Add(new Tok(TK.LP, "(")); join.AddRange(sub); join.Add(new Tok(TK.RP, ")"));
+                t.RemoveRange(i, e + 2 - i);
+                t.InsertRange(i, join);
+            }
+        }
+
         static bool Next(List<Tok> t, int i, TK k) => i + 1 < t.Count && t[i + 1].K == k;
 
-        static void FunctionRewrites(List<Tok> t)
+        static void FunctionRewrites(List<Tok> t, Func<string, string, string> columnType)
         {
             for (int i = 0; i < t.Count; i++)
             {
@@ -208,6 +250,14 @@ namespace Stubs.SqlServer
                     t.RemoveRange(i + 2, c - (i + 2));
                     t.Insert(i + 2, new Tok(TK.Str, ty.ToString().ToLowerInvariant()));
                     t[i] = new Tok(TK.Word, "tsql_convert");
+                    // A DECIMAL column keeps its scale when made text (50.00), as SQL Server writes it.
+                    int ce = Close(t, i + 1), n = ce - (i + 4);
+                    string ct = columnType == null || t[i + 3].K != TK.Comma ? null
+                        : n == 1 && t[i + 4].K == TK.Word ? columnType(null, t[i + 4].T)
+                        : n == 3 && t[i + 4].K == TK.Word && t[i + 5].K == TK.Dot ? columnType(t[i + 4].T, t[i + 6].T) : null;
+                    int comma = ct == null ? -1 : ct.IndexOf(',');
+                    if (comma > 0 && (ct.StartsWith("decimal") || ct.StartsWith("numeric")))
+                        t.InsertRange(ce, new[] { new Tok(TK.Comma, ","), new Tok(TK.Word, "NULL"), new Tok(TK.Comma, ","), new Tok(TK.Num, ct.Substring(comma + 1).TrimEnd(')').Trim()) });
                     continue;
                 }
                 if (k.Is("CAST") || k.Is("TRY_CAST"))
@@ -380,8 +430,7 @@ namespace Stubs.SqlServer
             bool IsValue(List<Tok> u)
             {
                 var f = u[0];
-                if (f.K == TK.LP) return !(u.Count > 1 && u[1].Is("SELECT")) || true;
-                return f.K == TK.Num || f.K == TK.Str || f.K == TK.Var || f.K == TK.Quoted || f.K == TK.Raw || f.Is("CASE")
+                return f.K == TK.LP || f.K == TK.Num || f.K == TK.Str || f.K == TK.Var || f.K == TK.Quoted || f.K == TK.Raw || f.Is("CASE")
                     || (f.K == TK.Word && !NotValue.Contains(f.T));
             }
             bool IsMul(List<Tok> u) => u.Count == 1 && u[0].K == TK.Op && (u[0].T == "*" || u[0].T == "/" || u[0].T == "%");
