@@ -156,6 +156,7 @@ namespace Tests
                 int client = Client("Demo Traders"), allowed = Client("Sales desk"), expired = Client("Old desk"), admin = Client("Admin", 1);
                 DX.Insert(new ClientAuthority { ClientId = allowed, eAuthority = (int)eAuthority.BookRFQSales, IsAllowView = true, IsAllowAddEdit = true, IsAllowDelete = false, ExpiryDate = DateTime.Today.AddDays(30) });
                 DX.Insert(new ClientAuthority { ClientId = expired, eAuthority = (int)eAuthority.BookRFQSales, IsAllowView = true, IsAllowAddEdit = true, IsAllowDelete = false, ExpiryDate = DateTime.Today.AddDays(-1) });
+                DX.Insert(new ZohoOrganization { ClientId = client, OrganizationId = Org, OrganizationName = "Demo Traders Pvt Ltd" });
                 DX.Insert(Box(smtp, Org, eMailBoxFor.RFQ, "rfq@demotraders.example"));
                 int template = DX.Insert(new MailTemplate { MailSubject = "RFQ ##RFQNumber## confirmed", MailBody = "Please deliver:" });
                 int rfq = Sql("RFQId", "INSERT INTO ZohoRFQ (ClientId, OrganizationId, RFQNumber, RFQDate, ApprovedMailTemplateId, eStatus) VALUES (@p0, @p1, @p2, @p3, @p4, 1)", client, Org, "12", new DateTime(2024, 4, 5), template);

@@ -5,16 +5,19 @@ using ZALDENO;
 
 namespace Tests
 {
-    /// <summary>Interim: the SQL Server stand-in on a free port with a fresh database from Schema.sql (until h-schema's fixture lands).</summary>
+    /// <summary>
+    /// A fresh database made from Schema.sql (beside ZALDENO.dll), served by the SQL Server stand-in on a free 127.0.0.1
+    /// port and set as DBHelper.ConnString; Dispose stops it.
+    /// </summary>
     sealed class Db : IDisposable
     {
         readonly TdsServer server = new TdsServer();
-        readonly string file = Path.Combine(Path.GetTempPath(), "db_" + Guid.NewGuid().ToString("N") + ".db");
+        readonly string file = Path.Combine(Path.GetTempPath(), "zaldeno_" + Guid.NewGuid().ToString("N") + ".db");
 
         public Db()
         {
+            SqlEngine.CreateDatabase(file, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Schema.sql"));
             int port = Hosts.FreePort();
-            SqlEngine.CreateDatabase(file, Path.Combine(Hosts.RepoDir, "001_ZALDENO", "Schema.sql"));
             server.Start(port, file);
             DBHelper.ConnString = "Data Source=127.0.0.1," + port + ";User ID=sa;Password=sa";
         }
@@ -22,6 +25,7 @@ namespace Tests
         public void Dispose()
         {
             server.Stop();
+            DBHelper.ConnString = string.Empty;
             try { File.Delete(file); } catch { }
         }
     }
