@@ -28,14 +28,18 @@ namespace Tests
         /// <summary>
         /// Requests path?query (a page post when form or files are given; files are name -> (file name, bytes), read by a
         /// FileUpload of that ID added to the page's Form) with clientId, unless 0, signed into the session (kept from request
-        /// to request), runs code in the page (HttpContext.Current.Handler) and returns what it returned, the response and its
+        /// to request), on 127.0.0.1:port (where a stand-in may serve the rest of the site, such as API/ZOHO/CFBOL.aspx),
+        /// runs code in the page (HttpContext.Current.Handler) and returns what it returned, the response and its
         /// status; an exception there comes back as an exception here. code must capture nothing (it crosses into the
         /// application's domain): it reads its input from the request.
         /// </summary>
         public static WebResult Run(Func<object> code, string path = "/run.test", string query = "", int clientId = 0,
-            Dictionary<string, string> form = null, Dictionary<string, Tuple<string, byte[]>> files = null)
+            Dictionary<string, string> form = null, Dictionary<string, Tuple<string, byte[]>> files = null, int port = 80)
         {
-            var request = new WebRequest { Path = path.TrimStart('/'), Query = query, ClientId = clientId, Code = code };
+            // The application uses the database this domain's DBHelper points at, and its Zoho stand-in if one is set;
+            // Zoho's own host never.
+            var request = new WebRequest { Path = path.TrimStart('/'), Query = query, ClientId = clientId, Code = code, Port = port, ConnString = DBHelper.ConnString,
+                ZohoURL = ZALDENO.ZOHO.ZohoAPI.BaseURL.StartsWith("http://127.0.0.1") ? ZALDENO.ZOHO.ZohoAPI.BaseURL : "http://127.0.0.1:1/" };
             if (form != null || files != null)
             {
                 var body = new MemoryStream();
@@ -91,9 +95,9 @@ namespace Tests
     [Serializable]
     public class WebRequest
     {
-        public string Path, Query, Cookies;
+        public string Path, Query, Cookies, ConnString, ZohoURL;
         public byte[] Body;
-        public int ClientId;
+        public int ClientId, Port;
         public Func<object> Code;
     }
 
@@ -131,6 +135,7 @@ namespace Tests
 
         public Worker(WebRequest request, TextWriter output) : base(request.Path, request.Query, output) { Request = request; }
 
+        public override int GetLocalPort() => Request.Port;
         public override string GetHttpVerbName() => Request.Body == null ? "GET" : "POST";
         public override string GetKnownRequestHeader(int index)
         {
@@ -157,8 +162,8 @@ namespace Tests
 
     /// <summary>
     /// The page web.config maps *.test to (a page with a ScriptManager in its form, as the site's pages have, so scripts the
-    /// library registers are rendered): signs the
-    /// request's client into the session and runs its code. A redirect ends the request as it does on a site.
+    /// library registers are rendered): signs the request's client into the session, points the library at the test's
+    /// database and hosts and runs its code. A redirect ends the request as it does on a site.
     /// </summary>
     public class WebHandler : Page, IRequiresSessionState
     {
@@ -173,6 +178,8 @@ namespace Tests
         protected override void OnLoad(EventArgs e)
         {
             var worker = (Worker)((IServiceProvider)Context).GetService(typeof(HttpWorkerRequest));
+            DBHelper.ConnString = worker.Request.ConnString;
+            ZALDENO.ZOHO.ZohoAPI.BaseURL = worker.Request.ZohoURL;
             if (worker.Request.ClientId != 0)
                 Session[LoginUtilities.SessionId] = worker.Request.ClientId;
             try
