@@ -26,7 +26,7 @@ namespace Tests
         [Fact]
         public void SendMailGoesOutThroughTheClientsMailbox()
         {
-            using (new Db())
+            using (new DatabaseTests())
             using (var smtp = new Smtp())
             {
                 DX.Insert(Box(smtp, "101", eMailBoxFor.Personal, "office@demotraders.example", bcc: "audit@demotraders.example"));
@@ -59,7 +59,7 @@ namespace Tests
         [Fact]
         public void AMailboxIsChosenByPurposeAndOwnerAndNeedsItsCredentials()
         {
-            using (new Db())
+            using (new DatabaseTests())
             using (var smtp = new Smtp())
             {
                 string err = "";
@@ -101,7 +101,7 @@ namespace Tests
         [Fact]
         public void AnRfqIsMailedToEachVendorWithItsItemsAndResponseLinks()
         {
-            using (new Db())
+            using (new DatabaseTests())
             using (new Hosts(tally: false))
             using (var smtp = new Smtp())
             {
@@ -109,13 +109,11 @@ namespace Tests
                 DX.Insert(new ZohoOrganization { ClientId = client, OrganizationId = Org, OrganizationName = "Demo Traders Pvt Ltd" });
                 DX.Insert(Box(smtp, Org, eMailBoxFor.RFQ, "rfq@demotraders.example"));
                 int template = DX.Insert(new MailTemplate { MailSubject = "RFQ ##RFQNumber## from ##OrgName##", MailBody = "##ClientName## asks for a quote by ##RFQDate##.##Unknown##" });
-                BU.PortalURL = "http://127.0.0.1:1/";
 
+                // The request is made on the product web service's port: the library asks its own site (there, stubs/ProductWeb) for Zoho tokens.
                 string answer = (string)Web.Run(() =>
                 {
                     var q = HttpContext.Current.Request.QueryString;
-                    Site.UseHosts();
-                    Site.AtProductWeb();
                     Func<string, decimal, string, string, RFQVendorMail> line = (contact, qty, cf, test) => new RFQVendorMail
                     { ZohoContactId = contact, Quantity = qty, TestMailId = test, lstRFQItemCF = new List<RFQItemCF> { new RFQItemCF { Name = "Size", Value = cf } } };
                     var rfqs = new List<RFQ>
@@ -127,7 +125,7 @@ namespace Tests
                     string msg = "";
                     BU.SendRFQMailToVendor(rfqs, int.Parse(q["client"]), "60001234567", ref msg);
                     return rfqs.Count + "|" + msg;
-                }, query: Site.HostQuery() + "&template=" + template + "&client=" + client, clientId: 101).Value;
+                }, query: "template=" + template + "&client=" + client, clientId: 101, port: new Uri(BU.AddOnURL).Port).Value;
 
                 Assert.Equal("1|", answer);
                 Assert.Equal(2, smtp.Mails.Length);
@@ -140,7 +138,6 @@ namespace Tests
                 Assert.Contains("<strong>Size:</strong>&lt;20 mm&gt;", vendor);
                 foreach (var response in new[] { eVendorResponse.Accepted, eVendorResponse.AttemptLater, eVendorResponse.Refused })
                     Assert.Contains("href='" + BU.GetRFQVendorResponseURL(7, Vendor, response) + "'", vendor);
-                Assert.StartsWith("http://127.0.0.1:1/ZBRFQVendorResponse.aspx?", BU.GetRFQVendorResponseURL(7, Vendor, eVendorResponse.Accepted));
                 // a test row goes to its test address with its contact's items
                 Assert.Contains("30 mm", smtp.Mails.Single(m => m.Contains("To: qa@demotraders.example")));
             }
@@ -149,7 +146,7 @@ namespace Tests
         [Fact]
         public void AnApprovedRfqNotifiesOnlyClientsAllowedRfqSalesAndMailsTheAcceptedVendors()
         {
-            using (new Db())
+            using (new DatabaseTests())
             using (new Hosts(tally: false))
             using (var smtp = new Smtp())
             {
@@ -166,8 +163,6 @@ namespace Tests
                 Func<int, string> approve = old => (string)Web.Run(() =>
                 {
                     var q = HttpContext.Current.Request.QueryString;
-                    Site.UseHosts();
-                    Site.AtProductWeb();
                     var dtOld = new DataTable();
                     dtOld.Columns.Add(CS.RFQStatus);
                     dtOld.Rows.Add(q["old"]);
@@ -184,7 +179,7 @@ namespace Tests
                     var clients = q["clients"].Split(',').Select(int.Parse).ToList();
                     BU.SendRFQApprovedNotifyAndMail(dtOld, int.Parse(q["rfq"]), items, new Client { ClientId = clients[0], ClientName = "Demo Traders" }, clients.Skip(1).ToList());
                     return "";
-                }, query: Site.HostQuery() + "&old=" + old + "&rfq=" + rfq + "&clients=" + string.Join(",", client, allowed, expired, admin), clientId: 101).Value;
+                }, query: "old=" + old + "&rfq=" + rfq + "&clients=" + string.Join(",", client, allowed, expired, admin), clientId: 101, port: new Uri(BU.AddOnURL).Port).Value;
                 Func<List<Notification>> notes = () => DX.SelectList(new Notification { ComponantId = rfq, eComponantType = (int)eComponantType.ZohoRFQ });
 
                 approve(6); // already approved: nothing

@@ -22,7 +22,7 @@ namespace Tests
         [Fact]
         public void EventWishesAreQueuedForGroupMembersWithTheTemplatesFile()
         {
-            using (new Db())
+            using (new DatabaseTests())
             {
                 int client = DX.Insert(new Client { ClientName = "Wish Co", eStatus = 1, IsSMSClient = true, IsAutoEventWish = true, DesignationId = 2 });
                 int template = DX.Insert(new SMSTemplate { ClientId = client, SMSText = "Happy Diwali", FileExtention = ".pdf", eStatus = 1 });
@@ -37,7 +37,7 @@ namespace Tests
                 File.WriteAllText(Path.Combine(folder, "WhatsAppTemplateDocument_" + template + ".pdf"), "%PDF");
 
                 bool open = BU.IndianDateTime.Now.TimeOfDay >= new TimeSpan(8, 0, 0) && BU.IndianDateTime.Now.TimeOfDay <= new TimeSpan(22, 0, 0);
-                Web.Run(() => { Site.UseHosts(); SMSUtilities.SetAutoWishWAThread(HttpContext.Current); return null; }, query: Site.HostQuery());
+                Web.Run(() => { SMSUtilities.SetAutoWishWAThread(HttpContext.Current); return null; });
 
                 var queued = Queued(client);
                 if (!open)
@@ -57,7 +57,7 @@ namespace Tests
         [Fact]
         public void AnOpenedEstimateQueuesMessagesForTheTwoOrganisationsAndCountsItsViews()
         {
-            using (new Db())
+            using (new DatabaseTests())
             using (new Hosts(tally: false))
             {
                 const string Org = "60001234567", EstimateId = "460000000110001";
@@ -89,7 +89,7 @@ namespace Tests
         [Fact]
         public void TheLogIsListedSummedExportedAndItsMessagesResentOrSkipped()
         {
-            using (new Db())
+            using (new DatabaseTests())
             {
                 int client = DX.Insert(new Client { ClientName = "Log Co", eStatus = 1 });
                 DX.Insert(new ZohoOrganization { ClientId = client, OrganizationId = "60001234567", OrganizationName = "Demo Traders Pvt Ltd" });
@@ -135,7 +135,7 @@ namespace Tests
         [Fact]
         public void TemplatesTheirTagsAndSentCounts()
         {
-            using (new Db())
+            using (new DatabaseTests())
             using (new Hosts(tally: false))
             {
                 // An organisation without its own text gets the built-in one, whose tags are the listed placeholders.
@@ -171,7 +171,7 @@ namespace Tests
         [Fact]
         public void PendingMessagesKeepAMarkerFilePerClient()
         {
-            using (new Db())
+            using (new DatabaseTests())
             {
                 int client = DX.Insert(new Client { ClientName = "Pending Co", eStatus = 1 });
                 int msg = DX.Insert(new ZohoWhatsAppMsg { ClientId = client, OrganizationId = "60001234567", MobileNo = "919820011111", NotificationText = "Hi", eWhatsAppStatus = (int)eWhatsAppStatus.Pending, InsertTime = DateTime.Now, LastUpdateTime = DateTime.Now, TryCount = 0 });
@@ -180,12 +180,12 @@ namespace Tests
                 Directory.CreateDirectory(folder);
                 File.WriteAllText(Path.Combine(folder, "999999.txt"), "old");
 
-                Web.Run(() => { Site.UseHosts(); ZU.CheckPendingWA(); return null; }, query: Site.HostQuery());
+                Web.Run(() => { ZU.CheckPendingWA(); return null; });
                 Assert.True(File.Exists(Path.Combine(folder, client + ".txt")));
                 Assert.False(File.Exists(Path.Combine(folder, "999999.txt"))); // no longer pending
 
                 DX.Update(new ZohoWhatsAppMsg { ZohoWhatsAppMsgId = msg, eWhatsAppStatus = (int)eWhatsAppStatus.SentSuccess });
-                Web.Run(() => { Site.UseHosts(); ZU.CheckPendingWA(); return null; }, query: Site.HostQuery());
+                Web.Run(() => { ZU.CheckPendingWA(); return null; });
                 Assert.False(File.Exists(Path.Combine(folder, client + ".txt")));
             }
         }
