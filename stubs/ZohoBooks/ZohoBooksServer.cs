@@ -9,7 +9,7 @@
 //          (list entries leave out the arrays of the full document, as Zoho does; per_page at most 200)
 //   GET    .../<module>/<id>                  -> {"code":0,"message":"success","<singular>":{full document}}
 //   POST   .../<module>                       (JSON body, or form/multipart/query field JSONString) -> created document, kept
-//   PUT    .../<module>/<id>                  -> fields merged into the document (custom_fields by label)
+//   PUT    .../<module>/<id>                  -> fields merged into the document
 //   DELETE .../<module>/<id>
 //   POST   .../<module>/<id>/status/<status>  -> status changed (e.g. invoices/<id>/status/void)
 //   POST   oauth/v2/token                     grant_type=authorization_code (client_id, client_secret, code)
