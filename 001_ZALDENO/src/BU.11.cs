@@ -9,11 +9,11 @@ namespace ZALDENO
     /// </summary>
     public static partial class BU
     {
-        /// <summary>The product's main site, asked for an organisation's name (ZU.GetOrganizationFromAPI).</summary>
-        public static string SiteURL = "http://talrevia.example/";
-
         /// <summary>The vendors' portal, where the RFQ mail's response links lead (GetRFQVendorResponseURL).</summary>
         public static string PortalURL = "http://portal.example/";
+
+        /// <summary>The product's main site, asked for an organisation's name (ZU.GetOrganizationFromAPI).</summary>
+        public static string SiteURL = "http://talrevia.example/";
 
         /// <summary>
         /// Inside BU the name IndianDateTime means this class. It hands back the global
