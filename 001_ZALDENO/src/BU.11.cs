@@ -9,6 +9,9 @@ namespace ZALDENO
     /// </summary>
     public static partial class BU
     {
+        /// <summary>The vendors' portal, where the RFQ mail's response links lead (GetRFQVendorResponseURL).</summary>
+        public static string PortalURL = "http://portal.example/";
+
         /// <summary>The product's main site, asked for an organisation's name (ZU.GetOrganizationFromAPI).</summary>
         public static string SiteURL = "http://talrevia.example/";
 

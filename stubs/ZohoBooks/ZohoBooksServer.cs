@@ -413,7 +413,15 @@ namespace Stubs.ZohoBooks
             var changes = ReadPosted(r);
             if (changes == null) return Error(400, 4, "Invalid value passed for JSONString");
             var doc = (JObject)d.DeepClone();
-            foreach (var p in changes.Properties()) doc[p.Name] = p.Value.DeepClone();
+            foreach (var p in changes.Properties())
+                if (p.Name == "custom_fields" && doc[p.Name] is JArray held)
+                    // Zoho changes the custom fields named (by label) and keeps the others
+                    foreach (JObject cf in p.Value.OfType<JObject>())
+                    {
+                        var same = held.OfType<JObject>().FirstOrDefault(h => (string)h["label"] == (string)cf["label"]);
+                        if (same != null) same.Merge(cf); else held.Add(cf.DeepClone());
+                    }
+                else doc[p.Name] = p.Value.DeepClone();
             doc[m.IdField] = id;
             string problem = Complete(orgId, m, doc, d);
             if (problem != null) return Error(400, 4, problem);
