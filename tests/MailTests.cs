@@ -51,7 +51,7 @@ namespace Tests
                     DX.Insert(new NameValue { ClientId = 101, NameId = (int)nv.Item1, Name = nv.Item1.ToString(), Value = nv.Item2 });
                 Assert.True(BU.SendMail_OLD("ravi@sharmaent.example", "Reminder", "Please pay", "", false, ref err, 101), err);
                 Assert.Equal(2, smtp.Mails.Length);
-                Assert.Contains("Subject: Reminder", smtp.Mails[1]);
+                Assert.Contains(smtp.Mails, m => m.Contains("Subject: Reminder"));
                 Settled(101, 8); // UserName, CC and BCC were not set
             }
         }

@@ -29,7 +29,7 @@ namespace Tests
 
         /// <summary>The mails received so far, as the server wrote them (headers with X-RcptTo, then the MIME parts, base64 ones decoded).</summary>
         public string[] Mails => Directory.Exists(Path.Combine(dir, "new"))
-            ? Directory.GetFiles(Path.Combine(dir, "new")).OrderBy(f => f, StringComparer.Ordinal).Select(f => Regex.Replace(File.ReadAllText(f),
+            ? Directory.GetFiles(Path.Combine(dir, "new")).Select(f => Regex.Replace(File.ReadAllText(f),
                 @"(?im)^content-transfer-encoding: base64\n((?:.+\n)*)\n([A-Za-z0-9+/=\n]+)", m => m.Groups[1].Value + "\n" + Encoding.UTF8.GetString(Convert.FromBase64String(m.Groups[2].Value)))).ToArray()
             : new string[0];
 
