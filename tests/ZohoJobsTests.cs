@@ -338,7 +338,9 @@ namespace Tests
         [Fact]
         public void AnalyticsReportsAreReadAndRowsWritten()
         {
+            using (new DatabaseTests())
             using (new Hosts(tally: false))
+            using (var smtp = new Smtp())
             {
                 // v1: the rows of a report that meet the criteria.
                 DataTable west = ZU.SelectZAV1(101, "owner@demotraders.example", "Sales Analysis", "Invoice Summary", "(\"Region\"='West')", ZAOrg);
@@ -355,8 +357,18 @@ namespace Tests
                 // A bulk export job is polled until it is done.
                 DataTable big = ZU.SelectZAV2(101, WS, InvoiceView, "\"Amount\" > 5000", ZAOrg, eZAModuleName.bulkdata);
                 Assert.Equal(new[] { "INV-000101", "INV-000102", "INV-000103" }, big.Rows.Cast<DataRow>().Select(r => (string)r["Invoice Number"]));
-                // A failed fetch is tried once more, then Zoho's failure is given back.
+                // A failed fetch is tried once more, then Zoho's failure is given back; each failed try mails support from the
+                // fallback owner's (334) personal mailbox, as the code names no client's.
+                DX.Insert(new MailBox { eMailBoxFor = (int)eMailBoxFor.Personal, ParentId = "334", Email = "desk@talrevia.example", Password = "secret", Host = "127.0.0.1", Port = smtp.Port, IsUseSSL = false });
                 Assert.Contains("View not found", ZU.SelectZAV2JSon(101, WS, "999", "", ZAOrg));
+                Assert.Equal(2, smtp.Mails.Length);
+                Assert.All(smtp.Mails, m =>
+                {
+                    Assert.Contains("To: support@mailhost.example", m);
+                    Assert.Contains("Subject: ZA Fetch Data (SelectZAV2JSon) | ClientId:101", m);
+                    Assert.Contains("lstGetAnalyticJob:{\"status\":\"failure\",\"summary\":\"View not found\"}", m);
+                    Assert.Contains("WorkspaceId: " + WS + "\n\nReportViewId: 999\n\nRetryCount: 0", m);
+                });
 
                 Assert.Equal("B", "{\"response\":{\"result\":{\"column_order\":[\"x\"],\"rows\":[[\"A\"],[\"B\"]]}}}".ToDataTable().Rows[1]["x"]);
             }
