@@ -262,7 +262,7 @@ namespace Tests
         }
 
         [Fact]
-        public void ApiCallReturnsTheBodyOrZero()
+        public void ApiCallReturnsTheBodyOrZeroAndTheKeepAliveThreadCallsTheAddOnSite()
         {
             var listener = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
             listener.Start();
@@ -271,11 +271,13 @@ namespace Tests
             var server = new HttpListener();
             server.Prefixes.Add("http://127.0.0.1:" + port + "/");
             server.Start();
+            var calls = new List<string>();
             var serving = new System.Threading.Thread(() =>
             {
-                for (int i = 0; i < 2; i++)
+                for (int i = 0; i < 3; i++)
                 {
                     var c = server.GetContext();
+                    calls.Add(c.Request.HttpMethod + " " + c.Request.Url.PathAndQuery);
                     c.Response.StatusCode = c.Request.Url.AbsolutePath == "/fail" ? 500 : 200;
                     byte[] body = Encoding.UTF8.GetBytes(c.Request.HttpMethod + " " + c.Request.Url.PathAndQuery);
                     c.Response.OutputStream.Write(body, 0, body.Length);
@@ -285,9 +287,22 @@ namespace Tests
             serving.Start();
             Assert.Equal("GET /API/x.aspx?CF=4", BU.APICall("http://127.0.0.1:" + port + "/API/x.aspx?CF=4"));
             Assert.Equal("0", BU.APICall("http://127.0.0.1:" + port + "/fail"));
-            serving.Join();
+            // The keep-alive thread calls AddOnURL at once, then every 10 minutes for good: it runs in a domain of its own,
+            // unloaded (its thread aborted) once the call has come.
+            AppDomain keepAlive = AppDomain.CreateDomain("keepalive", null, AppDomain.CurrentDomain.SetupInformation);
+            keepAlive.SetData("url", "http://127.0.0.1:" + port + "/keepalive");
+            keepAlive.DoCallBack(StartKeepAlive);
+            serving.Join(10000);
+            AppDomain.Unload(keepAlive);
             server.Close();
+            Assert.Equal("GET /keepalive", calls.Last());
             Assert.Equal("0", BU.APICall("http://127.0.0.1:" + port + "/"));
+        }
+
+        static void StartKeepAlive()
+        {
+            BU.AddOnURL = (string)AppDomain.CurrentDomain.GetData("url");
+            BU.ConstantURLCallThread();
         }
 
         [Fact]
