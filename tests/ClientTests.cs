@@ -14,7 +14,7 @@ namespace Tests
     /// <summary>
     /// 001_ZALDENO's client jobs (current and master client, settings, authority, WhatsApp entitlement, client events,
     /// approvals, e-way bill balance, notifications, short links) through the SQL Server stand-in, each test on a fresh
-    /// database; the web parts inside an ASP.NET request (tests/Web.cs), which finds the database through the query.
+    /// database; the web parts inside an ASP.NET request (tests/Web.cs), which carries the database in.
     /// </summary>
     public sealed class ClientTests : IDisposable
     {
@@ -22,10 +22,6 @@ namespace Tests
         readonly IDisposable db = new DatabaseTests();
 
         public void Dispose() => db.Dispose();
-
-        /// <summary>Runs code in a request with clientId signed in; the code calls Db() first.</summary>
-        WebResult InWeb(int clientId, Func<object> code) => Web.Run(code, query: "db=" + Uri.EscapeDataString(DBHelper.ConnString), clientId: clientId);
-        static void Db() => DBHelper.ConnString = HttpContext.Current.Request.QueryString["db"];
 
         static int NewClient(string name, int designation, int status = 1, bool sms = false, bool books = false, int? displayReport = null, bool autoWish = false) =>
             new Client { ClientName = name, DesignationId = designation, eStatus = status, IsSMSClient = sms, IsBooksClient = books, IsAutoEventWish = autoWish,
@@ -65,8 +61,8 @@ namespace Tests
 
             // Outside a request, and in a request whose session holds nobody, there is no client.
             Assert.Equal(0, BU.GetClientId());
-            Assert.Equal(new[] { other, other, 542 }, (int[])InWeb(other, () => new[] { BU.GetClientId(), ZU.GetOrgAdminClientId("60001234567").Value, ZU.GetOrgAdminClientId("723249718").Value }).Value);
-            Assert.Equal(0, InWeb(0, () => { HttpContext.Current.Session.Remove(LoginUtilities.SessionId); return BU.GetClientId(); }).Value);
+            Assert.Equal(new[] { other, other, 542 }, (int[])Web.Run(() => new[] { BU.GetClientId(), ZU.GetOrgAdminClientId("60001234567").Value, ZU.GetOrgAdminClientId("723249718").Value }, clientId: other).Value);
+            Assert.Equal(0, Web.Run(() => { HttpContext.Current.Session.Remove(LoginUtilities.SessionId); return BU.GetClientId(); }).Value);
         }
 
         [Fact]
@@ -77,7 +73,7 @@ namespace Tests
             Assert.Equal("Arial", Wait(() => new NameValue { ClientId = client, NameId = (int)eNameValue.ReportFont }.SelectList<NameValue>(), l => l.Count > 0).Single().Value);
             Assert.True(BU.SetNameValue(eNameValue.ReportFont, "Verdana", client));
             Assert.Equal("Verdana", Wait(() => BU.GetNameValue(eNameValue.ReportFont, client), v => v == "Verdana"));
-            Assert.Equal(new[] { "Verdana", "14" }, (string[])InWeb(client, () => { Db(); return new[] { BU.GetReportFont(), BU.GetReportFontSize() }; }).Value);
+            Assert.Equal(new[] { "Verdana", "14" }, (string[])Web.Run(() => new[] { BU.GetReportFont(), BU.GetReportFontSize() }, clientId: client).Value);
 
             // Books settings: the item account defaults to the organisation's "Cost of Goods Sold" account in Zoho.
             using (new Hosts(tally: false))
@@ -151,25 +147,25 @@ namespace Tests
             Grant(books, eAuthority.BooksBill, null, view: false);
             Grant(sms, eAuthority.BooksChequePrinting, 10);
 
-            DataTable menu = (DataTable)InWeb(books, () => { Db(); return BU.GetAuthorityData(false); }).Value;
+            DataTable menu = (DataTable)Web.Run(() => BU.GetAuthorityData(false), clientId: books).Value;
             Assert.Equal(new[] { "Books", BU.GetDescription(eAuthority.BooksContact), BU.GetDescription(eAuthority.BooksChequePrinting) },
                 menu.Rows.Cast<DataRow>().Select(r => r[CS.AuthorityName].ToString()));
-            Assert.True(((DataTable)InWeb(books, () => { Db(); return BU.GetAuthorityData(true); }).Value).Rows.Count > 50);
+            Assert.True(((DataTable)Web.Run(() => BU.GetAuthorityData(true), clientId: books).Value).Rows.Count > 50);
 
             string expired = "Your Subscription for this feature is Expired by " + BU.IndianDateTime.Today.AddDays(-2).ToString(CS.ddMMyyyy);
-            Func<object> cheque = () => { Db(); var m = new ZMessage(); return BU.IsBooksChequePrintingPermission(ref m) + " " + m.Message; };
-            Assert.Equal("False " + expired, InWeb(books, cheque).Value);
-            Assert.Equal("True ", InWeb(sms, cheque).Value);
-            Assert.Equal("False Your Subscription for this feature is Expired", InWeb(NewClient("None", (int)eDesignation.Client), cheque).Value);
+            Func<object> cheque = () => { var m = new ZMessage(); return BU.IsBooksChequePrintingPermission(ref m) + " " + m.Message; };
+            Assert.Equal("False " + expired, Web.Run(cheque, clientId: books).Value);
+            Assert.Equal("True ", Web.Run(cheque, clientId: sms).Value);
+            Assert.Equal("False Your Subscription for this feature is Expired", Web.Run(cheque, clientId: NewClient("None", (int)eDesignation.Client)).Value);
 
-            Func<object> redirect = () => { Db(); BU.SetRedirection(); return null; };
-            Assert.EndsWith("/ZBContact.aspx", InWeb(books, redirect).Headers["Location"]);
-            Assert.EndsWith("/SMSCompose.aspx", InWeb(sms, redirect).Headers["Location"]);
+            Func<object> redirect = () => { BU.SetRedirection(); return null; };
+            Assert.EndsWith("/ZBContact.aspx", Web.Run(redirect, clientId: books).Headers["Location"]);
+            Assert.EndsWith("/SMSCompose.aspx", Web.Run(redirect, clientId: sms).Headers["Location"]);
 
             Directory.CreateDirectory(Web.AppDir);
             foreach (string page in new[] { "ZBContact.aspx", "Home.aspx", "Report.Print.aspx" })
                 File.WriteAllText(Path.Combine(Web.AppDir, page), "");
-            Assert.Equal(new[] { "home", "report", "zbcontact" }, ((List<string>)InWeb(books, () => BU.GetPageList()).Value).OrderBy(p => p));
+            Assert.Equal(new[] { "home", "report", "zbcontact" }, ((List<string>)Web.Run(() => BU.GetPageList(), clientId: books).Value).OrderBy(p => p));
         }
 
         [Fact]
@@ -277,7 +273,7 @@ namespace Tests
             Assert.Equal("", BU.GetDefaultNotification(eNotificationType.SMSSend));
             Assert.Equal(("fa fa-bell-o", "https://talrevia.example/SystemImages/NotificationIcon/Bell.png"), (BU.GetNotificationImage(eNotificationType.ClientReminder, true), BU.GetNotificationImage(eNotificationType.ClientReminder, false)));
 
-            DataTable mine = (DataTable)InWeb(admin1, () => { Db(); return BU.GetNotification(); }).Value;
+            DataTable mine = (DataTable)Web.Run(() => BU.GetNotification(), clientId: admin1).Value;
             Assert.Equal("Kavya Textiles (renewal call) on #Time#", mine.Rows.Cast<DataRow>().Single()["NotificationText"]);
             Assert.Equal(new[] { "Kavya Textiles" }, BU.SetClientReminder().Rows.Cast<DataRow>().Select(r => r["ClientName"].ToString()));
             Assert.Empty(new Notification { ClientId = retired }.SelectList<Notification>());
