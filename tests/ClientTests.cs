@@ -34,14 +34,6 @@ namespace Tests
         static void Sql(string text, params object[] values) =>
             DBHelper.ExecuteSqlNonQuery(text, false, values.Select((v, i) => new SqlParameter("@p" + i, v)).ToList());
 
-        // The Async writes run on a thread of their own.
-        static T Wait<T>(Func<T> read, Func<T, bool> done)
-        {
-            T value = read();
-            for (int i = 0; i < 100 && !done(value); i++) { Thread.Sleep(50); value = read(); }
-            return value;
-        }
-
         [Fact]
         public void J04_MasterClientIsMadeOnceAndTheSignedInClientComesFromTheSession()
         {
@@ -70,9 +62,9 @@ namespace Tests
         {
             int client = NewClient("Kavya Textiles", (int)eDesignation.Client);
             Assert.Equal("Arial", BU.GetNameValue(eNameValue.ReportFont, client));
-            Assert.Equal("Arial", Wait(() => new NameValue { ClientId = client, NameId = (int)eNameValue.ReportFont }.SelectList<NameValue>(), l => l.Count > 0).Single().Value);
+            Assert.Equal("Arial", DatabaseTests.Wait(() => new NameValue { ClientId = client, NameId = (int)eNameValue.ReportFont }.SelectList<NameValue>(), l => l.Count > 0).Single().Value);
             Assert.True(BU.SetNameValue(eNameValue.ReportFont, "Verdana", client));
-            Assert.Equal("Verdana", Wait(() => BU.GetNameValue(eNameValue.ReportFont, client), v => v == "Verdana"));
+            Assert.Equal("Verdana", DatabaseTests.Wait(() => BU.GetNameValue(eNameValue.ReportFont, client), v => v == "Verdana"));
             Assert.Equal(new[] { "Verdana", "14" }, (string[])Web.Run(() => new[] { BU.GetReportFont(), BU.GetReportFontSize() }, clientId: client).Value);
 
             // Books settings: the item account defaults to the organisation's "Cost of Goods Sold" account in Zoho.
@@ -266,7 +258,7 @@ namespace Tests
 
             BU.CrateNotification(0, client, eComponantType.Client, eNotificationType.ClientReminder, "");
             BU.CrateNotification(client, client, eComponantType.Client, eNotificationType.ClientContact, "");
-            List<Notification> sent = Wait(() => new Notification().SelectList<Notification>(), l => l.Count >= 3);
+            List<Notification> sent = DatabaseTests.Wait(() => new Notification().SelectList<Notification>(), l => l.Count >= 3);
             Assert.Equal(new[] { admin1 + " Kavya Textiles (renewal call) on #Time#", admin2 + " Kavya Textiles (renewal call) on #Time#", client + " Newsletter : #MobileNo# Need To Contact You." },
                 sent.Select(n => n.ClientId + " " + n.NotificationText).OrderBy(t => t));
             Assert.All(sent, n => Assert.Equal(((int)eNotification.UnRead, (int)eNotification.Close), (n.eReadStatus.Value, n.eViewStatus.Value)));
@@ -285,7 +277,7 @@ namespace Tests
             ZU.GenerateMinifyURL(101, "460000000070001", "INV-000001", "https://books.example/inv/1");
             DateTime first = new SMSFiles { FileShortCode = "460000000070001" }.SelectList<SMSFiles>().Single().UploadTime.Value;
             ZU.GenerateMinifyURL(101, "460000000070001", "INV-000001", "https://books.example/inv/1b");
-            SMSFiles link = Wait(() => new SMSFiles { FileShortCode = "460000000070001" }.SelectList<SMSFiles>(), l => l.Count == 1 && l[0].FileExtention.EndsWith("1b")).Single();
+            SMSFiles link = DatabaseTests.Wait(() => new SMSFiles { FileShortCode = "460000000070001" }.SelectList<SMSFiles>(), l => l.Count == 1 && l[0].FileExtention.EndsWith("1b")).Single();
             Assert.Equal((7, "INV-000001", first), (link.FileType.Value, link.FileName, link.UploadTime.Value));
         }
     }

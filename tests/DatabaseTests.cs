@@ -36,8 +36,8 @@ namespace Tests
             try { File.Delete(dbFile); } catch { }
         }
 
-        // The Async forms and the subscription logs write on a thread of their own.
-        static T Wait<T>(Func<T> read, Func<T, bool> done)
+        // The Async forms, the subscription logs and other writes of the library run on a thread of their own: read until done (5 s at most).
+        internal static T Wait<T>(Func<T> read, Func<T, bool> done)
         {
             T value = read();
             for (int i = 0; i < 100 && !done(value); i++) { Thread.Sleep(50); value = read(); }

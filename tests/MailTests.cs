@@ -184,7 +184,7 @@ namespace Tests
 
                 approve(6); // already approved: nothing
                 approve(2);
-                for (int i = 0; i < 50 && notes().Count < 2; i++) Thread.Sleep(100); // stored on threads of their own
+                DatabaseTests.Wait(notes, n => n.Count >= 2); // stored on threads of their own
                 Assert.Equal(new[] { allowed, admin }, notes().Select(n => n.ClientId.Value).OrderBy(c => c));
                 Assert.Contains("#12: RFQ Confirmrd by Demo Traders: Size: 10 mm X 5 [3 Days]", notes()[0].NotificationText);
 

@@ -152,7 +152,7 @@ namespace Tests
 
                 // The settings were saved for the client: the next request reads them instead of the defaults.
                 var saved = new GridHelper { ClientId = 101, ePage = (int)ePage.Outstanding };
-                for (int i = 0; i < 100 && DX.SelectCount(saved) < 7; i++) System.Threading.Thread.Sleep(50);
+                DatabaseTests.Wait(() => DX.SelectCount(saved), n => n >= 7);
                 var r = Web.Run(() =>
                 {
                     DataTable dt = BU.SetReportSettingStructure(false, ePage.Outstanding, 0);
@@ -169,8 +169,7 @@ namespace Tests
                 Assert.Equal(1, DX.SelectCount(new ReportTemplate { ClientId = 101, ePage = (int)ePage.Outstanding }));
                 // The settings now belong to that template. The library writes them (and the font settings it first
                 // read) on threads of their own; they end before the database does.
-                for (int i = 0; i < 100 && DX.SelectCount(new GridHelper { ClientId = 101, ReportTemplateId = 1 }) < 7; i++) System.Threading.Thread.Sleep(50);
-                Assert.Equal(7, DX.SelectCount(new GridHelper { ClientId = 101, ReportTemplateId = 1 }));
+                Assert.Equal(7, DatabaseTests.Wait(() => DX.SelectCount(new GridHelper { ClientId = 101, ReportTemplateId = 1 }), n => n >= 7));
                 System.Threading.Thread.Sleep(500);
                 Assert.Equal(new[] { "14", "Arial" }, new[] { BU.GetNameValue(eNameValue.ReportFontSize, 101), BU.GetNameValue(eNameValue.ReportFont, 101) });
             }

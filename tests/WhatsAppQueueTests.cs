@@ -5,7 +5,6 @@ using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
-using System.Threading;
 using System.Web;
 using Newtonsoft.Json;
 using Xunit;
@@ -147,9 +146,9 @@ namespace Tests
                 // Sent counts: the first makes the organisation's row from the built-in text, the next adds to it.
                 ZU.IncreaseWhatsAppSentCountThread("60001234567", eModule.invoices);
                 Func<List<ZohoNotificationText>> rows = () => DX.SelectList(new ZohoNotificationText { OrganizationId = "60001234567", eModule = (int)eModule.invoices });
-                for (int i = 0; i < 50 && rows().Count == 0; i++) Thread.Sleep(100); // stored on a thread of its own
+                DatabaseTests.Wait(rows, r => r.Count > 0); // stored on a thread of its own
                 ZU.IncreaseWhatsAppSentCountThread("60001234567", eModule.invoices);
-                for (int i = 0; i < 50 && rows()[0].SentCount != 2; i++) Thread.Sleep(100);
+                DatabaseTests.Wait(rows, r => r[0].SentCount == 2);
                 Assert.Equal(2, rows().Single().SentCount);
                 DX.Update(new ZohoNotificationText { ZohoNotificationId = rows()[0].ZohoNotificationId, NotificationText = "Hi ##Inv_customer_name##", eStatus = (int)DbStatus.Active });
                 Assert.Equal("Hi ##Inv_customer_name##", ZU.GetNotificationText("60001234567", eModule.invoices, null).NotificationText);

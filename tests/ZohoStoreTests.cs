@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using System.Linq;
-using System.Threading;
 using System.Web;
 using Xunit;
 using ZALDENO;
@@ -19,13 +18,6 @@ namespace Tests
     public class ZohoStoreTests
     {
         const string Org = "60001234567";
-
-        static T Wait<T>(Func<T> read, Func<T, bool> done)
-        {
-            T value = read();
-            for (int i = 0; i < 100 && !done(value); i++) { Thread.Sleep(50); value = read(); }
-            return value;
-        }
 
         /// <summary>A client row under the product's client id (Client.ClientId is an identity column).</summary>
         static void AddClient(int clientId, int? maxOrganization)
@@ -77,13 +69,13 @@ namespace Tests
                 // Zoho's name search is a "contains": only the exact name counts, in any case.
                 Assert.Equal("", ZU.GetItemIdFromName("Paint", "", Org, token, ClientId: 101));
                 Assert.Equal("460000000060001", ZU.GetItemIdFromName("royal emulsion 1l", "", Org, token, ClientId: 101));
-                Assert.Equal("460000000060001", Wait(() => DX.SelectList(new ZohoItem { OrganizationId = Org, SKU = "RE-1L" }), l => l.Count > 0).Single().ZohoItemId);
+                Assert.Equal("460000000060001", DatabaseTests.Wait(() => DX.SelectList(new ZohoItem { OrganizationId = Org, SKU = "RE-1L" }), l => l.Count > 0).Single().ZohoItemId);
                 // A stored item answers without Zoho, found by SKU when its name changed.
                 ZU.UpsertItem(new LineItem { item_id = "460000000069999", name = "Old Primer", sku = "OP-1" }, Org);
-                Wait(() => DX.SelectList(new ZohoItem { ZohoItemId = "460000000069999" }), l => l.Count > 0);
+                DatabaseTests.Wait(() => DX.SelectList(new ZohoItem { ZohoItemId = "460000000069999" }), l => l.Count > 0);
                 Assert.Equal("460000000069999", ZU.GetItemIdFromName("Wall Primer 1L", "OP-1", Org, token, ClientId: 101));
                 ZU.UpsertItem(new ZohoItem { ZohoItemId = "460000000069999", ItemName = "Wall Primer 1L", SKU = "OP-1", OrganizationId = Org, eStatus = 1 });
-                Assert.Equal("Wall Primer 1L", Wait(() => DX.SelectList(new ZohoItem { ZohoItemId = "460000000069999" }).Single().ItemName, n => n == "Wall Primer 1L"));
+                Assert.Equal("Wall Primer 1L", DatabaseTests.Wait(() => DX.SelectList(new ZohoItem { ZohoItemId = "460000000069999" }).Single().ItemName, n => n == "Wall Primer 1L"));
                 Assert.Equal("", ZU.GetItemIdFromName("", "", Org, token));
 
                 Assert.Equal("460000000020003", ZU.GetContactIdFromName("Patel Suppliers", Org, token));
