@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -30,9 +29,6 @@ namespace Tests
         static void Grant(int clientId, eAuthority authority, int? expiresInDays, bool view = true) =>
             new ClientAuthority { ClientId = clientId, eAuthority = (int)authority, IsAllowView = view, IsAllowAddEdit = true, IsAllowDelete = true,
                 ExpiryDate = expiresInDays == null ? (DateTime?)null : BU.IndianDateTime.Today.AddDays(expiresInDays.Value) }.Insert();
-
-        static void Sql(string text, params object[] values) =>
-            DBHelper.ExecuteSqlNonQuery(text, false, values.Select((v, i) => new SqlParameter("@p" + i, v)).ToList());
 
         [Fact]
         public void J04_MasterClientIsMadeOnceAndTheSignedInClientComesFromTheSession()
@@ -229,9 +225,9 @@ namespace Tests
             new ZohoOrganization { ClientId = client, OrganizationId = "60007654321", OrganizationName = "Demo Services" }.Insert();
             const string sub = "INSERT INTO EwayBillSubscription (OrganizationId, StartDate, EndDate, AssignBalance, UsedBalance, eStatus) VALUES (@p0, @p1, @p2, @p3, @p4, 1)";
             DateTime today = BU.IndianDateTime.Today;
-            Sql(sub, "60001234567", today.AddDays(-10), today.AddDays(20), 500, 120);
-            Sql(sub, "60007654321", today.AddDays(-40), today.AddDays(-10), 300, 0);
-            Sql("INSERT INTO EwayBillLog (OrganizationId, EwayBillNo, InsertTime) VALUES (@p0, @p1, @p2)", "60001234567", "331000000001", today);
+            DatabaseTests.Sql(sub, "60001234567", today.AddDays(-10), today.AddDays(20), 500, 120);
+            DatabaseTests.Sql(sub, "60007654321", today.AddDays(-40), today.AddDays(-10), 300, 0);
+            DatabaseTests.Sql("INSERT INTO EwayBillLog (OrganizationId, EwayBillNo, InsertTime) VALUES (@p0, @p1, @p2)", "60001234567", "331000000001", today);
 
             int total = 0, rem = 0; int? id = null; string error = "";
             DateTime start = DateTime.MinValue, end = DateTime.MinValue;
@@ -253,8 +249,8 @@ namespace Tests
             int client = new Client { ClientName = "Kavya Textiles", DesignationId = 2, eStatus = 1, RemindNote = "renewal call" }.Insert();
             int later = NewClient("Later", 2);
             DateTime today = BU.IndianDateTime.Today;
-            Sql("UPDATE Client SET ReminderDate = @p0 WHERE ClientId = @p1", today.AddDays(1), client);
-            Sql("UPDATE Client SET ReminderDate = @p0 WHERE ClientId = @p1", today.AddDays(5), later);
+            DatabaseTests.Sql("UPDATE Client SET ReminderDate = @p0 WHERE ClientId = @p1", today.AddDays(1), client);
+            DatabaseTests.Sql("UPDATE Client SET ReminderDate = @p0 WHERE ClientId = @p1", today.AddDays(5), later);
 
             BU.CrateNotification(0, client, eComponantType.Client, eNotificationType.ClientReminder, "");
             BU.CrateNotification(client, client, eComponantType.Client, eNotificationType.ClientContact, "");

@@ -44,6 +44,10 @@ namespace Tests
             return value;
         }
 
+        /// <summary>Runs SQL on a table the library has no model for; values are the parameters @p0, @p1, ...</summary>
+        internal static void Sql(string text, params object[] values) =>
+            DBHelper.ExecuteSqlNonQuery(text, false, values.Select((v, i) => new SqlParameter("@p" + i, v)).ToList());
+
         static List<string> Column(DataTable dt, string name) => dt.Rows.Cast<DataRow>().Select(r => Convert.ToString(r[name])).ToList();
 
         [Fact]

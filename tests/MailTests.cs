@@ -92,7 +92,7 @@ namespace Tests
         /// <summary>Inserts a row of a table the library has no model for; gives its id (column id).</summary>
         static int Sql(string id, string sql, params object[] values)
         {
-            DBHelper.ExecuteSqlNonQuery(sql, false, values.Select((v, i) => new SqlParameter("@p" + i, v)).ToList());
+            DatabaseTests.Sql(sql, values);
             return Convert.ToInt32(DBHelper.ExecuteSqlDataTable("SELECT MAX(" + id + ") FROM " + sql.Split(' ')[2], false, new List<SqlParameter>()).Rows[0][0]);
         }
 

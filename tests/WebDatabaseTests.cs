@@ -132,9 +132,7 @@ namespace Tests
                 int india = DX.Insert(new Country { CountryName = "India", eStatus = 1 });
                 int punjab = DX.Insert(new State { StateName = "Punjab", CountryId = india, eStatus = 1 });
                 int city = DX.Insert(new City { CityName = "Amritsar", StateId = punjab, eStatus = 1 });
-                DBHelper.ExecuteSqlNonQuery("INSERT INTO Address (Address1, Address2, Pincode, CityId, StateId, CountryId) VALUES (@Address1, @Address2, @Pincode, @CityId, @StateId, @CountryId)", false,
-                    new System.Collections.Generic.List<System.Data.SqlClient.SqlParameter> { new System.Data.SqlClient.SqlParameter("@Address1", "12 Mall Road"), new System.Data.SqlClient.SqlParameter("@Address2", "Near Gate"),
-                        new System.Data.SqlClient.SqlParameter("@Pincode", 143001), new System.Data.SqlClient.SqlParameter("@CityId", city), new System.Data.SqlClient.SqlParameter("@StateId", punjab), new System.Data.SqlClient.SqlParameter("@CountryId", india) });
+                DatabaseTests.Sql("INSERT INTO Address (Address1, Address2, Pincode, CityId, StateId, CountryId) VALUES (@p0, @p1, @p2, @p3, @p4, @p5)", "12 Mall Road", "Near Gate", 143001, city, punjab, india);
                 DX.Insert(new ZohoOrganization { ClientId = 101, OrganizationId = "60009", OrganizationName = "Local Firm", OrgAddressId = 1 });
                 Assert.Equal("Local Firm|12 Mall Road, Near Gate, Amritsar-143001, Punjab, India", Web.Run(() =>
                     BU.GetReportHeader("##OrganizationName##|##OrganizationAddress##", ePage.Outstanding, 0, "60009"), clientId: 101, port: port).Value);

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -98,7 +97,7 @@ namespace Tests
                     ClientId = client, OrganizationId = "60001234567", MobileNo = "91982001111" + i, NotificationText = "Invoice " + i,
                     eWhatsAppStatus = (int)s, TryCount = i, InsertTime = DateTime.Now.AddMinutes(i), LastUpdateTime = DateTime.Now, ZPara = i == 2 ? files : null,
                 })).ToList();
-                DBHelper.ExecuteSqlNonQuery("UPDATE ZohoWhatsAppMsg SET eModule = 1 WHERE ClientId = @ClientId", false, new List<SqlParameter> { new SqlParameter("@ClientId", client) }); // invoices
+                DatabaseTests.Sql("UPDATE ZohoWhatsAppMsg SET eModule = 1 WHERE ClientId = @p0", client); // invoices
 
                 DataTable log = BU.GetWALog(new Query { ClientId = client, FromDate = DateTime.Today, ToDate = DateTime.Today.AddDays(1), FromRow = 1, ToRow = ZU.WALogRecordPPage });
                 Assert.Equal(3, log.Rows.Count);

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Data.SqlClient;
 using System.Linq;
 using System.Web;
 using Xunit;
@@ -22,8 +21,8 @@ namespace Tests
         /// <summary>A client row under the product's client id (Client.ClientId is an identity column).</summary>
         static void AddClient(int clientId, int? maxOrganization)
         {
-            DBHelper.ExecuteSqlNonQuery("SET IDENTITY_INSERT Client ON; INSERT INTO Client (ClientId, ClientName, MaxOrganization, eStatus) VALUES (@ClientId, @ClientName, @MaxOrganization, 1); SET IDENTITY_INSERT Client OFF", false,
-                new List<SqlParameter> { new SqlParameter("@ClientId", clientId), new SqlParameter("@ClientName", "Client " + clientId), new SqlParameter("@MaxOrganization", (object)maxOrganization ?? DBNull.Value) });
+            DatabaseTests.Sql("SET IDENTITY_INSERT Client ON; INSERT INTO Client (ClientId, ClientName, MaxOrganization, eStatus) VALUES (@p0, @p1, @p2, 1); SET IDENTITY_INSERT Client OFF",
+                clientId, "Client " + clientId, (object)maxOrganization ?? DBNull.Value);
         }
 
         [Fact]
@@ -125,11 +124,10 @@ namespace Tests
             using (new Hosts(tally: false))
             {
                 // Report 1 tests an item of INV-000002, report 2 the whole of INV-000001.
-                Action<string, object[]> sql = (text, values) => DBHelper.ExecuteSqlNonQuery(text, false, values.Select((v, i) => new SqlParameter("@p" + i, v)).ToList());
-                sql("INSERT INTO QCReport (OrganizationId) VALUES (@p0); INSERT INTO QCReport (OrganizationId) VALUES (@p0)", new object[] { Org });
-                sql("INSERT INTO QCHeader (HeaderSrNo, QCReportId) VALUES (1, 1); INSERT INTO QCHeader (HeaderSrNo, QCReportId) VALUES (1, 2); INSERT INTO QCColumnHeader (QCHeaderId) VALUES (1)", new object[0]);
-                sql("INSERT INTO QCColumn (ColumnName, LineItemId, ModuleId, QCColumnHeaderId, QCRowId, eModule) VALUES (@p0, @p1, @p2, 1, 1, @p3)", new object[] { "Viscosity", "460000000060002", "460000000070002", (int)eModule.invoices });
-                sql("INSERT INTO QCParagraph (LineItemId, ModuleId, ParagraphValue, QCHeaderId, eModule) VALUES ('0', @p0, @p1, 2, @p2)", new object[] { "460000000070001", "Passed.", (int)eModule.invoices });
+                DatabaseTests.Sql("INSERT INTO QCReport (OrganizationId) VALUES (@p0); INSERT INTO QCReport (OrganizationId) VALUES (@p0)", Org);
+                DatabaseTests.Sql("INSERT INTO QCHeader (HeaderSrNo, QCReportId) VALUES (1, 1); INSERT INTO QCHeader (HeaderSrNo, QCReportId) VALUES (1, 2); INSERT INTO QCColumnHeader (QCHeaderId) VALUES (1)");
+                DatabaseTests.Sql("INSERT INTO QCColumn (ColumnName, LineItemId, ModuleId, QCColumnHeaderId, QCRowId, eModule) VALUES (@p0, @p1, @p2, 1, 1, @p3)", "Viscosity", "460000000060002", "460000000070002", (int)eModule.invoices);
+                DatabaseTests.Sql("INSERT INTO QCParagraph (LineItemId, ModuleId, ParagraphValue, QCHeaderId, eModule) VALUES ('0', @p0, @p1, 2, @p2)", "460000000070001", "Passed.", (int)eModule.invoices);
 
                 // In a request of the site, as the QC pages ask: the documents are read from Zoho with the signed-in client's token.
                 WebResult page = Web.Run(() =>
@@ -173,7 +171,7 @@ namespace Tests
                 Assert.Equal("60001234567", ZU.GetOrganizationId(101));
                 Assert.Contains(ZU.GetAdminOrganization(), o => o.OrganizationName == "Demo Services LLP (60007654321)");
                 // A limit of 1 keeps the first and drops the rest.
-                DBHelper.ExecuteSqlNonQuery("UPDATE Client SET MaxOrganization = 1 WHERE ClientId = @ClientId", false, new List<SqlParameter> { new SqlParameter("@ClientId", 101) });
+                DatabaseTests.Sql("UPDATE Client SET MaxOrganization = 1 WHERE ClientId = @p0", 101);
                 ZU.SyncOrganization(101);
                 Assert.Equal(new[] { "60001234567" }, stored(101));
 
