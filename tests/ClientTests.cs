@@ -17,8 +17,7 @@ namespace Tests
     /// </summary>
     public sealed class ClientTests : IDisposable
     {
-        // A fresh database from the stand-in, as DatabaseTests makes one (held untyped: the request's domain has no stand-in).
-        readonly IDisposable db = new DatabaseTests();
+        readonly DatabaseTests db = new DatabaseTests();
 
         public void Dispose() => db.Dispose();
 
