@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -14,18 +13,13 @@ namespace Tests
     /// <summary>
     /// 001_ZALDENO's client jobs (current and master client, settings, authority, WhatsApp entitlement, client events,
     /// approvals, e-way bill balance, notifications, short links) through the SQL Server stand-in, each test on a fresh
-    /// database; the web parts inside an ASP.NET request (tests/Web.cs), which finds the database through the query.
+    /// database; the web parts inside an ASP.NET request (tests/Web.cs), which carries the database in.
     /// </summary>
     public sealed class ClientTests : IDisposable
     {
-        // A fresh database from the stand-in, as DatabaseTests makes one (held untyped: the request's domain has no stand-in).
-        readonly IDisposable db = new DatabaseTests();
+        readonly DatabaseTests db = new DatabaseTests();
 
         public void Dispose() => db.Dispose();
-
-        /// <summary>Runs code in a request with clientId signed in; the code calls Db() first.</summary>
-        WebResult InWeb(int clientId, Func<object> code) => Web.Run(code, query: "db=" + Uri.EscapeDataString(DBHelper.ConnString), clientId: clientId);
-        static void Db() => DBHelper.ConnString = HttpContext.Current.Request.QueryString["db"];
 
         static int NewClient(string name, int designation, int status = 1, bool sms = false, bool books = false, int? displayReport = null, bool autoWish = false) =>
             new Client { ClientName = name, DesignationId = designation, eStatus = status, IsSMSClient = sms, IsBooksClient = books, IsAutoEventWish = autoWish,
@@ -34,17 +28,6 @@ namespace Tests
         static void Grant(int clientId, eAuthority authority, int? expiresInDays, bool view = true) =>
             new ClientAuthority { ClientId = clientId, eAuthority = (int)authority, IsAllowView = view, IsAllowAddEdit = true, IsAllowDelete = true,
                 ExpiryDate = expiresInDays == null ? (DateTime?)null : BU.IndianDateTime.Today.AddDays(expiresInDays.Value) }.Insert();
-
-        static void Sql(string text, params object[] values) =>
-            DBHelper.ExecuteSqlNonQuery(text, false, values.Select((v, i) => new SqlParameter("@p" + i, v)).ToList());
-
-        // The Async writes run on a thread of their own.
-        static T Wait<T>(Func<T> read, Func<T, bool> done)
-        {
-            T value = read();
-            for (int i = 0; i < 100 && !done(value); i++) { Thread.Sleep(50); value = read(); }
-            return value;
-        }
 
         [Fact]
         public void J04_MasterClientIsMadeOnceAndTheSignedInClientComesFromTheSession()
@@ -65,8 +48,8 @@ namespace Tests
 
             // Outside a request, and in a request whose session holds nobody, there is no client.
             Assert.Equal(0, BU.GetClientId());
-            Assert.Equal(new[] { other, other, 542 }, (int[])InWeb(other, () => new[] { BU.GetClientId(), ZU.GetOrgAdminClientId("60001234567").Value, ZU.GetOrgAdminClientId("723249718").Value }).Value);
-            Assert.Equal(0, InWeb(0, () => { HttpContext.Current.Session.Remove(LoginUtilities.SessionId); return BU.GetClientId(); }).Value);
+            Assert.Equal(new[] { other, other, 542 }, (int[])Web.Run(() => new[] { BU.GetClientId(), ZU.GetOrgAdminClientId("60001234567").Value, ZU.GetOrgAdminClientId("723249718").Value }, clientId: other).Value);
+            Assert.Equal(0, Web.Run(() => { HttpContext.Current.Session.Remove(LoginUtilities.SessionId); return BU.GetClientId(); }).Value);
         }
 
         [Fact]
@@ -74,10 +57,10 @@ namespace Tests
         {
             int client = NewClient("Kavya Textiles", (int)eDesignation.Client);
             Assert.Equal("Arial", BU.GetNameValue(eNameValue.ReportFont, client));
-            Assert.Equal("Arial", Wait(() => new NameValue { ClientId = client, NameId = (int)eNameValue.ReportFont }.SelectList<NameValue>(), l => l.Count > 0).Single().Value);
+            Assert.Equal("Arial", DatabaseTests.Wait(() => new NameValue { ClientId = client, NameId = (int)eNameValue.ReportFont }.SelectList<NameValue>(), l => l.Count > 0).Single().Value);
             Assert.True(BU.SetNameValue(eNameValue.ReportFont, "Verdana", client));
-            Assert.Equal("Verdana", Wait(() => BU.GetNameValue(eNameValue.ReportFont, client), v => v == "Verdana"));
-            Assert.Equal(new[] { "Verdana", "14" }, (string[])InWeb(client, () => { Db(); return new[] { BU.GetReportFont(), BU.GetReportFontSize() }; }).Value);
+            Assert.Equal("Verdana", DatabaseTests.Wait(() => BU.GetNameValue(eNameValue.ReportFont, client), v => v == "Verdana"));
+            Assert.Equal(new[] { "Verdana", "14" }, (string[])Web.Run(() => new[] { BU.GetReportFont(), BU.GetReportFontSize() }, clientId: client).Value);
 
             // Books settings: the item account defaults to the organisation's "Cost of Goods Sold" account in Zoho.
             using (new Hosts(tally: false))
@@ -151,25 +134,25 @@ namespace Tests
             Grant(books, eAuthority.BooksBill, null, view: false);
             Grant(sms, eAuthority.BooksChequePrinting, 10);
 
-            DataTable menu = (DataTable)InWeb(books, () => { Db(); return BU.GetAuthorityData(false); }).Value;
+            DataTable menu = (DataTable)Web.Run(() => BU.GetAuthorityData(false), clientId: books).Value;
             Assert.Equal(new[] { "Books", BU.GetDescription(eAuthority.BooksContact), BU.GetDescription(eAuthority.BooksChequePrinting) },
                 menu.Rows.Cast<DataRow>().Select(r => r[CS.AuthorityName].ToString()));
-            Assert.True(((DataTable)InWeb(books, () => { Db(); return BU.GetAuthorityData(true); }).Value).Rows.Count > 50);
+            Assert.True(((DataTable)Web.Run(() => BU.GetAuthorityData(true), clientId: books).Value).Rows.Count > 50);
 
             string expired = "Your Subscription for this feature is Expired by " + BU.IndianDateTime.Today.AddDays(-2).ToString(CS.ddMMyyyy);
-            Func<object> cheque = () => { Db(); var m = new ZMessage(); return BU.IsBooksChequePrintingPermission(ref m) + " " + m.Message; };
-            Assert.Equal("False " + expired, InWeb(books, cheque).Value);
-            Assert.Equal("True ", InWeb(sms, cheque).Value);
-            Assert.Equal("False Your Subscription for this feature is Expired", InWeb(NewClient("None", (int)eDesignation.Client), cheque).Value);
+            Func<object> cheque = () => { var m = new ZMessage(); return BU.IsBooksChequePrintingPermission(ref m) + " " + m.Message; };
+            Assert.Equal("False " + expired, Web.Run(cheque, clientId: books).Value);
+            Assert.Equal("True ", Web.Run(cheque, clientId: sms).Value);
+            Assert.Equal("False Your Subscription for this feature is Expired", Web.Run(cheque, clientId: NewClient("None", (int)eDesignation.Client)).Value);
 
-            Func<object> redirect = () => { Db(); BU.SetRedirection(); return null; };
-            Assert.EndsWith("/ZBContact.aspx", InWeb(books, redirect).Headers["Location"]);
-            Assert.EndsWith("/SMSCompose.aspx", InWeb(sms, redirect).Headers["Location"]);
+            Func<object> redirect = () => { BU.SetRedirection(); return null; };
+            Assert.EndsWith("/ZBContact.aspx", Web.Run(redirect, clientId: books).Headers["Location"]);
+            Assert.EndsWith("/SMSCompose.aspx", Web.Run(redirect, clientId: sms).Headers["Location"]);
 
             Directory.CreateDirectory(Web.AppDir);
             foreach (string page in new[] { "ZBContact.aspx", "Home.aspx", "Report.Print.aspx" })
                 File.WriteAllText(Path.Combine(Web.AppDir, page), "");
-            Assert.Equal(new[] { "home", "report", "zbcontact" }, ((List<string>)InWeb(books, () => BU.GetPageList()).Value).OrderBy(p => p));
+            Assert.Equal(new[] { "home", "report", "zbcontact" }, ((List<string>)Web.Run(() => BU.GetPageList(), clientId: books).Value).OrderBy(p => p));
         }
 
         [Fact]
@@ -241,9 +224,9 @@ namespace Tests
             new ZohoOrganization { ClientId = client, OrganizationId = "60007654321", OrganizationName = "Demo Services" }.Insert();
             const string sub = "INSERT INTO EwayBillSubscription (OrganizationId, StartDate, EndDate, AssignBalance, UsedBalance, eStatus) VALUES (@p0, @p1, @p2, @p3, @p4, 1)";
             DateTime today = BU.IndianDateTime.Today;
-            Sql(sub, "60001234567", today.AddDays(-10), today.AddDays(20), 500, 120);
-            Sql(sub, "60007654321", today.AddDays(-40), today.AddDays(-10), 300, 0);
-            Sql("INSERT INTO EwayBillLog (OrganizationId, EwayBillNo, InsertTime) VALUES (@p0, @p1, @p2)", "60001234567", "331000000001", today);
+            DatabaseTests.Sql(sub, "60001234567", today.AddDays(-10), today.AddDays(20), 500, 120);
+            DatabaseTests.Sql(sub, "60007654321", today.AddDays(-40), today.AddDays(-10), 300, 0);
+            DatabaseTests.Sql("INSERT INTO EwayBillLog (OrganizationId, EwayBillNo, InsertTime) VALUES (@p0, @p1, @p2)", "60001234567", "331000000001", today);
 
             int total = 0, rem = 0; int? id = null; string error = "";
             DateTime start = DateTime.MinValue, end = DateTime.MinValue;
@@ -265,19 +248,19 @@ namespace Tests
             int client = new Client { ClientName = "Kavya Textiles", DesignationId = 2, eStatus = 1, RemindNote = "renewal call" }.Insert();
             int later = NewClient("Later", 2);
             DateTime today = BU.IndianDateTime.Today;
-            Sql("UPDATE Client SET ReminderDate = @p0 WHERE ClientId = @p1", today.AddDays(1), client);
-            Sql("UPDATE Client SET ReminderDate = @p0 WHERE ClientId = @p1", today.AddDays(5), later);
+            DatabaseTests.Sql("UPDATE Client SET ReminderDate = @p0 WHERE ClientId = @p1", today.AddDays(1), client);
+            DatabaseTests.Sql("UPDATE Client SET ReminderDate = @p0 WHERE ClientId = @p1", today.AddDays(5), later);
 
             BU.CrateNotification(0, client, eComponantType.Client, eNotificationType.ClientReminder, "");
             BU.CrateNotification(client, client, eComponantType.Client, eNotificationType.ClientContact, "");
-            List<Notification> sent = Wait(() => new Notification().SelectList<Notification>(), l => l.Count >= 3);
+            List<Notification> sent = DatabaseTests.Wait(() => new Notification().SelectList<Notification>(), l => l.Count >= 3);
             Assert.Equal(new[] { admin1 + " Kavya Textiles (renewal call) on #Time#", admin2 + " Kavya Textiles (renewal call) on #Time#", client + " Newsletter : #MobileNo# Need To Contact You." },
                 sent.Select(n => n.ClientId + " " + n.NotificationText).OrderBy(t => t));
             Assert.All(sent, n => Assert.Equal(((int)eNotification.UnRead, (int)eNotification.Close), (n.eReadStatus.Value, n.eViewStatus.Value)));
             Assert.Equal("", BU.GetDefaultNotification(eNotificationType.SMSSend));
             Assert.Equal(("fa fa-bell-o", "https://talrevia.example/SystemImages/NotificationIcon/Bell.png"), (BU.GetNotificationImage(eNotificationType.ClientReminder, true), BU.GetNotificationImage(eNotificationType.ClientReminder, false)));
 
-            DataTable mine = (DataTable)InWeb(admin1, () => { Db(); return BU.GetNotification(); }).Value;
+            DataTable mine = (DataTable)Web.Run(() => BU.GetNotification(), clientId: admin1).Value;
             Assert.Equal("Kavya Textiles (renewal call) on #Time#", mine.Rows.Cast<DataRow>().Single()["NotificationText"]);
             Assert.Equal(new[] { "Kavya Textiles" }, BU.SetClientReminder().Rows.Cast<DataRow>().Select(r => r["ClientName"].ToString()));
             Assert.Empty(new Notification { ClientId = retired }.SelectList<Notification>());
@@ -289,7 +272,7 @@ namespace Tests
             ZU.GenerateMinifyURL(101, "460000000070001", "INV-000001", "https://books.example/inv/1");
             DateTime first = new SMSFiles { FileShortCode = "460000000070001" }.SelectList<SMSFiles>().Single().UploadTime.Value;
             ZU.GenerateMinifyURL(101, "460000000070001", "INV-000001", "https://books.example/inv/1b");
-            SMSFiles link = Wait(() => new SMSFiles { FileShortCode = "460000000070001" }.SelectList<SMSFiles>(), l => l.Count == 1 && l[0].FileExtention.EndsWith("1b")).Single();
+            SMSFiles link = DatabaseTests.Wait(() => new SMSFiles { FileShortCode = "460000000070001" }.SelectList<SMSFiles>(), l => l.Count == 1 && l[0].FileExtention.EndsWith("1b")).Single();
             Assert.Equal((7, "INV-000001", first), (link.FileType.Value, link.FileName, link.UploadTime.Value));
         }
     }

@@ -92,7 +92,7 @@ namespace Tests
         /// <summary>Inserts a row of a table the library has no model for; gives its id (column id).</summary>
         static int Sql(string id, string sql, params object[] values)
         {
-            DBHelper.ExecuteSqlNonQuery(sql, false, values.Select((v, i) => new SqlParameter("@p" + i, v)).ToList());
+            DatabaseTests.Sql(sql, values);
             return Convert.ToInt32(DBHelper.ExecuteSqlDataTable("SELECT MAX(" + id + ") FROM " + sql.Split(' ')[2], false, new List<SqlParameter>()).Rows[0][0]);
         }
 
@@ -184,7 +184,7 @@ namespace Tests
 
                 approve(6); // already approved: nothing
                 approve(2);
-                for (int i = 0; i < 50 && notes().Count < 2; i++) Thread.Sleep(100); // stored on threads of their own
+                DatabaseTests.Wait(notes, n => n.Count >= 2); // stored on threads of their own
                 Assert.Equal(new[] { allowed, admin }, notes().Select(n => n.ClientId.Value).OrderBy(c => c));
                 Assert.Contains("#12: RFQ Confirmrd by Demo Traders: Size: 10 mm X 5 [3 Days]", notes()[0].NotificationText);
 

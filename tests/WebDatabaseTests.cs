@@ -132,9 +132,7 @@ namespace Tests
                 int india = DX.Insert(new Country { CountryName = "India", eStatus = 1 });
                 int punjab = DX.Insert(new State { StateName = "Punjab", CountryId = india, eStatus = 1 });
                 int city = DX.Insert(new City { CityName = "Amritsar", StateId = punjab, eStatus = 1 });
-                DBHelper.ExecuteSqlNonQuery("INSERT INTO Address (Address1, Address2, Pincode, CityId, StateId, CountryId) VALUES (@Address1, @Address2, @Pincode, @CityId, @StateId, @CountryId)", false,
-                    new System.Collections.Generic.List<System.Data.SqlClient.SqlParameter> { new System.Data.SqlClient.SqlParameter("@Address1", "12 Mall Road"), new System.Data.SqlClient.SqlParameter("@Address2", "Near Gate"),
-                        new System.Data.SqlClient.SqlParameter("@Pincode", 143001), new System.Data.SqlClient.SqlParameter("@CityId", city), new System.Data.SqlClient.SqlParameter("@StateId", punjab), new System.Data.SqlClient.SqlParameter("@CountryId", india) });
+                DatabaseTests.Sql("INSERT INTO Address (Address1, Address2, Pincode, CityId, StateId, CountryId) VALUES (@p0, @p1, @p2, @p3, @p4, @p5)", "12 Mall Road", "Near Gate", 143001, city, punjab, india);
                 DX.Insert(new ZohoOrganization { ClientId = 101, OrganizationId = "60009", OrganizationName = "Local Firm", OrgAddressId = 1 });
                 Assert.Equal("Local Firm|12 Mall Road, Near Gate, Amritsar-143001, Punjab, India", Web.Run(() =>
                     BU.GetReportHeader("##OrganizationName##|##OrganizationAddress##", ePage.Outstanding, 0, "60009"), clientId: 101, port: port).Value);
@@ -152,7 +150,7 @@ namespace Tests
 
                 // The settings were saved for the client: the next request reads them instead of the defaults.
                 var saved = new GridHelper { ClientId = 101, ePage = (int)ePage.Outstanding };
-                for (int i = 0; i < 100 && DX.SelectCount(saved) < 7; i++) System.Threading.Thread.Sleep(50);
+                DatabaseTests.Wait(() => DX.SelectCount(saved), n => n >= 7);
                 var r = Web.Run(() =>
                 {
                     DataTable dt = BU.SetReportSettingStructure(false, ePage.Outstanding, 0);
@@ -169,8 +167,7 @@ namespace Tests
                 Assert.Equal(1, DX.SelectCount(new ReportTemplate { ClientId = 101, ePage = (int)ePage.Outstanding }));
                 // The settings now belong to that template. The library writes them (and the font settings it first
                 // read) on threads of their own; they end before the database does.
-                for (int i = 0; i < 100 && DX.SelectCount(new GridHelper { ClientId = 101, ReportTemplateId = 1 }) < 7; i++) System.Threading.Thread.Sleep(50);
-                Assert.Equal(7, DX.SelectCount(new GridHelper { ClientId = 101, ReportTemplateId = 1 }));
+                Assert.Equal(7, DatabaseTests.Wait(() => DX.SelectCount(new GridHelper { ClientId = 101, ReportTemplateId = 1 }), n => n >= 7));
                 System.Threading.Thread.Sleep(500);
                 Assert.Equal(new[] { "14", "Arial" }, new[] { BU.GetNameValue(eNameValue.ReportFontSize, 101), BU.GetNameValue(eNameValue.ReportFont, 101) });
             }

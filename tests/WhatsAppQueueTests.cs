@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
-using System.Threading;
 using System.Web;
 using Newtonsoft.Json;
 using Xunit;
@@ -99,7 +97,7 @@ namespace Tests
                     ClientId = client, OrganizationId = "60001234567", MobileNo = "91982001111" + i, NotificationText = "Invoice " + i,
                     eWhatsAppStatus = (int)s, TryCount = i, InsertTime = DateTime.Now.AddMinutes(i), LastUpdateTime = DateTime.Now, ZPara = i == 2 ? files : null,
                 })).ToList();
-                DBHelper.ExecuteSqlNonQuery("UPDATE ZohoWhatsAppMsg SET eModule = 1 WHERE ClientId = @ClientId", false, new List<SqlParameter> { new SqlParameter("@ClientId", client) }); // invoices
+                DatabaseTests.Sql("UPDATE ZohoWhatsAppMsg SET eModule = 1 WHERE ClientId = @p0", client); // invoices
 
                 DataTable log = BU.GetWALog(new Query { ClientId = client, FromDate = DateTime.Today, ToDate = DateTime.Today.AddDays(1), FromRow = 1, ToRow = ZU.WALogRecordPPage });
                 Assert.Equal(3, log.Rows.Count);
@@ -147,9 +145,9 @@ namespace Tests
                 // Sent counts: the first makes the organisation's row from the built-in text, the next adds to it.
                 ZU.IncreaseWhatsAppSentCountThread("60001234567", eModule.invoices);
                 Func<List<ZohoNotificationText>> rows = () => DX.SelectList(new ZohoNotificationText { OrganizationId = "60001234567", eModule = (int)eModule.invoices });
-                for (int i = 0; i < 50 && rows().Count == 0; i++) Thread.Sleep(100); // stored on a thread of its own
+                DatabaseTests.Wait(rows, r => r.Count > 0); // stored on a thread of its own
                 ZU.IncreaseWhatsAppSentCountThread("60001234567", eModule.invoices);
-                for (int i = 0; i < 50 && rows()[0].SentCount != 2; i++) Thread.Sleep(100);
+                DatabaseTests.Wait(rows, r => r[0].SentCount == 2);
                 Assert.Equal(2, rows().Single().SentCount);
                 DX.Update(new ZohoNotificationText { ZohoNotificationId = rows()[0].ZohoNotificationId, NotificationText = "Hi ##Inv_customer_name##", eStatus = (int)DbStatus.Active });
                 Assert.Equal("Hi ##Inv_customer_name##", ZU.GetNotificationText("60001234567", eModule.invoices, null).NotificationText);

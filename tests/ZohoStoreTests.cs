@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Data.SqlClient;
 using System.Linq;
-using System.Threading;
 using System.Web;
 using Xunit;
 using ZALDENO;
@@ -20,18 +18,11 @@ namespace Tests
     {
         const string Org = "60001234567";
 
-        static T Wait<T>(Func<T> read, Func<T, bool> done)
-        {
-            T value = read();
-            for (int i = 0; i < 100 && !done(value); i++) { Thread.Sleep(50); value = read(); }
-            return value;
-        }
-
         /// <summary>A client row under the product's client id (Client.ClientId is an identity column).</summary>
         static void AddClient(int clientId, int? maxOrganization)
         {
-            DBHelper.ExecuteSqlNonQuery("SET IDENTITY_INSERT Client ON; INSERT INTO Client (ClientId, ClientName, MaxOrganization, eStatus) VALUES (@ClientId, @ClientName, @MaxOrganization, 1); SET IDENTITY_INSERT Client OFF", false,
-                new List<SqlParameter> { new SqlParameter("@ClientId", clientId), new SqlParameter("@ClientName", "Client " + clientId), new SqlParameter("@MaxOrganization", (object)maxOrganization ?? DBNull.Value) });
+            DatabaseTests.Sql("SET IDENTITY_INSERT Client ON; INSERT INTO Client (ClientId, ClientName, MaxOrganization, eStatus) VALUES (@p0, @p1, @p2, 1); SET IDENTITY_INSERT Client OFF",
+                clientId, "Client " + clientId, (object)maxOrganization ?? DBNull.Value);
         }
 
         [Fact]
@@ -77,13 +68,13 @@ namespace Tests
                 // Zoho's name search is a "contains": only the exact name counts, in any case.
                 Assert.Equal("", ZU.GetItemIdFromName("Paint", "", Org, token, ClientId: 101));
                 Assert.Equal("460000000060001", ZU.GetItemIdFromName("royal emulsion 1l", "", Org, token, ClientId: 101));
-                Assert.Equal("460000000060001", Wait(() => DX.SelectList(new ZohoItem { OrganizationId = Org, SKU = "RE-1L" }), l => l.Count > 0).Single().ZohoItemId);
+                Assert.Equal("460000000060001", DatabaseTests.Wait(() => DX.SelectList(new ZohoItem { OrganizationId = Org, SKU = "RE-1L" }), l => l.Count > 0).Single().ZohoItemId);
                 // A stored item answers without Zoho, found by SKU when its name changed.
                 ZU.UpsertItem(new LineItem { item_id = "460000000069999", name = "Old Primer", sku = "OP-1" }, Org);
-                Wait(() => DX.SelectList(new ZohoItem { ZohoItemId = "460000000069999" }), l => l.Count > 0);
+                DatabaseTests.Wait(() => DX.SelectList(new ZohoItem { ZohoItemId = "460000000069999" }), l => l.Count > 0);
                 Assert.Equal("460000000069999", ZU.GetItemIdFromName("Wall Primer 1L", "OP-1", Org, token, ClientId: 101));
                 ZU.UpsertItem(new ZohoItem { ZohoItemId = "460000000069999", ItemName = "Wall Primer 1L", SKU = "OP-1", OrganizationId = Org, eStatus = 1 });
-                Assert.Equal("Wall Primer 1L", Wait(() => DX.SelectList(new ZohoItem { ZohoItemId = "460000000069999" }).Single().ItemName, n => n == "Wall Primer 1L"));
+                Assert.Equal("Wall Primer 1L", DatabaseTests.Wait(() => DX.SelectList(new ZohoItem { ZohoItemId = "460000000069999" }).Single().ItemName, n => n == "Wall Primer 1L"));
                 Assert.Equal("", ZU.GetItemIdFromName("", "", Org, token));
 
                 Assert.Equal("460000000020003", ZU.GetContactIdFromName("Patel Suppliers", Org, token));
@@ -133,11 +124,10 @@ namespace Tests
             using (new Hosts(tally: false))
             {
                 // Report 1 tests an item of INV-000002, report 2 the whole of INV-000001.
-                Action<string, object[]> sql = (text, values) => DBHelper.ExecuteSqlNonQuery(text, false, values.Select((v, i) => new SqlParameter("@p" + i, v)).ToList());
-                sql("INSERT INTO QCReport (OrganizationId) VALUES (@p0); INSERT INTO QCReport (OrganizationId) VALUES (@p0)", new object[] { Org });
-                sql("INSERT INTO QCHeader (HeaderSrNo, QCReportId) VALUES (1, 1); INSERT INTO QCHeader (HeaderSrNo, QCReportId) VALUES (1, 2); INSERT INTO QCColumnHeader (QCHeaderId) VALUES (1)", new object[0]);
-                sql("INSERT INTO QCColumn (ColumnName, LineItemId, ModuleId, QCColumnHeaderId, QCRowId, eModule) VALUES (@p0, @p1, @p2, 1, 1, @p3)", new object[] { "Viscosity", "460000000060002", "460000000070002", (int)eModule.invoices });
-                sql("INSERT INTO QCParagraph (LineItemId, ModuleId, ParagraphValue, QCHeaderId, eModule) VALUES ('0', @p0, @p1, 2, @p2)", new object[] { "460000000070001", "Passed.", (int)eModule.invoices });
+                DatabaseTests.Sql("INSERT INTO QCReport (OrganizationId) VALUES (@p0); INSERT INTO QCReport (OrganizationId) VALUES (@p0)", Org);
+                DatabaseTests.Sql("INSERT INTO QCHeader (HeaderSrNo, QCReportId) VALUES (1, 1); INSERT INTO QCHeader (HeaderSrNo, QCReportId) VALUES (1, 2); INSERT INTO QCColumnHeader (QCHeaderId) VALUES (1)");
+                DatabaseTests.Sql("INSERT INTO QCColumn (ColumnName, LineItemId, ModuleId, QCColumnHeaderId, QCRowId, eModule) VALUES (@p0, @p1, @p2, 1, 1, @p3)", "Viscosity", "460000000060002", "460000000070002", (int)eModule.invoices);
+                DatabaseTests.Sql("INSERT INTO QCParagraph (LineItemId, ModuleId, ParagraphValue, QCHeaderId, eModule) VALUES ('0', @p0, @p1, 2, @p2)", "460000000070001", "Passed.", (int)eModule.invoices);
 
                 // In a request of the site, as the QC pages ask: the documents are read from Zoho with the signed-in client's token.
                 WebResult page = Web.Run(() =>
@@ -181,7 +171,7 @@ namespace Tests
                 Assert.Equal("60001234567", ZU.GetOrganizationId(101));
                 Assert.Contains(ZU.GetAdminOrganization(), o => o.OrganizationName == "Demo Services LLP (60007654321)");
                 // A limit of 1 keeps the first and drops the rest.
-                DBHelper.ExecuteSqlNonQuery("UPDATE Client SET MaxOrganization = 1 WHERE ClientId = @ClientId", false, new List<SqlParameter> { new SqlParameter("@ClientId", 101) });
+                DatabaseTests.Sql("UPDATE Client SET MaxOrganization = 1 WHERE ClientId = @p0", 101);
                 ZU.SyncOrganization(101);
                 Assert.Equal(new[] { "60001234567" }, stored(101));
 
