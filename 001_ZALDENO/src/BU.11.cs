@@ -12,6 +12,9 @@ namespace ZALDENO
         /// <summary>The product's main site, asked for an organisation's name (ZU.GetOrganizationFromAPI).</summary>
         public static string SiteURL = "http://talrevia.example/";
 
+        /// <summary>The SMS gateways' sites (SMSUtilities, ManageSenderId): ProviderCompany 2 MobileADZ, 3 BulkSMSIndia, others SMSGatewayHub.</summary>
+        public static string SMSGatewayHubURL = "http://login.smsgatewayhub.com/", MobileADZURL = "http://mobileadz.in/", BulkSMSIndiaURL = "http://sms.bulksmsind.in/";
+
         /// <summary>
         /// Inside BU the name IndianDateTime means this class. It hands back the global
         /// IndianDateTime (003_Utility), so every IndianDateTime.Now / Today in BU is India

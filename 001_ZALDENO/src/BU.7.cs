@@ -155,7 +155,7 @@ namespace ZALDENO
 
                     if (objSMSProvider.ProviderCompany == (int)eProviderCompany.MobileADZ)
                     {
-                        new Thread(() => APICall("http://mobileadz.in/SenderidRequest.aspx?username=" + objSMSProvider.UserName + "&password=" + objSMSProvider.Password + "&senderid=" + objSMSSenderName.SenderIdName.ToUpper(), "GET")).Start();
+                        new Thread(() => APICall(MobileADZURL + "SenderidRequest.aspx?username=" + objSMSProvider.UserName + "&password=" + objSMSProvider.Password + "&senderid=" + objSMSSenderName.SenderIdName.ToUpper(), "GET")).Start();
                     }
 
                 }

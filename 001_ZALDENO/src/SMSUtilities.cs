@@ -907,11 +907,11 @@ namespace ZALDENO
                 SMSText=SMSText.Substring(0,999);
             bool IsResponseReceive = true;
             ReplaceSpecialChar_Gateway(ref SMSText, IsUnicode);
-            string SMSURL = "login.smsgatewayhub.com";            
+            string SMSURL = BU.SMSGatewayHubURL;            
             string APIKey = objSMSProvider.APIKey;
             try
             {
-                String APIURL = "http://" + SMSURL + "/api/mt/SendSMS?APIKey=" + APIKey + "&number=" + Uri.EscapeDataString(MobileNo) + "&senderid=" + Uri.EscapeDataString(SMSSMSSenderName) + "&text=" + SMSText;
+                String APIURL = SMSURL + "api/mt/SendSMS?APIKey=" + APIKey + "&number=" + Uri.EscapeDataString(MobileNo) + "&senderid=" + Uri.EscapeDataString(SMSSMSSenderName) + "&text=" + SMSText;
                 if (RouteType == eRouteType.Promotional)
                 {
                     APIURL += "&channel=1";
@@ -963,11 +963,11 @@ namespace ZALDENO
 
             string result = "";
             if (objSMSProvider.ProviderCompany == 2)
-                result = BU.APICall("http://mobileadz.in/dlr.aspx?msgid=" + DLRMSgId, "GET");
+                result = BU.APICall(BU.MobileADZURL + "dlr.aspx?msgid=" + DLRMSgId, "GET");
             else if (objSMSProvider.ProviderCompany == 3)
-                result = BU.APICall("http://sms.bulksmsind.in/getDLR?username=" + objSMSProvider.UserName + "&apikey=" + objSMSProvider.APIKey + "&msgid=" + DLRMSgId, "GET");
+                result = BU.APICall(BU.BulkSMSIndiaURL + "getDLR?username=" + objSMSProvider.UserName + "&apikey=" + objSMSProvider.APIKey + "&msgid=" + DLRMSgId, "GET");
             else
-                result = BU.APICall("http://login.smsgatewayhub.com/smsapi/checkdelivery.aspx?user=" + objSMSProvider.UserName + "&password=" + objSMSProvider.Password + "&messageid=" + DLRMSgId, "GET");
+                result = BU.APICall(BU.SMSGatewayHubURL + "smsapi/checkdelivery.aspx?user=" + objSMSProvider.UserName + "&password=" + objSMSProvider.Password + "&messageid=" + DLRMSgId, "GET");
             
             if (result == "0" || result.StartsWith("<!DOCTYPE") || result.Replace(" ", "").Contains("Failed#InvalidLogin"))
             {
@@ -1099,12 +1099,12 @@ namespace ZALDENO
                 SMSText = SMSText.Substring(0, 999);
             bool IsResponseReceive = true;
             ReplaceSpecialChar_Gateway(ref SMSText, IsUnicode);
-            string SMSURL = "sms.bulksmsind.in";
+            string SMSURL = BU.BulkSMSIndiaURL;
             string UserName = objSMSProvider.UserName;
             string APIKey = objSMSProvider.APIKey;
             try
             {
-                String APIURL = "http://" + SMSURL + "/sendSMS?username=" + UserName + "&apikey=" + APIKey + "&numbers=" + Uri.EscapeDataString(MobileNo) + "&sendername=" + Uri.EscapeDataString(SMSSMSSenderName) + "&message=" + SMSText;
+                String APIURL = SMSURL + "sendSMS?username=" + UserName + "&apikey=" + APIKey + "&numbers=" + Uri.EscapeDataString(MobileNo) + "&sendername=" + Uri.EscapeDataString(SMSSMSSenderName) + "&message=" + SMSText;
 
                 if (RouteType == eRouteType.Promotional)
                     APIURL += "&smstype=PROMO";
@@ -1112,7 +1112,7 @@ namespace ZALDENO
                     APIURL += "&smstype=TRANS";
                 if (ScheduleTime.HasValue)
                     if (ScheduleTime.Value > IndianDateTime.Now.AddMinutes(5))
-                        APIURL = APIURL + "&scheduled=" + ScheduleTime.Value.ToString("yyyyMMddhhmm");
+                        APIURL = APIURL + "&scheduled=" + ScheduleTime.Value.ToString("yyyyMMddHHmm");
                 Response = BU.APICall(APIURL, "GET");
                 IsResponseReceive = false;
                 MessageId = GetBulkSMSIndiaMessageId(Response);
@@ -1156,13 +1156,13 @@ namespace ZALDENO
                 SMSText = SMSText.Substring(0, 999);
             bool IsResponseReceive = true;
             ReplaceSpecialChar_Gateway(ref SMSText, IsUnicode);
-            string SMSURL = "mobileadz.in/smsapi.aspx";
+            string SMSURL = BU.MobileADZURL + "smsapi.aspx";
             string UserName = objSMSProvider.UserName;
             string Password = objSMSProvider.Password;
             string APIKey =objSMSProvider.APIKey;
             try
             {
-                String APIURL = "http://" + SMSURL + "?username=" + UserName + "&password=" + Password + "&to=" + Uri.EscapeDataString(MobileNo) + "&sender=" + Uri.EscapeDataString(SMSSMSSenderName) + "&message=" + SMSText;
+                String APIURL = SMSURL + "?username=" + UserName + "&password=" + Password + "&to=" + Uri.EscapeDataString(MobileNo) + "&sender=" + Uri.EscapeDataString(SMSSMSSenderName) + "&message=" + SMSText;
                 
                 if (RouteType == eRouteType.Promotional)
                 {
@@ -1880,11 +1880,11 @@ namespace ZALDENO
 
             string result = "";
             if (objSMSProvider.ProviderCompany == 2)
-                result = BU.APICall("http://mobileadz.in/dlr.aspx?msgid=" + DLRMSgId, "GET");
+                result = BU.APICall(BU.MobileADZURL + "dlr.aspx?msgid=" + DLRMSgId, "GET");
             else if (objSMSProvider.ProviderCompany == 3)
-                result = BU.APICall("http://sms.bulksmsind.in/getDLR?username=" + objSMSProvider.UserName + "&apikey=" + objSMSProvider.APIKey + "&msgid=" + DLRMSgId, "GET");
+                result = BU.APICall(BU.BulkSMSIndiaURL + "getDLR?username=" + objSMSProvider.UserName + "&apikey=" + objSMSProvider.APIKey + "&msgid=" + DLRMSgId, "GET");
             else
-                result = BU.APICall("http://login.smsgatewayhub.com/smsapi/checkdelivery.aspx?user=" + objSMSProvider.UserName + "&password=" + objSMSProvider.Password + "&messageid=" + DLRMSgId, "GET");
+                result = BU.APICall(BU.SMSGatewayHubURL + "smsapi/checkdelivery.aspx?user=" + objSMSProvider.UserName + "&password=" + objSMSProvider.Password + "&messageid=" + DLRMSgId, "GET");
             
             if (result == "0" || result.StartsWith("<!DOCTYPE") || result.Replace(" ", "").Contains("Failed#InvalidLogin"))
             {
@@ -2095,7 +2095,7 @@ namespace ZALDENO
             foreach (DataRow dr in dtContacts.Rows)
             {
                 var SMSMessage = BU.ReplaceHasTag(dr, SMSText);
-                SendSMS(objClient, SMSMessage, dr[CS.ContactText].ToString(), string.Empty, false, null, eSMSDisplayType.Normal,SMSTreatment);
+                SendSMS(objClient, SMSMessage, dr[MobileColumn].ToString(), string.Empty, false, null, eSMSDisplayType.Normal,SMSTreatment);
             }
         }
 
