@@ -4,6 +4,7 @@ using System.Net;
 using System.Net.Sockets;
 using DALTATRA;
 using Stubs.ProductWeb;
+using Stubs.SmsGateway;
 using Stubs.Tally;
 using Stubs.ZohoBooks;
 using ZALDENO;
@@ -21,8 +22,9 @@ namespace Tests
         public TallyServer Tally;
         public ZohoBooksServer Zoho;
         public ProductWebServer Web;
+        public SmsGatewayServer Sms;
 
-        public Hosts(bool tally = true, bool zoho = true, bool web = true)
+        public Hosts(bool tally = true, bool zoho = true, bool web = true, bool sms = false)
         {
             string exeDir = AppHelper.GetExecutablePath();
             if (!File.Exists(exeDir + "\\SysConfig.xml"))
@@ -52,6 +54,16 @@ namespace Tests
                 AppHelper.SetSysValue(AppHelper.SysSiteURL, "http://127.0.0.1:" + port + "/");
             }
             AppHelper.SetHostsFromSysConfig();
+            if (sms)
+            {
+                Sms = new SmsGatewayServer();
+                int port = FreePort();
+                Sms.Start(port, Copy("SmsGateway"));
+                string url = "http://127.0.0.1:" + port + "/";
+                BU.SMSGatewayHubURL = url + SmsGatewayServer.Hub + "/";
+                BU.MobileADZURL = url + SmsGatewayServer.MobileADZ + "/";
+                BU.BulkSMSIndiaURL = url + SmsGatewayServer.BulkSMSIndia + "/";
+            }
         }
 
         string Dir(string name)
@@ -87,6 +99,7 @@ namespace Tests
             Tally?.Stop();
             Zoho?.Stop();
             Web?.Stop();
+            Sms?.Stop();
             try { Directory.Delete(Root, true); } catch { }
         }
     }
