@@ -31,7 +31,7 @@ namespace ZALDENO.ZOHO
 
 		public string account_id { get; set; }
 		public string account_name { get; set; }
-		public string balance { get; set; }
+		public double balance { get; set; }
 
 		public string ModuleName = "bankaccounts";
 

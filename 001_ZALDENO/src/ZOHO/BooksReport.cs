@@ -27,7 +27,7 @@ namespace ZALDENO.BooksReport
 	public class AccountTransaction
 	{
 		public string name { get; set; }
-		public string total { get; set; }
+		public double total { get; set; }
 		public List<AccountTransaction> account_transactions { get; set; }
 	}
 }
