@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -93,6 +94,13 @@ namespace Tests
             }
         }
 
+        /// <summary>The global StaticSMSStatus setting (client 0), as the admin sets it.</summary>
+        static void KillSwitch(string value)
+        {
+            BU.SetNameValue(eNameValue.StaticSMSStatus, value, 0);
+            WaitFor(() => BU.GetNameValue(eNameValue.StaticSMSStatus, 0) == value, "StaticSMSStatus " + value);
+        }
+
         static string Response(int? deliveryResponseId) =>
             DX.SelectList<SMSDeliveryResponse>(new SMSDeliveryResponse { SMSDeliveryResponseId = deliveryResponseId })[0].DeliveryResponseName;
 
@@ -150,12 +158,7 @@ namespace Tests
                 Assert.Equal(1, World.Used(w.Master));
 
                 // The kill switch: logged as failed with that response, nothing charged, no gateway call.
-                Action<string> killSwitch = v =>
-                {
-                    BU.SetNameValue(eNameValue.StaticSMSStatus, v, 0);
-                    WaitFor(() => BU.GetNameValue(eNameValue.StaticSMSStatus, 0) == v, "StaticSMSStatus " + v);
-                };
-                killSwitch("GATEWAYDOWN");
+                KillSwitch("GATEWAYDOWN");
                 try
                 {
                     Assert.StartsWith("OPERATION SUCCESSFUL", send(c, "Hi", "9876543212", false));
@@ -168,7 +171,7 @@ namespace Tests
                     Thread.Sleep(1000);
                     Assert.Empty(w.Sent("9876543212"));
                 }
-                finally { killSwitch(""); }
+                finally { KillSwitch(""); }
             }
         }
 
@@ -210,6 +213,33 @@ namespace Tests
                 Assert.Equal((int)eSMSResponse.Fail, bad.eSMSResponse);
                 Assert.Contains("Invalid Number", bad.Response);
                 Assert.Equal("OBlackListed", Response(bad.DeliveryResponseId));
+            }
+        }
+
+        [Fact]
+        public void StaticSMSStatus_StopsThePendingAndAutomaticSendersWithoutAGatewayCallOrACharge()
+        {
+            using (var w = new World())
+            {
+                int client = World.Client(w.Adz, eRouteType.Transactional, 100, 0);
+                KillSwitch("GATEWAYDOWN");
+                int pending = DX.Insert(new SMSLog { ClientId = client, MobileNo = "9876500061", SMSText = "Hi", eSMSStatus = (int)eSMSStatus.Sending, SMSProviderId = w.Adz, SMSDeduction = 1, SenderName = "SHOPIN", InsertDate = IndianDateTime.Now });
+                int autoPending = DX.Insert(new SMSAutoLog { ClientId = client, MobileNo = "9876500062", SMSText = "Hi", eSMSStatus = (int)eSMSStatus.Sending, SMSProviderId = w.Adz, SMSDeduction = 1, SenderName = "SHOPIN", EventId = 0, eSMSSource = (int)eSMSSource.EventWish, InsertDate = IndianDateTime.Now });
+                Assert.True(SMSUtilities.SendAutoSMS(client, w.Adz, 1, "9876500063", "Hi", 0, false, null, 0, eSMSSource.BirthdayWish));
+                SMSUtilities.StartSendingPendingSMS(false);
+                SMSUtilities.StartSendingPendingAutoSMS(false);
+                WaitFor(() => DX.SelectCount(new SMSLog { eSMSStatus = (int)eSMSStatus.Sending }) + DX.SelectCount(new SMSAutoLog { eSMSStatus = (int)eSMSStatus.Sending }) == 0, "the rows stopped");
+
+                var log = DX.SelectList<SMSLog>(new SMSLog { SMSLogId = pending }).Single();
+                var autoLogs = DX.SelectList<SMSAutoLog>(new SMSAutoLog { ClientId = client });
+                foreach (var (status, response, text, deliveryId) in new[] { (log.eSMSStatus, log.eSMSResponse, log.Response, log.DeliveryResponseId) }
+                    .Concat(autoLogs.Select(a => (a.eSMSStatus, a.eSMSResponse, a.Response, a.DeliveryResponseId))))
+                {
+                    Assert.Equal(((int)eSMSStatus.Completed, (int)eSMSResponse.Fail, "StaticStaus : GATEWAYDOWN", "GATEWAYDOWN"), (status, response, text, Response(deliveryId)));
+                }
+                Assert.Equal(new[] { autoPending, autoPending + 1 }, autoLogs.Select(a => a.SMSAutoLogId.Value).OrderBy(i => i));
+                Assert.Equal(0, World.Used(client));
+                Assert.Empty(w.Hosts.Sms.Messages);
             }
         }
 
@@ -278,7 +308,7 @@ namespace Tests
         }
 
         [Fact]
-        public void SetAutoWish_WishesTheMembersOfTodaysEventsOnceInsideTheIndianDayWindow()
+        public void SetAutoWish_WishesTodaysEventMembersAndBirthdaysOnceInsideTheIndianDayWindow()
         {
             using (var w = new World())
             {
@@ -289,8 +319,19 @@ namespace Tests
                     DX.Insert(new SMSMember { ClientId = c, SMSMemberGroupId = group, MemberName = "Asha", MobileNo = c == client ? "9876500031" : "9876500033", eStatus = 1 });
                     DX.Insert(new SMSMember { ClientId = c, SMSMemberGroupId = group, MemberName = "Ravi", MobileNo = "98765", eStatus = 1 });
                     int template = DX.Insert(new SMSTemplate { ClientId = c, TemplateName = "Diwali", SMSText = "Happy Diwali ##MemberName## from ##ClientName##", eUnicode = 1, eStatus = 1 });
-                    DX.Insert(new SMSClientEvent { ClientId = c, SMSDate = IndianDateTime.Today, SMSEventName = "Diwali", SMSTemplateId = template, eAutoWish = (int)eYN.YES, eWishStatus = (int)eWishStatus.Pending, eStatus = 1 });
+                    int diwali = DX.Insert(new SMSClientEvent { ClientId = c, SMSDate = IndianDateTime.Today, SMSEventName = "Diwali", SMSTemplateId = template, eAutoWish = (int)eYN.YES, eWishStatus = (int)eWishStatus.Pending, eStatus = 1 });
+                    // Kiran already has this wish in the log: skipped.
+                    DX.Insert(new SMSMember { ClientId = c, SMSMemberGroupId = group, MemberName = "Kiran", MobileNo = "9876500032", eStatus = 1 });
+                    DX.Insert(new SMSAutoLog { ClientId = 0, MobileNo = "9876500032", EventId = diwali, SMSText = "Happy Diwali Kiran from Client " + w.Hub + "Transactional", SenderName = SMSUtilities.DefaultSenderId });
                 }
+                // A member of a birthday group born on the database's today gets the client's birthday wish; the client's
+                // contact gets the day's list. (The models carry no group flags nor contacts: set with parameters.)
+                int birthdays = DX.Insert(new SMSMemberGroup { ClientId = client, IsAutoEventWish = false });
+                DBHelper.ExecuteSqlNonQuery("UPDATE SMSMemberGroup SET eWishBirthday = 1, eStatus = 1 WHERE SMSMemberGroupId = @Id", false, new List<SqlParameter> { new SqlParameter("@Id", birthdays) });
+                DateTime today = Convert.ToDateTime(DBHelper.ExecuteSqlDataTable("SELECT GETDATE()", false, new List<SqlParameter>()).Rows[0][0]).Date;
+                DX.Insert(new SMSMember { ClientId = client, SMSMemberGroupId = birthdays, MemberName = "Meera", MobileNo = "9876500035", DOB = today.AddYears(-30), eStatus = 1 });
+                DBHelper.ExecuteSqlNonQuery("INSERT INTO Contacts (ContactName, ContactText, ParentId, eParentType) VALUES (@Name, @Text, @Client, 1)", false,
+                    new List<SqlParameter> { new SqlParameter("@Name", "Owner"), new SqlParameter("@Text", "9876500036"), new SqlParameter("@Client", client) });
                 bool open = IndianDateTime.Now.TimeOfDay >= new TimeSpan(8, 0, 0) && IndianDateTime.Now.TimeOfDay <= new TimeSpan(22, 0, 0);
 
                 SMSUtilities.SetAutoWishThread();
@@ -302,12 +343,16 @@ namespace Tests
                     Assert.Empty(logs);
                     return;
                 }
-                Assert.Equal(new[] { "9876500031", "9800000000" }, logs.OrderBy(l => l.SMSAutoLogId).Select(l => l.MobileNo));
+                logs = logs.OrderBy(l => l.SMSAutoLogId).ToList();
+                Assert.Equal(new[] { "9876500031", "9800000000", "9876500035" }, logs.Select(l => l.MobileNo));
                 Assert.Equal("Happy Diwali Asha from Client " + w.Hub + "Transactional", logs[0].SMSText);
                 Assert.StartsWith("Sent SMS: 1\r\nEvent: Diwali", logs[1].SMSText);
+                Assert.Equal("Happy birthday Meera", logs[2].SMSText);
+                Assert.Equal("Today's Birthday (1):\nMeera :9876500035", DX.SelectList<SMSLog>(new SMSLog { ClientId = client, MobileNo = "9876500036" }).Single().SMSText);
                 Assert.Equal((int)eWishStatus.WishSent, DX.SelectList<SMSClientEvent>(new SMSClientEvent { ClientId = client }).Single().eWishStatus);
                 Assert.Empty(DX.SelectList<SMSAutoLog>(new SMSAutoLog { ClientId = poor }));
                 WaitFor(() => w.Sent("9876500031").Count == 1, "the wish sent");
+                Assert.Empty(w.Sent("9876500032"));
             }
         }
 
