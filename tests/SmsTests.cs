@@ -192,9 +192,14 @@ namespace Tests
                 int l2 = pending(adz, "9876500012", "Meeting at 5", false, eSMSDisplayType.Normal, later);
                 int l3 = pending(bulk, "9876500013", "Offer #1 + gift", false, eSMSDisplayType.Normal, later);
                 int l4 = pending(hub, "1234567890", "Bad number", false, eSMSDisplayType.Normal, null);
+                // A provider row whose API key the gateway does not know: refused, the answer kept, the row left to retry.
+                int refused = World.Client(World.Provider(1, "hubuser", "hubpass", "oldkey"), eRouteType.Transactional, 100, 0);
+                int l5 = pending(refused, "9876500014", "Hello", false, eSMSDisplayType.Normal, null);
 
                 SMSUtilities.StartSendingPendingSMS(false);
-                WaitFor(() => DX.SelectCount(new SMSLog { eSMSStatus = (int)eSMSStatus.Sending }) == 0, "the pending rows sent");
+                WaitFor(() => DX.SelectCount(new SMSLog { eSMSStatus = (int)eSMSStatus.Sending }) == 1, "the pending rows sent");
+                WaitFor(() => (DX.SelectList<SMSLog>(new SMSLog { SMSLogId = l5 }).Single().Response ?? "").Contains("Invalid API Key"), "the refusal recorded");
+                Assert.Equal((int)eSMSStatus.Sending, DX.SelectList<SMSLog>(new SMSLog { SMSLogId = l5 }).Single().eSMSStatus);
 
                 var m1 = w.Sent("9876500011").Single();
                 Assert.Equal(new object[] { SmsGatewayServer.Hub, "Sale \u0928 & more", "Promotional", true, true, "SHOPIN", null },
