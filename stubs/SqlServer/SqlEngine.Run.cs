@@ -62,25 +62,25 @@ namespace Stubs.SqlServer
             var r = new List<Tok>();
             int d = 0, cs = 0;
             bool sawSet = false, sawRows = false;
-            if (kind != "EXPR") r.Add(t[p++]);
+            if (kind != "EXPR" && kind != "INIT") r.Add(t[p++]);
             while (p < t.Count)
             {
                 var k = t[p];
                 if (d == 0 && cs == 0)
                 {
-                    if (k.K == TK.Semi) break;
+                    if (k.K == TK.Semi || (k.K == TK.Comma && kind == "INIT")) break;
                     if (k.K == TK.Word && Starters.Contains(k.T))
                     {
                         bool part = false;
                         var prev = r.Count > 0 ? r[r.Count - 1] : null;
                         if (k.Is("SELECT"))
                             part = (prev != null && (prev.Is("UNION") || prev.Is("ALL") || prev.Is("EXCEPT") || prev.Is("INTERSECT")))
-                                || (kind == "INSERT" && !sawRows) || prev?.K == TK.LP;
+                                || ((kind == "INSERT" || kind == "WITH") && !sawRows) || prev?.K == TK.LP;
                         else if (k.Is("SET") && kind == "UPDATE" && !sawSet) part = sawSet = true;
                         else if (k.Is("WITH") && p + 1 < t.Count && t[p + 1].K == TK.LP) part = true;
                         if (!part) break;
                     }
-                    if (kind == "INSERT" && (k.Is("VALUES") || k.Is("SELECT"))) sawRows = true;
+                    if ((kind == "INSERT" || kind == "WITH") && (k.Is("VALUES") || k.Is("SELECT"))) sawRows = true;
                 }
                 if (k.K == TK.LP) d++;
                 else if (k.K == TK.RP) d--;
@@ -136,7 +136,7 @@ namespace Stubs.SqlServer
                             if (p < t.Count && t[p].Is("TABLE")) throw new SqlEngineException("The stand-in does not support table variables (DECLARE @" + name + " TABLE).", 50000);
                             string ty = ReadType(t, ref p);
                             List<Tok> init = null;
-                            if (p < t.Count && t[p].IsOp("=")) { p++; init = ReadUntil(t, ref p, "EXPR"); if (init.Count > 0 && init[init.Count - 1].K == TK.Comma) { } }
+                            if (p < t.Count && t[p].IsOp("=")) { p++; init = ReadUntil(t, ref p, "INIT"); }
                             list.Add(new Node { Kind = "DECLARE", Name = name, Type = ty, A = init });
                             if (p < t.Count && t[p].K == TK.Comma) { p++; continue; }
                             break;
@@ -251,7 +251,7 @@ namespace Stubs.SqlServer
 
         object Scalar(List<Tok> select, Run run)
         {
-            using (var c = Command(TSql.Rewrite(select), run))
+            using (var c = Command(TSql.Rewrite(select, ColumnType), run))
             using (var r = c.ExecuteReader())
             {
                 object v = r.Read() ? r.GetValue(0) : null;
@@ -317,10 +317,24 @@ namespace Stubs.SqlServer
                             Materialize(target, s, run);
                             return;
                         }
-                        using (var c = Command(TSql.Rewrite(s), run))
+                        using (var c = Command(TSql.Rewrite(s, ColumnType), run))
                         using (var r = c.ExecuteReader())
                         {
                             var res = Read(r, Hints(s), out _);
+                            Check();
+                            run.Results.Add(res);
+                        }
+                        return;
+                    }
+                case "WITH":
+                    {
+                        // A common table expression before one SELECT: SQLite reads the same form.
+                        int main = Find(s, "SELECT");
+                        if (main < 0 || Find(s, "INTO", main) > 0) throw new SqlEngineException("The stand-in supports WITH only before a SELECT without INTO.", 50000);
+                        using (var c = Command(TSql.Rewrite(s, ColumnType), run))
+                        using (var r = c.ExecuteReader())
+                        {
+                            var res = Read(r, Hints(s.Skip(main).ToList()), out _);
                             Check();
                             run.Results.Add(res);
                         }
@@ -332,7 +346,7 @@ namespace Stubs.SqlServer
                         if (first == "DELETE" && !s[1].Is("FROM")) s.Insert(1, new Tok(TK.Word, "FROM"));
                         if (first == "INSERT" && Find(s, "EXEC") > 0) throw new SqlEngineException("The stand-in does not support INSERT ... EXEC.", 50000);
                         if (first == "INSERT" && Find(s, "OUTPUT") > 0 || first != "INSERT" && Find(s, "OUTPUT") > 0) throw new SqlEngineException("The stand-in does not support OUTPUT clauses.", 50000);
-                        using (var c = Command(TSql.Rewrite(s), run))
+                        using (var c = Command(TSql.Rewrite(s, ColumnType), run))
                         {
                             int n = c.ExecuteNonQuery();
                             Check();
@@ -387,7 +401,7 @@ namespace Stubs.SqlServer
                 sel.AddRange(it.Skip(2));
             }
             if (from >= 0) sel.AddRange(s.Skip(from));
-            using (var c = Command(TSql.Rewrite(sel), run))
+            using (var c = Command(TSql.Rewrite(sel, ColumnType), run))
             using (var r = c.ExecuteReader())
                 while (r.Read())
                     for (int i = 0; i < names.Count; i++)
@@ -403,7 +417,7 @@ namespace Stubs.SqlServer
         {
             SqlResult res;
             List<string> decl;
-            using (var c = Command(TSql.Rewrite(select), run))
+            using (var c = Command(TSql.Rewrite(select, ColumnType), run))
             using (var r = c.ExecuteReader())
             {
                 res = Read(r, Hints(select), out decl);
@@ -422,7 +436,7 @@ namespace Stubs.SqlServer
             }
             Exec("CREATE " + (temp ? "TEMP " : "") + "TABLE \"" + target + "\" (" + string.Join(", ", defs) + ")", run);
             if (temp) { temps[target] = cols; run.Temps.Add(target); } else catalog = null;
-            using (var tx = db.BeginTransaction())
+            using (var tx = db.BeginTransaction(System.Data.IsolationLevel.ReadCommitted))
             using (var c = db.CreateCommand())
             {
                 c.CommandText = "INSERT INTO \"" + target + "\" VALUES (" + string.Join(", ", res.Columns.Select((x, i) => "@p" + i)) + ")";
