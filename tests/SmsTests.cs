@@ -68,15 +68,24 @@ namespace Tests
 
             public List<SmsMessage> Sent(string number) { lock (Hosts.Sms.Messages) return Hosts.Sms.Messages.Where(m => m.Number == number).ToList(); }
 
-            /// <summary>Lets the library's sender and delivery-report threads finish before the database goes.</summary>
+            /// <summary>
+            /// Lets the library's sender and delivery-report threads (and the writes they start) finish before the database
+            /// goes, so none of them reaches the next test's database: the busy flags clear and the log rows stay unchanged.
+            /// </summary>
             public void Dispose()
             {
                 SMSUtilities.IsFourceStop = true;
-                var until = DateTime.UtcNow.AddSeconds(20);
-                while (DateTime.UtcNow < until && (SMSUtilities.IsSendingPendingSMS0 || SMSUtilities.IsSendingPendingSMS1 || SMSUtilities.IsSendingPendingSMS2 || SMSUtilities.IsSendingPendingSMS3
-                    || SMSUtilities.IsSendingPendingAutoSMSEven || SMSUtilities.IsSendingPendingAutoSMSOdd || SMSUtilities.IsRefundingRunning || SMSUtilities.IsAutoSMSRefundingRunning))
-                    Thread.Sleep(100);
-                Thread.Sleep(1000);
+                Func<string> state = () => string.Join(";", DX.SelectList<SMSLog>(new SMSLog()).Select(l => l.eSMSStatus + ":" + l.DeliveryResponseId + ":" + l.Response))
+                    + string.Join(";", DX.SelectList<SMSAutoLog>(new SMSAutoLog()).Select(l => l.eSMSStatus + ":" + l.DeliveryResponseId + ":" + l.Response));
+                string last = null;
+                for (var until = DateTime.UtcNow.AddSeconds(20); DateTime.UtcNow < until; Thread.Sleep(700))
+                {
+                    string now = state();
+                    if (now == last && !(SMSUtilities.IsSendingPendingSMS0 || SMSUtilities.IsSendingPendingSMS1 || SMSUtilities.IsSendingPendingSMS2 || SMSUtilities.IsSendingPendingSMS3
+                        || SMSUtilities.IsSendingPendingAutoSMSEven || SMSUtilities.IsSendingPendingAutoSMSOdd || SMSUtilities.IsRefundingRunning || SMSUtilities.IsAutoSMSRefundingRunning))
+                        break;
+                    last = now;
+                }
                 Hosts.Dispose();
                 db.Stop();
                 DBHelper.ConnString = string.Empty;
@@ -94,9 +103,11 @@ namespace Tests
             }
         }
 
-        /// <summary>The global StaticSMSStatus setting (client 0), as the admin sets it.</summary>
+        /// <summary>The global StaticSMSStatus setting (client 0), as the admin sets it, once its row exists (a first read stores it).</summary>
         static void KillSwitch(string value)
         {
+            BU.GetNameValue(eNameValue.StaticSMSStatus, 0);
+            WaitFor(() => DX.SelectCount(new NameValue { NameId = (int)eNameValue.StaticSMSStatus, ClientId = 0 }) == 1, "the StaticSMSStatus row");
             BU.SetNameValue(eNameValue.StaticSMSStatus, value, 0);
             WaitFor(() => BU.GetNameValue(eNameValue.StaticSMSStatus, 0) == value, "StaticSMSStatus " + value);
         }
