@@ -276,6 +276,13 @@ namespace Tests
                     DeliveryResponseId = SMSUtilities.GetDeliveryResponseId(w.Adz, "SUBMITTED"), InsertDate = IndianDateTime.Now.AddDays(-2), SMSSendTime = IndianDateTime.Now.AddDays(-2)
                 });
                 WaitFor(() => DX.SelectCount(new SMSLog { eSMSStatus = (int)eSMSStatus.Sending }) == 0, "the SMS sent");
+                // The same undelivered message on the log of a promotional client no longer running: not refunded.
+                int stopped = World.Client(w.Bulk, eRouteType.Promotional, 100, 1, status: 2);
+                DX.Insert(new SMSLog
+                {
+                    ClientId = stopped, MobileNo = "9000000002", SMSText = "Sale today", MessageId = w.Sent("9000000002").Single(m => m.Provider == SmsGatewayServer.BulkSMSIndia).Id, eSMSStatus = (int)eSMSStatus.Sent,
+                    SMSProviderId = w.Bulk, SMSDeduction = 1, DeliveryResponseId = SMSUtilities.GetDeliveryResponseId(w.Bulk, "SUBMITTED"), InsertDate = IndianDateTime.Now, SMSSendTime = IndianDateTime.Now
+                });
 
                 SMSUtilities.RefundPromoSMS(null);
                 WaitFor(() => DX.SelectCount(new SMSLog { eSMSStatus = (int)eSMSStatus.Sent }) == 0, "the delivery reports");
@@ -284,8 +291,10 @@ namespace Tests
                 Assert.Equal("DELIVRD", Response(log(promo, "9000000003").DeliveryResponseId));
                 Assert.Equal("UNDELIV", Response(log(trans, "9000000002").DeliveryResponseId));
                 Assert.Equal("NORESPONSE", Response(log(promo, "9000000004").DeliveryResponseId));
+                Assert.Equal("UNDELIV", Response(log(stopped, "9000000002").DeliveryResponseId));
                 WaitFor(() => World.Used(promo) == 1, "the promotional refund");
                 Assert.Equal(1, World.Used(trans));
+                Assert.Equal(1, World.Used(stopped));
 
                 // Automatic SMS: the same rule through CheckDLRAutoSMS.
                 Assert.True(SMSUtilities.SendAutoSMS(promo, w.Bulk, (int)eRouteType.Promotional, "9000000002", "Greetings", 0, false, null, 0, eSMSSource.EventWish));
