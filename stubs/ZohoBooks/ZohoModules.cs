@@ -39,7 +39,10 @@ namespace Stubs.ZohoBooks
             new ZohoModule { Paths = new[] { "expenses" }, File = "expenses", ListKey = "expenses", SingleKey = "expense", IdField = "expense_id", DateField = "date", Label = "Expense", ContactIdField = "vendor_id", ContactNameField = "vendor_name", NewStatus = "unbilled" },
             new ZohoModule { Paths = new[] { "journals" }, File = "journals", ListKey = "journals", SingleKey = "journal", IdField = "journal_id", NumberField = "entry_number", NumberPrefix = "JRNL-", DateField = "journal_date", Label = "Journal", NewStatus = "published" },
             new ZohoModule { Paths = new[] { "banktransactions" }, File = "banktransactions", ListKey = "banktransactions", SingleKey = "banktransaction", IdField = "transaction_id", DateField = "date", Label = "Transaction", NewStatus = "manually_added" },
+            new ZohoModule { Paths = new[] { "bankaccounts" }, File = "bankaccounts", ListKey = "bankaccounts", SingleKey = "bankaccount", IdField = "account_id", Label = "Account" },
+            new ZohoModule { Paths = new[] { "reports/balancesheet" }, File = "balancesheet", ListKey = "balance_sheet", SingleKey = "balance_sheet", IdField = "name", Label = "Balance Sheet" },
             new ZohoModule { Paths = new[] { "estimates" }, File = "estimates", ListKey = "estimates", SingleKey = "estimate", IdField = "estimate_id", NumberField = "estimate_number", NumberPrefix = "EST-", DateField = "date", Label = "Estimate", ContactIdField = "customer_id", ContactNameField = "customer_name", NewStatus = "draft" },
+            new ZohoModule { Paths = new[] { "salesorders" }, File = "salesorders", ListKey = "salesorders", SingleKey = "salesorder", IdField = "salesorder_id", NumberField = "salesorder_number", NumberPrefix = "SO-", DateField = "date", Label = "Sales Order", ContactIdField = "customer_id", ContactNameField = "customer_name", NewStatus = "draft" },
             new ZohoModule { Paths = new[] { "contacts" }, File = "contacts", ListKey = "contacts", SingleKey = "contact", IdField = "contact_id", Label = "Contact", NewStatus = "active" },
             new ZohoModule { Paths = new[] { "items" }, File = "items", ListKey = "items", SingleKey = "item", IdField = "item_id", Label = "Item", NewStatus = "active" },
             new ZohoModule { Paths = new[] { "compositeitems" }, File = "compositeitems", ListKey = "composite_items", SingleKey = "composite_item", IdField = "composite_item_id", Label = "Composite Item", NewStatus = "active" },
@@ -48,7 +51,6 @@ namespace Stubs.ZohoBooks
             new ZohoModule { Paths = new[] { "chartofaccounts" }, File = "chartofaccounts", ListKey = "chartofaccounts", SingleKey = "chart_of_account", IdField = "account_id", Label = "Account" },
             new ZohoModule { Paths = new[] { "categories" }, File = "categories", ListKey = "categories", SingleKey = "category", IdField = "category_id", Label = "Category" },
             new ZohoModule { Paths = new[] { "settings/units", "units" }, File = "units", ListKey = "units", SingleKey = "unit", IdField = "unit_id", Label = "Unit" },
-            new ZohoModule { Paths = new[] { "settings/warehouses" }, File = "warehouses", ListKey = "warehouses", SingleKey = "warehouse", IdField = "warehouse_id", Label = "Warehouse" },
             new ZohoModule { Paths = new[] { "branches" }, File = "branches", ListKey = "branches", SingleKey = "branch", IdField = "branch_id", Label = "Branch" },
             new ZohoModule { Paths = new[] { "organizations" }, File = "organizations", ListKey = "organizations", SingleKey = "organization", IdField = "organization_id", Label = "Organization", PerOrganization = false },
         };
