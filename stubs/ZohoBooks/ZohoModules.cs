@@ -51,6 +51,7 @@ namespace Stubs.ZohoBooks
             new ZohoModule { Paths = new[] { "chartofaccounts" }, File = "chartofaccounts", ListKey = "chartofaccounts", SingleKey = "chart_of_account", IdField = "account_id", Label = "Account" },
             new ZohoModule { Paths = new[] { "categories" }, File = "categories", ListKey = "categories", SingleKey = "category", IdField = "category_id", Label = "Category" },
             new ZohoModule { Paths = new[] { "settings/units", "units" }, File = "units", ListKey = "units", SingleKey = "unit", IdField = "unit_id", Label = "Unit" },
+            new ZohoModule { Paths = new[] { "settings/warehouses" }, File = "warehouses", ListKey = "warehouses", SingleKey = "warehouse", IdField = "warehouse_id", Label = "Warehouse" },
             new ZohoModule { Paths = new[] { "branches" }, File = "branches", ListKey = "branches", SingleKey = "branch", IdField = "branch_id", Label = "Branch" },
             new ZohoModule { Paths = new[] { "organizations" }, File = "organizations", ListKey = "organizations", SingleKey = "organization", IdField = "organization_id", Label = "Organization", PerOrganization = false },
         };
