@@ -6,7 +6,6 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using Stubs.SmsGateway;
-using Stubs.SqlServer;
 using Utility;
 using Xunit;
 using ZALDENO;
@@ -27,16 +26,11 @@ namespace Tests
         sealed class World : IDisposable
         {
             public readonly Hosts Hosts;
-            readonly TdsServer db = new TdsServer();
-            readonly string dbFile = Path.Combine(Path.GetTempPath(), "sms_" + Guid.NewGuid().ToString("N") + ".db");
+            readonly DatabaseTests db = new DatabaseTests();
             public readonly int Hub, Adz, Bulk, Master;
 
             public World(bool zoho = false)
             {
-                SqlEngine.CreateDatabase(dbFile, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Schema.sql"));
-                int port = Hosts.FreePort();
-                db.Start(port, dbFile);
-                DBHelper.ConnString = "Data Source=127.0.0.1," + port + ";User ID=sa;Password=sa";
                 Hosts = new Hosts(tally: false, zoho: zoho, web: zoho, sms: true);
                 SMSUtilities.IsFourceStop = false;
                 SMSUtilities.lstClientGlobal.Clear();
@@ -87,9 +81,7 @@ namespace Tests
                     last = now;
                 }
                 Hosts.Dispose();
-                db.Stop();
-                DBHelper.ConnString = string.Empty;
-                try { File.Delete(dbFile); } catch { }
+                db.Dispose();
             }
         }
 
