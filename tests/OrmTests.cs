@@ -183,6 +183,7 @@ namespace Tests
             DataTable dt = BU.GetEnumDt<eWhatsAppStatus>(eUsePurpuse.Filter);
             Assert.Equal(0, dt.Rows[0]["Id"]);
             Assert.Equal("--All WhatsAppStatus--", dt.Rows[0]["Value"]);
+            Assert.Equal("--All WhatsAppStatus--", dt.Rows[0]["Name"]);   // the column the lists show
             // The alias names (Scheduled/Pending = 1, SentFail/Error = 3) each add a row, so the
             // list holds "Pending" and "Failed" twice; Distinct looks past that here.
             var rows = dt.Rows.Cast<DataRow>().Skip(1).Select(r => r["Id"] + " " + r["Name"]).Distinct();

@@ -469,7 +469,8 @@ namespace Tests
                 Assert.Single(BU.GetSMSAutoLogCompactDt(new Query { ClientId = client }).Rows);
                 Assert.Contains("UNDELIV", BU.GetSMSResponseDt(new SMSDeliveryResponse { SMSProviderId = w.Bulk }).Rows.Cast<DataRow>().Select(r => r["DeliveryResponseName"]));
                 Assert.Equal(Enum.GetValues(typeof(eRouteType)).Length, BU.GetRouteTypeDt().Rows.Count);
-                Assert.True(BU.GetSMSStatusDt().Rows.Count > 0);
+                Assert.Equal("1 Null, 2 Sending, 3 Sent, 4 InProgress, 5 Completed, 6 Responded", string.Join(", ", BU.GetSMSStatusDt().Rows.Cast<DataRow>().Select(r => r[0] + " " + r[1])));
+                Assert.Equal("1 Pending, 2 Approved", string.Join(", ", BU.GetApprovalStatusDt().Rows.Cast<DataRow>().Select(r => r[0] + " " + r[1])));
                 Assert.True(BU.GetSMSSourceDt().Rows.Count > 0);
 
                 string message = "";

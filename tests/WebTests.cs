@@ -399,6 +399,8 @@ namespace Tests
             Assert.Equal(new[] { 3, 0 }, new[] { "PB", "Nowhere" }.Select(BU.GetGSTStateCode));
             Assert.Equal(new DateTime(2020, 3, 5, 22, 30, 0), BU.GetDateTime("05/03/2020 10:30 PM"));
             Assert.Null(BU.GetDateTime("05/03/2020"));
+            Assert.InRange((BU.DateNow() - DateTime.UtcNow).TotalMinutes, 329, 331);   // India time, whatever the machine's zone
+            Assert.Equal(IndianDateTime.Today, BU.DateToday());
             Assert.Equal(new[] { "1D:2h", "1D:2h:3m:4s", "0s", "2m:5s" }, new[] { BU.GetTimeDuration(93784, false), BU.GetTimeDuration(93784, true), BU.GetTimeDuration(0, false), BU.GetTimeDuration(125, false) });
 
             Assert.Equal(new[] { "919876543210", "919876543210", "97150123456", "441234", "" },

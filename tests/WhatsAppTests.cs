@@ -184,7 +184,7 @@ namespace Tests
                         Ui.Folder = folder;
                         var form = Open();
                         var status = Get<ComboBox>(form, "cmbWAStatus");
-                        Assert.Equal(new[] { "", "Pending", "Sent", "Failed", "Skipped", "Inactive" }, status.Items.Cast<object>().Select(status.GetItemText));
+                        Assert.Equal(new[] { "--All WhatsAppStatus--", "Pending", "Sent", "Failed", "Skipped", "Inactive" }, status.Items.Cast<object>().Select(status.GetItemText));
                         Org(form, "60001234567");
                         April(form);
                         Assert.Equal(4, Ids(form).Count);

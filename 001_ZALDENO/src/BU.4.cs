@@ -569,13 +569,13 @@ namespace ZALDENO
         public static DateTime DateNow()
         {
             TimeZoneInfo TMI = TimeZoneInfo.FindSystemTimeZoneById("India Standard Time");
-            return TimeZoneInfo.ConvertTime(IndianDateTime.Now, TMI);
+            return TimeZoneInfo.ConvertTime(DateTime.Now, TMI);
         }
 
         public static DateTime DateToday()
         {
             TimeZoneInfo TMI = TimeZoneInfo.FindSystemTimeZoneById("India Standard Time");
-            return TimeZoneInfo.ConvertTime(IndianDateTime.Now, TMI).Date;
+            return TimeZoneInfo.ConvertTime(DateTime.Now, TMI).Date;
         }
 
         /// <summary>

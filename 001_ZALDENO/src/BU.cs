@@ -965,11 +965,11 @@ namespace ZALDENO
         public static DataTable GetEnumDt<T>(string Caption) where T : struct
         {
             DataTable dt = new DataTable();
-            // The caption row fills only Id and Value, leaving Name and the Desc columns null.
+            // The caption row fills Id, Value and Name (the column the lists show), leaving the Desc columns null.
             // Enum rows put the description in both Name and Desc.
             dt.Columns.AddRange(new DataColumn[] { new DataColumn("Id", typeof(int)), new DataColumn("Value"), new DataColumn("Name"), new DataColumn("Desc"), new DataColumn("Desc1"), new DataColumn("Desc2"), new DataColumn("Desc3") });
             if (!Validation.zIsNullOrEmpty(Caption))
-                dt.Rows.Add(new object[] { 0, Caption });
+                dt.Rows.Add(new object[] { 0, Caption, Caption });
             var type = typeof(T);
             if (type.BaseType != typeof(Enum))
                 return dt;

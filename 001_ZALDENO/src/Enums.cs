@@ -319,6 +319,7 @@ namespace ZALDENO
     /// <summary>Approval status (1 Pending, 2 Approved, Queries.11).</summary>
     public enum eApprovalStatus
     {
+        Pending = 1,
         Approved = 2
     }
 
@@ -581,12 +582,15 @@ namespace ZALDENO
 
     #region SMS
 
-    /// <summary>SMS log status (2 pending submission, 3 submitted, 5 completed, Queries.10).</summary>
+    /// <summary>SMS log status (1 null, 2 pending submission, 3 submitted, 4 in progress, 5 completed, 6 responded, Queries.10).</summary>
     public enum eSMSStatus
     {
+        Null = 1,
         Sending = 2,
         Sent = 3,
-        Completed = 5
+        InProgress = 4,
+        Completed = 5,
+        Responded = 6
     }
 
     /// <summary>SMS send result (3 succeeded, 4 fail, Queries.10).</summary>
