@@ -113,6 +113,10 @@ namespace Tests
                 DataTable contacts = ZU.GetDataTable<ContactList>(new ZPara(), Org, false, "", token, ClientId: 101);
                 Assert.Equal(4, contacts.Rows.Count);
                 Assert.All(contacts.Rows.Cast<DataRow>(), r => Assert.Equal(Org, r[CS.OrganizationId]));
+                // Two organisations' tables in one, each row with its own organisation.
+                DataTable both = ZU.GetDataTable<ContactList>(new ZPara(), new List<NameId> { new NameId { Id = Org }, new NameId { Id = "60007654321" } }, false, "", token);
+                Assert.Equal(new[] { "Sharma Enterprises/" + Org + "/Demo Traders Pvt Ltd", "Nair Interiors/60007654321/Demo Services LLP" },
+                    both.Rows.Cast<DataRow>().Where((r, i) => i == 0 || i == 4).Select(r => r["contact_name"] + "/" + r[CS.OrganizationId] + "/" + r[CS.OrganizationName]));
                 Assert.Equal(7, ZU.GetList<ItemList>(new ZPara(), Org, AuthToken: ZU.GetAuthToken(eZohoApp.ZohoInventory, 101), PageNo: 0, ZohoApp: eZohoApp.ZohoInventory, ClientId: 101).items.Count);
 
                 Contact made = ZU.Create<Contact>(new Contact { contact_name = "Joshi Traders" }, Org, token, ClientId: 101);
@@ -157,6 +161,7 @@ namespace Tests
                 // Each refused call gets a new token from the site and is made again.
                 Assert.Equal("INV-000002", ZU.Get<Invoice>("460000000070002", Org, AuthToken: books, ClientId: 101).invoice_number);
                 Assert.Equal(4, ZU.GetList<ContactList>(new ZPara(), Org, AuthToken: books, PageNo: 0, ClientId: 101).contacts.Count);
+                Assert.Equal(4, ZU.GetDataTable<ContactList>(new ZPara(), Org, false, "", books, ClientId: 101).Rows.Count);
                 Assert.Equal("tags updated successfully", ZU.ManageTag<LeadList>(new CRMTag { module = "Leads", action = "add_tags", ids = new List<string> { Lead1 }, tag_names = new List<string> { "Hot" } }, null, crm, ClientId: 101));
                 string file = TempFile("note.txt", "hello");
                 Assert.Equal("note.txt", ZU.UploadFileToWorkDrive<WorkDriveUploadFile>(WDRoot, "note.txt", file, true, "", wd, 101).data[0].attributes.name);

@@ -37,6 +37,9 @@ namespace Tests
                 Assert.Equal(30, ZU.GetChartOfAccountLocalList(Org, ClientId: 101).Count);
                 Assert.Equal("460000000050002", ZU.GetCategory("interior paints", Org, token, eZohoApp.ZohoBooks, ClientId: 101).category_id);
                 Assert.Equal("Bhiwandi Depot", ZU.GetWarehouse("460000000095002", Org, ZU.GetAuthToken(eZohoApp.ZohoInventory, 101)).warehouse_name);
+                // Outside a request the warehouses are read with the token given (what was kept of them set aside first).
+                ZU.lstWarehouseLocal.RemoveAll(w => w.OrganizationId == Org);
+                Assert.Equal("Andheri Godown, Bhiwandi Depot", string.Join(", ", ZU.GetWarehouseList(Org, ZU.GetAuthToken(eZohoApp.ZohoInventory, 101)).Select(w => w.warehouse_name)));
                 // Taxes: a tax group is a tax too; TCS and TDS taxes are kept apart.
                 Assert.Equal("460000000030020", ZU.GetTaxIdFromName("gst18", Org, token, 101).tax_id);
                 Assert.Null(ZU.GetTaxIdFromName("Professional Fees (194J)", Org, token, 101).tax_id);

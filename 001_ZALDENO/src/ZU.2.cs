@@ -318,12 +318,15 @@ namespace ZALDENO
         {
             if (Validation.zIsNullOrEmpty(AuthToken)) AuthToken = GetAuthToken(ZohoApp, null);
 
-            DataSet ds = new DataSet();
+            // The organisation columns are made plain first, so each organisation's rows keep its own id and name
+            // (merged in, its expression columns would compute the first organisation's for every row).
+            DataTable dtAll = new DataTable();
+            dtAll.Columns.Add(CS.OrganizationId);
+            dtAll.Columns.Add(CS.OrganizationName);
             foreach (NameId item in lstOrgId)
-                ds.Merge(GetDataTable<T>(objZPera, item.Id, IsTrackLog, Source, AuthToken, PageNo, PerPage, ZohoApp), false, MissingSchemaAction.Add);
+                dtAll.Merge(GetDataTable<T>(objZPera, item.Id, IsTrackLog, Source, AuthToken, PageNo, PerPage, ZohoApp), false, MissingSchemaAction.Add);
 
-            if (ds.Tables.Count > 0) return ds.Tables[0];
-            else return new DataTable();
+            return dtAll;
         }
 
         public static DataTable GetDataTable<T>(ZPara objZPera, string OrganizationId,
@@ -378,7 +381,7 @@ namespace ZALDENO
                             }
                         }
                         string AuthTokenZoho = GetRefreshToken(ZohoApp, ClientId);
-                        return GetDataTable<T>(objZPera, OrganizationId, IsTrackLog, Source, string.Empty, PageNo, PerPage, ZohoApp, false, ClientId);
+                        return GetDataTable<T>(objZPera, OrganizationId, IsTrackLog, Source, AuthTokenZoho, PageNo, PerPage, ZohoApp, false, ClientId);
                     }
                     SetException<T>(ex, OrganizationId, OrganizationName, ZohoApp);
                 }

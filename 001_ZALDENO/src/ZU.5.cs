@@ -65,7 +65,7 @@ namespace ZALDENO
 				return Warehouses;
 			else
 			{
-				var lst = GetList<WarehouseList>(new ZPara(), OrgId, false, string.Empty, string.Empty, 1, 200, eZohoApp.ZohoInventory).warehouses;
+				var lst = GetList<WarehouseList>(new ZPara(), OrgId, false, string.Empty, AuthToken, 1, 200, eZohoApp.ZohoInventory).warehouses;
 				// This is only reached when nothing is cached for the organization, so appending
 				// cannot duplicate its entries.
 				lstWarehouseLocal.AddRange(lst);// Set Warehouse Data for Local Retrive
