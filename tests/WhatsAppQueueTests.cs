@@ -141,6 +141,19 @@ namespace Tests
                 Assert.Null(text.ZohoNotificationId);
                 var offered = ZU.GetWhatsAppPlaceHolder(eModule.invoices).Select(p => p.Value).ToList();
                 Assert.All(Regex.Matches(text.NotificationText, "##[^#]+##").Cast<Match>(), tag => Assert.Contains(tag.Value, offered));
+                // Each module's tags name fields of its Zoho model (the link, amount in words and paid documents are worked out).
+                var models = new Dictionary<eModule, object> { { eModule.customer, new Contact() }, { eModule.vendors, new Contact() }, { eModule.invoices, new Invoice() },
+                    { eModule.quotes, new Estimate() }, { eModule.salesorders, new Salesorder() }, { eModule.paymentsreceived, new CustomerPayment() }, { eModule.creditnotes, new CreditNote() },
+                    { eModule.purchaseorders, new Purchaseorder() }, { eModule.paymentsmade, new VendorPayment() }, { eModule.bills, new Bill() },
+                    { eModule.vendorcredits, new VendorCredit() }, { eModule.deliverychallans, new DeliveryChallan() } };
+                foreach (var model in models)
+                {
+                    string prefix = BU.GetEnumDescriptionValue(model.Key, 2) + "_", fields = "";
+                    var flat = new DataTable();
+                    ZU.ObjToDatatable(model.Value, prefix, ref flat, ref fields);
+                    foreach (string tag in ZU.GetWhatsAppPlaceHolder(model.Key).Select(p => p.Value.Trim('#')).Where(t => t.StartsWith(prefix) && !Regex.IsMatch(t, "_(Link|AmountInWord|InvoiceNo|BillNo)$")))
+                        Assert.Contains(tag + "\n", fields);
+                }
 
                 // Sent counts: the first makes the organisation's row from the built-in text, the next adds to it.
                 ZU.IncreaseWhatsAppSentCountThread("60001234567", eModule.invoices);

@@ -34,6 +34,7 @@ namespace ZALDENO.ZOHO
 		public string status { get; set; }
 		public string date { get; set; }
 		public string due_date { get; set; }
+		public string payment_terms_label { get; set; }
 		public string vendor_id { get; set; }
 		public string vendor_name { get; set; }
 		public string reference_number { get; set; }

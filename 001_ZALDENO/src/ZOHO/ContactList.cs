@@ -49,6 +49,9 @@ namespace ZALDENO.ZOHO
 		public string country_code { get; set; }
 		public double? credit_limit { get; set; }
 		public double opening_balance_amount { get; set; }
+		public double outstanding_receivable_amount { get; set; }
+		public double final_receivable_amount { get; set; }
+		public double outstanding_payable_amount { get; set; }
 		public Address billing_address { get; set; }
 		public Address shipping_address { get; set; }
 		public List<ContactPerson> contact_persons { get; set; }

@@ -32,8 +32,11 @@ namespace ZALDENO.ZOHO
 		public string estimate_id { get; set; }
 		public string estimate_number { get; set; }
 		public string date { get; set; }
+		public string expiry_date { get; set; }
 		public string status { get; set; }
 		public string customer_name { get; set; }
+		public double sub_total { get; set; }
+		public double discount_amount { get; set; }
 		public double total { get; set; }
 		public List<LineItem> line_items { get; set; }
 		public List<CustomField> custom_fields { get; set; }

@@ -16,7 +16,11 @@ namespace ZALDENO.ZOHO
 		public string date { get; set; }
 		public string status { get; set; }
 		public string vendor_name { get; set; }
+		public string delivery_customer_name { get; set; }
 		public string reference_number { get; set; }
+		public string payment_terms_label { get; set; }
+		public double sub_total { get; set; }
+		public double discount_amount { get; set; }
 		public double total { get; set; }
 		public List<LineItem> line_items { get; set; }
 		public List<CustomField> custom_fields { get; set; }

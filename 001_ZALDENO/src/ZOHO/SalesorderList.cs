@@ -36,6 +36,8 @@ namespace ZALDENO.ZOHO
 		public string customer_id { get; set; }
 		public string customer_name { get; set; }
 		public string reference_number { get; set; }
+		public double sub_total { get; set; }
+		public double discount_amount { get; set; }
 		public double total { get; set; }
 		public List<LineItem> line_items { get; set; }
 		public List<Package> packages { get; set; }
