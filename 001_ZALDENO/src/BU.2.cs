@@ -133,6 +133,8 @@ namespace ZALDENO
             if (FileUpload != null && FileUpload.HasFile)
             {
                 string Extention = IsSetExtention ? Path.GetExtension(FileUpload.FileName) : ".jpg";
+                if (IsServerExecutableExtention(Extention))
+                    return string.Empty;
                 string FileName = (SetAutoName ? Folder.ToString() + "_" : string.Empty) + FolderPkId + Extention;
                 string VirtualPath = FolderPath + @"\" + FileName;
 
@@ -169,6 +171,14 @@ namespace ZALDENO
                     }
                 return string.Empty;
             }
+        }
+
+        private static bool IsServerExecutableExtention(string Extention)
+        {
+            string ext = (Extention ?? string.Empty).Trim().TrimEnd('.', ' ').ToLowerInvariant();
+            string[] lstBlocked = { ".aspx", ".asp", ".ashx", ".asmx", ".ascx", ".asax", ".axd", ".cshtml", ".vbhtml", ".config",
+                ".master", ".svc", ".soap", ".rem", ".cer", ".asa", ".shtml", ".shtm", ".stm", ".php", ".xamlx", ".htaccess" };
+            return lstBlocked.Contains(ext);
         }
 
         public static bool CreateThumbnailImage(eFolder Folder, string FolderPkId)
