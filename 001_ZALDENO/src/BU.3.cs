@@ -567,8 +567,10 @@ namespace ZALDENO
                 catch (Exception objExp)
                 {
                     ErrorMsg = "Following Error Occured: \r\n" + objExp.Message;
+                    objMailMessage.Dispose();
                     return false;
                 }
+                objMailMessage.Dispose();
                 return true;
             }
         }
