@@ -789,12 +789,12 @@ namespace ZALDENO
             // The data goes to a JSON text file, and DynamicReport.aspx receives only the file
             // name in its query string.
             File.WriteAllText(path, dataString);
-            // PageHeader is added to the URL without encoding.
-            string url = "DynamicReport.aspx?ds=" + FileName + "&OrgId=" + OrgId + "&Page=" + (int)Report + "&PageHeader=" + PageHeader;
+            // PageHeader and OrgId are URL-encoded before being added to the URL.
+            string url = "DynamicReport.aspx?ds=" + FileName + "&OrgId=" + HttpUtility.UrlEncode(OrgId) + "&Page=" + (int)Report + "&PageHeader=" + HttpUtility.UrlEncode(PageHeader);
             if (IsOpenInNewTab)
             {
                 System.Web.UI.Page CurPage = HttpContext.Current.Handler as System.Web.UI.Page;
-                System.Web.UI.ScriptManager.RegisterStartupScript(CurPage, typeof(System.Web.UI.Page), "OpenWindow", "OpenNewWindow('" + url + "');", true);
+                System.Web.UI.ScriptManager.RegisterStartupScript(CurPage, typeof(System.Web.UI.Page), "OpenWindow", "OpenNewWindow('" + HttpUtility.JavaScriptStringEncode(url) + "');", true);
             }
             else
             {
@@ -873,9 +873,9 @@ namespace ZALDENO
             if (!Validation.zIsNullOrEmpty(Organization.ErrorMessage)) Organization = ZALDENO.ZU.GetOrganizationFromLocalDB(OrgId, GetClientId());
             DataTable dtOrganization = new DataTable();
             // These are expression columns whose constant values are quoted literals. Apostrophes
-            // are removed from the name and street lines, but phone, email, city, zip, state,
-            // country and the title are not, so any of those holding an apostrophe breaks the
-            // expression.
+            // are removed from the name and street lines and doubled in the title, but phone,
+            // email, city, zip, state and country are not, so any of those holding an apostrophe
+            // breaks the expression.
             dtOrganization.Columns.Add("OrganizationName", typeof(string), "'" + Organization.name.Replace("'", "") + "'");
             dtOrganization.Columns.Add("OrganizationMobile", typeof(string), "'" + Organization.phone + "'");
             dtOrganization.Columns.Add("OrganizationEmail", typeof(string), "'" + Organization.email + "'");
@@ -891,7 +891,7 @@ namespace ZALDENO
             {
 
             }
-            dtOrganization.Columns.Add("ReportTitle", typeof(string), "'" + ReportTitle + "'");
+            dtOrganization.Columns.Add("ReportTitle", typeof(string), "'" + ReportTitle.Replace("'", "''") + "'");
             dtOrganization.Columns.Add("DispatchEmail");
             // Expression columns are only evaluated for a row, so one empty row is needed for
             // ReplaceHashTag to read the values.
