@@ -277,10 +277,10 @@ namespace ZALDENO
                 {
                     // A row with no id yet, for example one added by AddNewColumn, is matched to
                     // any existing record with the same client, page and column name so that no
-                    // duplicate is inserted. The match does not check ReportTemplateId.
+                    // duplicate is inserted. The match also checks ReportTemplateId.
                     if (Utility.Validation.zIsInteger(GridHelperId, false) == false || Utility.Validation.zToInt(GridHelperId) == 0)
                     {
-                        var LstGridHelper = DX.SelectList<GridHelper>(new GridHelper { ClientId = gridHelper.ClientId, ePage = gridHelper.ePage, ColumnName = gridHelper.ColumnName });
+                        var LstGridHelper = DX.SelectList<GridHelper>(new GridHelper { ClientId = gridHelper.ClientId, ePage = gridHelper.ePage, ReportTemplateId = gridHelper.ReportTemplateId, ColumnName = gridHelper.ColumnName });
                         if (LstGridHelper.Count > 0)
                         {
                             GridHelperId = LstGridHelper[0].GridHelperId.ToString();
