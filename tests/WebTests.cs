@@ -256,7 +256,7 @@ namespace Tests
             Assert.Equal("Zero", BU.ConvertNumbertoWords(0));
             Assert.Equal("Twenty Five Rupees   Only", BU.ConvertToWords("25"));
             Assert.Equal("Ten Dollars And Fifty Cents Only", BU.ConvertToWords("10.50", false));
-            Assert.Equal("Ten Rupees And Five Paise Only", BU.ConvertToWords("10.5", "USD", true));
+            Assert.Equal("Ten Rupees And Fifty Paise Only", BU.ConvertToWords("10.5", "USD", true));
             Assert.Equal("Ten Rupees Only", BU.ConvertToWords("10.00", "XYZ", false));
             Assert.Equal("", BU.ConvertToWords("10.", false));
         }

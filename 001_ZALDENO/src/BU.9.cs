@@ -591,12 +591,12 @@ namespace ZALDENO
                 Control.Attributes.Add("class", OldClassVal + " " + ClassName);
         }
         /// <summary>
-        /// Replace is case-sensitive, but the repeat check is not. A class that differs only in
-        /// case will never be removed, and the recursion will not end.
+        /// Replace ignores case, as the repeat check does, so a class that differs only in case is
+        /// removed too.
         /// </summary>
         public static void removeClass(System.Web.UI.HtmlControls.HtmlControl Control, string ClassName)
         {
-            Control.Attributes.Add("class", GetCustomAttributeValue(Control, "class").Replace(ClassName, string.Empty));
+            Control.Attributes.Add("class", Regex.Replace(GetCustomAttributeValue(Control, "class"), Regex.Escape(ClassName), string.Empty, RegexOptions.IgnoreCase));
             if (GetCustomAttributeValue(Control, "class").ToLower().Contains(ClassName.ToLower()))
                 removeClass(Control, ClassName);
         }
@@ -629,14 +629,16 @@ namespace ZALDENO
             string additionalText = "Only";
             try
             {
-                // The fraction is read as a plain integer, not scaled to two places. "10.5" reads
-                // as 5 Paisa and "10.50" as 50. A value with no dot, or with a leading dot (i ==
+                // A one-digit fraction is scaled to two places, so "10.5" and "10.50" both read
+                // as 50 Paisa. A value with no dot, or with a leading dot (i ==
                 // 0), is treated as having no fraction.
                 int i = numb.IndexOf(".");
                 if (i > 0)
                 {
                     mainPart = numb.Substring(0, i);
                     PaisaNo = numb.Substring(i + 1);
+                    if (PaisaNo.Length == 1)
+                        PaisaNo += "0";
                     // Convert.ToInt32 throws on an empty or non-numeric fraction such as "10.".
                     // The catch then leaves the result as an empty string.
                     if (Convert.ToInt32(PaisaNo) > 0)
@@ -684,6 +686,8 @@ namespace ZALDENO
                 {
                     mainPart = numb.Substring(0, i);
                     PaisaNo = numb.Substring(i + 1);
+                    if (PaisaNo.Length == 1)
+                        PaisaNo += "0";
                     if (Convert.ToInt32(PaisaNo) > 0)
                     {
                         andText = "And";
