@@ -18,6 +18,9 @@ namespace ZALDENO
         /// <summary>The SMS gateways' sites (SMSUtilities, ManageSenderId): ProviderCompany 2 MobileADZ, 3 BulkSMSIndia, others SMSGatewayHub.</summary>
         public static string SMSGatewayHubURL = "http://login.smsgatewayhub.com/", MobileADZURL = "http://mobileadz.in/", BulkSMSIndiaURL = "http://sms.bulksmsind.in/";
 
+        /// <summary>The password the master login (CS.TALREVIA) is made with when no master client exists yet (CreateDefaultClient).</summary>
+        public static string MasterLoginPassword = "<default-password>";
+
         /// <summary>
         /// Inside BU the name IndianDateTime means this class. It hands back the global
         /// IndianDateTime (003_Utility), so every IndianDateTime.Now / Today in BU is India

@@ -103,7 +103,7 @@ namespace ZALDENO
                 MaxOrganization = 0
             });
 
-            LoginUtilities.CreateLogin(ClientId, CS.TALREVIA, "<default-password>");
+            LoginUtilities.CreateLogin(ClientId, CS.TALREVIA, MasterLoginPassword);
 
             return ClientId;
         }
@@ -730,13 +730,13 @@ namespace ZALDENO
                     strReturn = "TALREVIA";
                     break;
                 case eNameValue.SMSAPIKey:
-                    strReturn = "<sms-api-key>";
+                    strReturn = string.Empty;
                     break;
                 case eNameValue.SMSUsername:
                     strReturn = "sms-user";
                     break;
                 case eNameValue.SMSPassword:
-                    strReturn = "<sms-password>";
+                    strReturn = string.Empty;
                     break;
                 case eNameValue.ReportFontSize:
                     strReturn = "14";
