@@ -14,10 +14,14 @@ namespace ZALDENO
 {
     public static class CustomReport
     {
+        [ThreadStatic]
         static System.Data.DataTable dtGridHelper;
 
+        [ThreadStatic]
         static List<string> lstGroupColumn = new List<string>();
+        [ThreadStatic]
         static string StartTableTag = CS.table;
+        [ThreadStatic]
         static string ReportHeader = "";
         static string HideHeaderCaption = "hide";
         static int? ReportFontSize = Validation.zToInt(BU.GetNameValue(eNameValue.ReportFontSize, BU.GetClientId(), ""));
@@ -42,7 +46,7 @@ namespace ZALDENO
         /// <returns></returns>
         public static string SetReport(DataTable dtGridHelperIn, DataTable dtSource, ePage Report, int ReportTemplateId, string PageHeader, bool IsLoadDefaultReport, string OrgId)
         {
-            lstGroupColumn.Clear();
+            lstGroupColumn = new List<string>();
             string SystemReportPath = BU.GetSystemReportPath(false); // For Image Reports
             string SystemReportServerPath = BU.GetSystemReportPath(true); // For Image Save
 
