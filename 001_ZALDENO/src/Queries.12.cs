@@ -184,8 +184,11 @@ From QCDocumentNo
 Where 
 	(@OrganizationId	IS NULL OR QCDocumentNo.OrganizationId = @OrganizationId)
 AND	(@eModule			IS NULL OR QCDocumentNo.eModule	= @eModule)
-AND (CONVERT(int, QCDocumentNo.Number) = (SELECT MAX(CONVERT(int, QCDocumentNo.Number)) from QCDocumentNo))
-AND isnull(@MaxPrefix,'')='' OR QCDocumentNo.Prefix=@MaxPrefix
+AND (CONVERT(int, QCDocumentNo.Number) = (SELECT MAX(CONVERT(int, D.Number)) from QCDocumentNo D
+	WHERE (@OrganizationId IS NULL OR D.OrganizationId = @OrganizationId)
+	AND (@eModule IS NULL OR D.eModule = @eModule)
+	AND (isnull(@MaxPrefix,'')='' OR D.Prefix=@MaxPrefix)))
+AND (isnull(@MaxPrefix,'')='' OR QCDocumentNo.Prefix=@MaxPrefix)
 ORDER BY QCDocumentNo.Number DESC
 ";
             return result;
@@ -406,7 +409,7 @@ reverse(stuff(reverse((SELECT 'SA-' + CONVERT(VARCHAR,InwardReturn.InwardReturnI
 	FOR XML PATH(''))), 1, 2, '')) AS ReturnItemList,
 
 --Pending Item
-(Case When ((Select SUM(InwardItem.Quantity) From InwardItem WHERE InwardItem.InwardId = Inward.InwardId) - (Select SUM(InwardReturnItem.Quantity) From InwardReturnItem LEFT JOIN InwardReturn ON InwardReturn.InwardReturnId = InwardReturnItem.InwardReturnId WHERE InwardReturn.InwardId = Inward.InwardId)) > 0 Then 
+(Case When ((Select SUM(InwardItem.Quantity) From InwardItem WHERE InwardItem.InwardId = Inward.InwardId) - IsNull((Select SUM(InwardReturnItem.Quantity) From InwardReturnItem LEFT JOIN InwardReturn ON InwardReturn.InwardReturnId = InwardReturnItem.InwardReturnId WHERE InwardReturn.InwardId = Inward.InwardId), 0)) > 0 Then 
 (reverse(stuff(reverse((SELECT ZohoItem.ItemName + ' (' 
 	+ CONVERT(VARCHAR, InwardItem.Piece - (IsNull((Select SUM(InwardReturnItem.Piece) From InwardReturnItem LEFT JOIN InwardReturn ON InwardReturn.InwardId = Inward.InwardId Where InwardReturnItem.InwardItemId = InwardItem.ItemId AND InwardReturnItem.InwardReturnId = InwardReturn.InwardReturnId), 0))) + ' Pcs. ' 
 	+ CONVERT(VARCHAR, InwardItem.Quantity - (IsNull((Select SUM(InwardReturnItem.Quantity) From InwardReturnItem LEFT JOIN InwardReturn ON InwardReturn.InwardId = Inward.InwardId Where InwardReturnItem.InwardItemId = InwardItem.ItemId AND InwardReturnItem.InwardReturnId = InwardReturn.InwardReturnId), 0))) + ' Qty), ' 
