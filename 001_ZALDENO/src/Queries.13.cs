@@ -184,7 +184,7 @@ reverse(stuff(reverse((SELECT 'SA-' + CONVERT(VARCHAR,IssueReturn.IssueReturnId)
 	FOR XML PATH(''))), 1, 2, '')) AS ReturnItemList,
 
 --Pending Item
-(Case When ((Select SUM(IssueItem.Quantity) From IssueItem WHERE IssueItem.IssueId = Issue.IssueId) - (Select SUM(IssueReturnItem.Quantity) From IssueReturnItem LEFT JOIN IssueReturn ON IssueReturn.IssueReturnId = IssueReturnItem.IssueReturnId WHERE IssueReturn.IssueId = Issue.IssueId)) > 0 Then 
+(Case When ((Select SUM(IssueItem.Quantity) From IssueItem WHERE IssueItem.IssueId = Issue.IssueId) - IsNull((Select SUM(IssueReturnItem.Quantity) From IssueReturnItem LEFT JOIN IssueReturn ON IssueReturn.IssueReturnId = IssueReturnItem.IssueReturnId WHERE IssueReturn.IssueId = Issue.IssueId), 0)) > 0 Then 
 (reverse(stuff(reverse((SELECT ZohoItem.ItemName + 'NL(' 
 	+ CONVERT(VARCHAR, IssueItem.Piece - (IsNull((Select SUM(IssueReturnItem.Piece) From IssueReturnItem LEFT JOIN IssueReturn ON IssueReturn.IssueId = Issue.IssueId Where IssueReturnItem.IssueItemId = IssueItem.ItemId AND IssueReturnItem.IssueReturnId = IssueReturn.IssueReturnId), 0))) + ' Pcs. ' 
 	+ CONVERT(VARCHAR, IssueItem.Quantity - (IsNull((Select SUM(IssueReturnItem.Quantity) From IssueReturnItem LEFT JOIN IssueReturn ON IssueReturn.IssueId = Issue.IssueId Where IssueReturnItem.IssueItemId = IssueItem.ItemId AND IssueReturnItem.IssueReturnId = IssueReturn.IssueReturnId), 0))) + ' Qty), ' 
