@@ -36,7 +36,7 @@ SELECT
     Case When SMSClientEvent.SMSCLientEventId Is Not Null Then SMSClientEvent.SMSEventName
          When SMSAutoLog.eSMSSource = 9 Then 'BirthdayWish' End SMSEventName,
 	SMSAutoLog.MobileNo + '<br/>' + SMSAutoLog.SenderName Mobile_SendrId,
-    Client.ClientName + '<br/>' + SMSDeliveryResponse.DeliveryResponseName Client_Response
+    Client.ClientName + '<br/>' + ISNULL(SMSDeliveryResponse.DeliveryResponseName, '') Client_Response
 
 INTO #SM
 From SMSAutoLog
