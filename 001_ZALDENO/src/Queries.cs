@@ -99,8 +99,8 @@ SELECT
     ((DATEDIFF(DAY, GETDATE(), SS.EndDate) - 1) * 100) / (DATEDIFF(DAY, SS.StartDate, SS.EndDate) + 1) SMSRemDaysPerc,
     (SS.MaxSMS - SS.UsedSMS) BalSMS,
     ((SS.MaxSMS - SS.UsedSMS) * 100) / (SS.MaxSMS+1) BalPerc,
-    FromTime = MIN(TS.ToTime),
-    ToTime = MAX(Ts.FromTime),
+    FromTime = MIN(TS.FromTime),
+    ToTime = MAX(Ts.ToTime),
     --DateFrom = convert(varchar, (SELECT MIN(ToTime) From #TS Where #TS.ClientId = Client.ClientId GROUP BY #TS.ClientId),105),
     --DateTo = convert(varchar,(SELECT MAX(FromTime) From #TS Where #TS.ClientId = Client.ClientId GROUP BY #TS.ClientId),105)
     	
