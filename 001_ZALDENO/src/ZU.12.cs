@@ -138,7 +138,7 @@ namespace ZALDENO
                 // nested value must not be null, since GetType is called on it. Dictionary.Add
                 // throws if a key is already present, so ColumnValues must not already hold these
                 // names.
-                if (pro.PropertyType.FullName.ToLower().Contains("zaldeno.zoho."))
+                if (pro.PropertyType.FullName.ToLower().Contains("zaldeno.zoho.") && !typeof(System.Collections.IEnumerable).IsAssignableFrom(pro.PropertyType))
                     ObjToDictionary(val, ref ColumnValues, Prefix + name + "_");//is custom object
                 else
                     ColumnValues.Add(Prefix + name, val != null ? val.ToString() : null);
@@ -307,8 +307,8 @@ namespace ZALDENO
                 {
                     var itFileName = HttpContext.Current.Server.MapPath(lstPdfFilesPath[lstIndex]);
                     //Create pdf Reader for file
-                    int pages = get_pageCcount(itFileName);
                     reader = new iTextSharp.text.pdf.PdfReader(itFileName);
+                    int pages = reader.NumberOfPages;
 
                     //Create page object
                     for (int i = 1; i <= pages; i++)
@@ -363,8 +363,8 @@ namespace ZALDENO
             using (StreamReader sr = new StreamReader(File.OpenRead(file)))
             {
                 // This counts page objects in the raw file text. "[^s]" excludes "/Pages" tree
-                // nodes. The merge loop trusts this count rather than asking the reader, so the
-                // number of pages copied depends on how the file is written.
+                // nodes. The result depends on how the file is written, since page objects may be
+                // stored in compressed streams.
                 System.Text.RegularExpressions.Regex regex = new System.Text.RegularExpressions.Regex(@"/Type\s*/Page[^s]");
                 System.Text.RegularExpressions.MatchCollection matches = regex.Matches(sr.ReadToEnd());
 
