@@ -410,6 +410,10 @@ namespace Tests
                 for (int i = 0; i < 51; i++) ZU.CreateWorkDriveFolder("Batch " + i, orders.id, "", 101, ref err);
                 var all = new ZPara { URLParentId = orders.id, URLParentName = "files" }.GetList<WorkDriveFileList>("", PageNo: 0, ZohoApp: eZohoApp.ZohoWorkDrive, ClientId: 101);
                 Assert.Equal(52, all.data.Select(f => f.id).Distinct().Count());
+                // A page asked for by its number is read once, though it is full.
+                var first = System.Threading.Tasks.Task.Run(() => new ZPara { URLParentId = orders.id, URLParentName = "files" }.GetList<WorkDriveFileList>("", PageNo: 1, ZohoApp: eZohoApp.ZohoWorkDrive, ClientId: 101));
+                Assert.True(first.Wait(TimeSpan.FromSeconds(30)), "page 1 read once");
+                Assert.Equal(50, first.Result.data.Count);
                 Assert.Equal(all.data.Single(f => f.attributes.name == "Batch 50").id, ZU.GetOrCreateWorkDriveFolder("Batch 50", orders.id, "", "", 101, ref err, false).id);
             }
         }

@@ -181,7 +181,7 @@ namespace ZALDENO
                     {
                         // A full page of 50 may mean more records remain. A shorter page, such as
                         // 37 records, ends paging.
-                        if (ZohoApp == eZohoApp.ZohoWorkDrive) hasMorePage = lstResponse.Count >= 50;
+                        if (ZohoApp == eZohoApp.ZohoWorkDrive) hasMorePage = lstResponse.Count >= 50 && PageNo == 0;
                         else
                         {
                             // CRM reports paging in "info" and the other apps in "page_context".
