@@ -500,6 +500,10 @@ namespace Tests
                 // The organisation's AdminMobile custom field names the numbers.
                 WaitFor(() => w.Sent("9876500051").Count == 1 && w.Sent("9876500052").Count == 1, "the summary texted");
                 Assert.Contains("BAL:400500", w.Sent("9876500051")[0].Text);
+
+                // An organisation with no AdminMobile field is summed up too, and texted to no one.
+                DX.Insert(new ZohoOrganization { ClientId = client, OrganizationId = "60007654321", OrganizationName = "Demo Services LLP" });
+                Assert.Contains("\nDemo Services LLP\n", ZU.SendOutstandingSMS(client, true));
             }
         }
     }

@@ -378,9 +378,10 @@ namespace ZALDENO
                     {
                         ZALDENO.ZOHO.Organization org = Get<ZALDENO.ZOHO.Organization>(objOrg.OrganizationId, objOrg.OrganizationId, false, string.Empty, strAccessToken);
                         // This takes the first custom field labelled "AdminMobile" and splits it
-                        // on commas. If the organisation has no such field, indexing the empty
-                        // list throws.
-                        string[] puser = org.custom_fields.Where(o => o.label == "AdminMobile").ToList()[0].value.ToString().Split(',');
+                        // on commas. If the organisation has no such field, or it has no value,
+                        // no SMS is sent for this organisation.
+                        CustomField cfMobile = org.custom_fields == null ? null : org.custom_fields.FirstOrDefault(o => o.label == "AdminMobile");
+                        string[] puser = cfMobile == null || cfMobile.value == null || Validation.zIsNullOrEmpty(cfMobile.value.ToString()) ? new string[0] : cfMobile.value.ToString().Split(',');
                         DataTable dtnum = new DataTable(); dtnum.Columns.Add(CS.ContactText);
 
                         // Spaces are stripped from each number, but empty entries, such as those
@@ -388,7 +389,8 @@ namespace ZALDENO
                         foreach (string num in puser)
                             dtnum.Rows.Add(num.Replace(" ", ""));
 
-                        SMSUtilities.SendSMS(dtnum, CS.ContactText, PrimaryMessage, ClientId, eSMSTreatment.Direct);
+                        if (puser.Length > 0)
+                            SMSUtilities.SendSMS(dtnum, CS.ContactText, PrimaryMessage, ClientId, eSMSTreatment.Direct);
                     }
 
                     Message = Message + PrimaryMessage + "\n\n---------------------------------------------\n\n";
