@@ -365,7 +365,7 @@ namespace ZALDENO
             {
                 string Date = ZU.GetProperty(objModuleDetail, CS.date);
                 lstItem = (List<LineItem>)ZU.Getobject(objModuleDetail, CS.line_items);
-                objQCReportModuleDetail.ModuleNo = ZU.GetProperty(objModuleDetail, ZU.GetVoucherNumberLable(Module));
+                objQCReportModuleDetail.ModuleNo = ZU.GetVoucherNumberLable(Module).zIsNullOrEmpty() ? "" : ZU.GetProperty(objModuleDetail, ZU.GetVoucherNumberLable(Module));
                 // The module date is reformatted to CS.ddMMyyyy. An empty date gives an empty
                 // string, and an unparsable one throws out of this method.
                 objQCReportModuleDetail.ModuleDate = Date.zIsNullOrEmpty() ? "" : Convert.ToDateTime(Date).ToString(CS.ddMMyyyy);
