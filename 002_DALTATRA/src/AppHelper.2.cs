@@ -184,7 +184,7 @@ namespace DALTATRA
                 lstALLLEDGERENTRIES.Add(Party_LEDGERENTRIES);
                 if (tds_amount != 0)
                 {
-                    ZALDENO.Tally.ALLLEDGERENTRIES TDS_LEDGERENTRIES = new ZALDENO.Tally.ALLLEDGERENTRIES() { LEDGERNAME = GetProperty(dtls, ZALDENO.CommonStrings.tax_account_name), AMOUNT = GetAmountinOverseasFormat(true, tds_amount * signage, isoverseastransaction, vcurrencysymbol, vexchangerate), ISDEEMEDPOSITIVE = (isCustomerPayment ? ZALDENO.CommonStrings.No : ZALDENO.CommonStrings.Yes), ISLASTDEEMEDPOSITIVE = (isCustomerPayment ? ZALDENO.CommonStrings.No : ZALDENO.CommonStrings.Yes) };
+                    ZALDENO.Tally.ALLLEDGERENTRIES TDS_LEDGERENTRIES = new ZALDENO.Tally.ALLLEDGERENTRIES() { LEDGERNAME = GetProperty(dtls, ZALDENO.CommonStrings.tax_account_name), AMOUNT = GetAmountinOverseasFormat(true, tds_amount * signage, isoverseastransaction, vcurrencysymbol, vexchangerate), ISDEEMEDPOSITIVE = (isCustomerPayment ? ZALDENO.CommonStrings.Yes : ZALDENO.CommonStrings.No), ISLASTDEEMEDPOSITIVE = (isCustomerPayment ? ZALDENO.CommonStrings.Yes : ZALDENO.CommonStrings.No) };
                     lstALLLEDGERENTRIES.Add(TDS_LEDGERENTRIES);
                 }
                 
@@ -557,12 +557,12 @@ namespace DALTATRA
                                 // documents and the inward quantity otherwise; a missing value
                                 // counts as 0.
                                 if (isdrop) { rateqty = (!b.out_quantity.HasValue ? 0 : Validation.zToDouble(b.out_quantity).Value); } else { rateqty = (!b.in_quantity.HasValue ? 0 : Validation.zToDouble(b.in_quantity).Value); }
-                                // Batch amount is batch quantity × rate, less every
-                                // multiple-discount amount on the line.
+                                // Batch amount is batch quantity × rate, less this batch's
+                                // quantity share of every multiple-discount amount on the line.
                                 double ratewithdiscount = rateqty * rate;
                                 foreach (ZALDENO.ZOHO.APMultipleDiscount d in l.discounts)
                                 {
-                                    ratewithdiscount = ratewithdiscount - ((double)d.discount_amount);
+                                    ratewithdiscount = ratewithdiscount - (((double)d.discount_amount) * (rateqty / l.quantity));
                                 }
                                 // Expiry uses dd-MMM-yyyy and manufacture date uses yyyyMMdd.
                                 string expiryperiod = ConvertorGetDate_ZBToTally(b.expiry_date, true, "dd-MMM-yyyy");
@@ -814,12 +814,13 @@ namespace DALTATRA
                 // A missing ledger is created and the whole voucher is rebuilt from a fresh fetch.
                 // If the message names the party id, the contact is exported instead of a chart
                 // account.
+                bool rebuilt = false;
                 if (Regex.Match(result.LINEERROR.ToLower(), @".*ledger .* does not exist!").Success)
                 {
                     if (!Utility.Validation.zIsNullOrEmpty(PartyId) && result.LINEERROR.Contains(PartyId))
                     {
                         ZALDENO.Tally.RESPONSE r = ExportContact(PartyId, isdrop, AuthToken, OrgId);
-                        if (r.IsSuccess && r.ERRORS != "1") result = GetTallyVoucher(OrgId, AuthToken, ZBVoucherId, objCreatedTrans, VoucherType);
+                        if (r.IsSuccess && r.ERRORS != "1") { result = GetTallyVoucher(OrgId, AuthToken, ZBVoucherId, objCreatedTrans, VoucherType); rebuilt = true; }
                         else return r;
                     }
                     else
@@ -853,7 +854,7 @@ namespace DALTATRA
                             tdspercentage = DodTCSPer;
                         }
                         ZALDENO.Tally.RESPONSE tdsaccount = ExportChartofAccount(ledgername, AuthToken, OrgId, true, ref tdsledgerparent, !isJournal, tdsledgername, tdspercentage);
-                        if (tdsaccount.IsSuccess && tdsaccount.ERRORS != "1") result = GetTallyVoucher(OrgId, AuthToken, ZBVoucherId, objCreatedTrans, VoucherType);
+                        if (tdsaccount.IsSuccess && tdsaccount.ERRORS != "1") { result = GetTallyVoucher(OrgId, AuthToken, ZBVoucherId, objCreatedTrans, VoucherType); rebuilt = true; }
                         else return tdsaccount;
                     }
                 }
@@ -899,12 +900,12 @@ namespace DALTATRA
                     else
                     {
                         result = GetTallyVoucher(OrgId, AuthToken, ZBVoucherId, objCreatedTrans, VoucherType);
-
+                        rebuilt = true;
                     }
                 }
                 // Composite components other than the first are posted as a separate consumption
                 // voucher after the main post.
-                if (ConsumptionLineItems.Count > 0)
+                if (ConsumptionLineItems.Count > 0 && !rebuilt)
                 {
                     ZALDENO.Tally.RESPONSE _r = ExportConsumption(ConsumptionLineItems, dtls, AuthToken, OrgId);
                     if (!_r.IsSuccess || _r.ERRORS == "1")
