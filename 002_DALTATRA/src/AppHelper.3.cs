@@ -72,7 +72,7 @@ namespace DALTATRA
                             int indexofequal = RateFormat.LastIndexOf("=") + 1;
                             // "?", "₹", "Rs." and "INR" are removed so only the rate and
                             // "/currency" remain.
-                            RateFormat = RateFormat.Substring(0, RateFormat.Length - indexofequal).Replace("?", "").Replace("₹", "").Replace("Rs.", "").Replace("INR", "").Trim();
+                            RateFormat = RateFormat.Substring(0, indexofequal > 0 ? indexofequal - 1 : RateFormat.Length).Replace("?", "").Replace("₹", "").Replace("Rs.", "").Replace("INR", "").Trim();
                             int indexofsingh = RateFormat.LastIndexOf("/") + 1;
                             CurrencyCode = RateFormat.Substring(indexofsingh, RateFormat.Length - indexofsingh).Trim();
                             ExchangeRate = Convert.ToDouble(RateFormat.Replace("/", "").Replace(CurrencyCode, "").Trim());
