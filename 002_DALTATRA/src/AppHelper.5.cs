@@ -416,6 +416,8 @@ namespace DALTATRA
                     ParentAccountType = "Other Expense";
                 else if (AccType.Contains("fixedasset") || "fixedassets".Contains(AccType))
                     ParentAccountType = "Fixed Asset";
+                else if (AccType.Contains("directincome") && !AccType.Contains("indirectincome"))
+                    ParentAccountType = "Income";
                 else if (AccType.Contains("indirectincome") || "indirectincomes".Contains(AccType))
                     ParentAccountType = "Other Income";
                 else if (AccType.Contains("investment") || "investments".Contains(AccType))
