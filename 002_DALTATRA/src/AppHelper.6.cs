@@ -380,6 +380,8 @@ namespace DALTATRA
             }
             catch (Exception ex)
             {
+                if (objResponse == null)
+                    objResponse = new RESPONSE();
                 objResponse.LINEERROR = ex.Message;
             }
             return objResponse;
