@@ -261,7 +261,7 @@ namespace DALTATRA
             // A hidden grid is bound to the typed list only to get one column per property and the
             // cell values. These are copied into an untyped DataTable, so the time columns can be
             // swapped and the extra columns added below. The temporary grid is added to the form's
-            // controls and is not removed here.
+            // controls and is removed and disposed once its values are copied.
             DataGridView dgv = new DataGridView();
             this.Controls.Add(dgv);
             dgv.DataSource = lstWAMsgLog;
@@ -285,6 +285,8 @@ namespace DALTATRA
                 }
                 dt.Rows.Add(dr);
             }
+            this.Controls.Remove(dgv);
+            dgv.Dispose();
             // The raw time columns are dropped and the server's preformatted string columns take
             // their names. From here on, CS.InsertTime and the other time names refer to the
             // formatted text.
