@@ -396,10 +396,9 @@ namespace DALTATRA
                         if (!objStockItem.OPENINGRATE.zIsNullOrEmpty())
                         {
                             // OPENINGRATE has the form "amount/unit", and only the part before the
-                            // last slash is kept. A value with no slash gives index -1 and
-                            // Substring throws.
+                            // last slash is kept. A value with no slash is kept whole.
                             int index = objStockItem.OPENINGRATE.LastIndexOf("/");
-                            string opRate = objStockItem.OPENINGRATE.Substring(0, index);
+                            string opRate = index < 0 ? objStockItem.OPENINGRATE : objStockItem.OPENINGRATE.Substring(0, index);
                             opRate = opRate.Replace("Rs.", "");
                             dr["Rate"] = opRate.zStringToNonLetter();
                             dr["Initial Stock Rate"] = opRate;
