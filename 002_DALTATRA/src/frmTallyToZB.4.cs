@@ -227,7 +227,7 @@ namespace DALTATRA
                         // A ledger with a bank party name is the bank side of the voucher. If none
                         // is marked, the first ledger found as Cash, Bank or Long Term Liability
                         // is used. With no accounts loaded, the first named ledger is used.
-                        if (!Validation.zIsNullOrEmpty(objEntry.BANKALLOCATIONS_LIST.BANKPARTYNAME))
+                        if (objEntry.BANKALLOCATIONS_LIST != null && !Validation.zIsNullOrEmpty(objEntry.BANKALLOCATIONS_LIST.BANKPARTYNAME))
                             bankLedgerName = objEntry.LEDGERNAME;
                         if (Validation.zIsNullOrEmpty(bankLedgerName))
                         {
@@ -943,7 +943,7 @@ namespace DALTATRA
                                     {
                                     }
                                     objVoucherItemDetail.DiscountAmount = itemDiscountAmount;
-                                    discountAmount += lineAmount * 5d / 100d;
+                                    discountAmount += lineAmount * discount / 100d;
                                 }
                             }
 
