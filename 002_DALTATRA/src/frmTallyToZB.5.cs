@@ -83,7 +83,8 @@ namespace DALTATRA
                                     // further.
                                     if (Validation.zIsNullOrEmpty(TALLYMESSAGEItemChild.STOCKGROUP.PARENT))
                                     {
-                                        if (TALLYMESSAGEItemChild.STOCKGROUP.lstGSTDETAILS.Count > 0 && Validation.zIsNullOrEmpty(strGSTRATE))
+                                        if (TALLYMESSAGEItemChild.STOCKGROUP.lstGSTDETAILS.Count > 0 && Validation.zIsNullOrEmpty(strGSTRATE)
+                                            && TALLYMESSAGEItemChild.STOCKGROUP.lstGSTDETAILS[0].STATEWISEDETAILS_LIST != null && TALLYMESSAGEItemChild.STOCKGROUP.lstGSTDETAILS[0].STATEWISEDETAILS_LIST.RATEDETAILS_LIST != null)
                                         {
                                             var lstRType = TALLYMESSAGEItemChild.STOCKGROUP.lstGSTDETAILS[0].STATEWISEDETAILS_LIST.RATEDETAILS_LIST.Where(o => !Validation.zIsNullOrEmpty(o.GSTRATEDUTYHEAD) && (o.GSTRATEDUTYHEAD == "Integrated Tax" || o.GSTRATEDUTYHEAD.ToLower() == "igst")).ToList();
                                             if (lstRType.Count > 0 && !Validation.zIsNullOrEmpty(lstRType[0].GSTRATE))
@@ -108,7 +109,8 @@ namespace DALTATRA
                                         {
                                             if (!Validation.zIsNullOrEmpty(TALLYMESSAGEItemPARENT.STOCKGROUP.NAME) && TALLYMESSAGEItemPARENT.STOCKGROUP.NAME.Replace(" ", "").ToUpper() == TALLYMESSAGEItemChild.STOCKGROUP.PARENT.Replace(" ", "").ToUpper())
                                             {
-                                                if (TALLYMESSAGEItemPARENT.STOCKGROUP.lstGSTDETAILS.Count > 0 && Validation.zIsNullOrEmpty(strGSTRATE))
+                                                if (TALLYMESSAGEItemPARENT.STOCKGROUP.lstGSTDETAILS.Count > 0 && Validation.zIsNullOrEmpty(strGSTRATE)
+                                                    && TALLYMESSAGEItemPARENT.STOCKGROUP.lstGSTDETAILS[0].STATEWISEDETAILS_LIST != null && TALLYMESSAGEItemPARENT.STOCKGROUP.lstGSTDETAILS[0].STATEWISEDETAILS_LIST.RATEDETAILS_LIST != null)
                                                 {
                                                     var lstRType = TALLYMESSAGEItemPARENT.STOCKGROUP.lstGSTDETAILS[0].STATEWISEDETAILS_LIST.RATEDETAILS_LIST.Where(o => !Validation.zIsNullOrEmpty(o.GSTRATEDUTYHEAD) && (o.GSTRATEDUTYHEAD == "Integrated Tax" || o.GSTRATEDUTYHEAD.ToLower() == "igst")).ToList();
 
