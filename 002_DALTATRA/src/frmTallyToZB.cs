@@ -424,7 +424,7 @@ namespace DALTATRA
                         if (Validation.zIsNullOrEmpty(dr["Salutation"]))
                             dr["First Name"] = objSubLedger.LEDGERCONTACT;
                         else
-                            dr["First Name"] = Regex.Replace(objSubLedger.LEDGERCONTACT, dr["Salutation"].ToString(), "", RegexOptions.IgnoreCase);
+                            dr["First Name"] = Regex.Replace(objSubLedger.LEDGERCONTACT, "^" + Regex.Escape(dr["Salutation"].ToString()), "", RegexOptions.IgnoreCase);
                     }
 
                     dr["Last Name"] = "";
