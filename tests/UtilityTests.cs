@@ -14,6 +14,7 @@ namespace Tests
             Assert.Equal(new DateTime(2024, 3, 15), "15/03/2024 10:30".zToDate());
             Assert.Equal(new DateTime(2024, 3, 15, 22, 5, 0), "15-03-2024 10:05 PM".zToDateTime());
             Assert.Equal("20240315", "15-03-2024 10:05 PM".zToTallyDate());
+            Assert.Equal("20240315", "15-03-2024".zToTallyDate());
             Assert.Equal(12, "12".zToInt());
             Assert.Equal(12.5m, "12.5".zToDecimal());
             Assert.True("-3".zIsInteger(true));

@@ -278,7 +278,7 @@ namespace Utility
 
         public static bool zIsFileName(this Object Value)
         {
-            Regex TextRegex = new Regex(@"^[a-zA-Z0-9/(/)._-]+$");
+            Regex TextRegex = new Regex(@"^[a-zA-Z0-9()._-]+$");
             return TextRegex.Match(Value.ToString()).Success;
         }
         
@@ -479,7 +479,7 @@ namespace Utility
 
         public static string zToTallyDate(this Object Value)
         {
-            return Value.zToDateTime().Value.ToString("yyyyMMdd");
+            return (Value.zToDateTime() ?? Value.zToDate()).Value.ToString("yyyyMMdd");
         }
 
         #region Amount formate
