@@ -183,7 +183,7 @@ SELECT
 	SMSLog.InsertDate,
 	SMSLog.SMSSendTime,
 	SMSLog.SMSDeduction,
-    Client.ClientName + '<br/>' + SMSDeliveryResponse.DeliveryResponseName Client_Response
+    Client.ClientName + '<br/>' + ISNULL(SMSDeliveryResponse.DeliveryResponseName, '') Client_Response
 INTO #SM
 From SMSLog
 	INNER JOIN Client ON Client.ClientId = SMSLog.ClientId
