@@ -767,7 +767,6 @@ namespace DALTATRA
 
             objRESPONSE = UpsertTally(objENVELOPE, true);
 
-            //issue 23221
             if (Regex.Match(objRESPONSE.LINEERROR.ToLower(), @".*stock item .* does not exist!").Success)
             {
                 // The missing item is read back out of the error text by stripping the fixed
