@@ -30,7 +30,7 @@ namespace Tests
                 ExpiryDate = expiresInDays == null ? (DateTime?)null : BU.IndianDateTime.Today.AddDays(expiresInDays.Value) }.Insert();
 
         [Fact]
-        public void J04_MasterClientIsMadeOnceAndTheSignedInClientComesFromTheSession()
+        public void MasterClientIsMadeOnceAndTheSignedInClientComesFromTheSession()
         {
             int master = BU.GetMasterClientId();
             Assert.Equal(master, BU.GetMasterClientId());
@@ -53,7 +53,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J05_SettingsFallBackToTheirDefaultsWhichAreStored()
+        public void SettingsFallBackToTheirDefaultsWhichAreStored()
         {
             int client = NewClient("Kavya Textiles", (int)eDesignation.Client);
             Assert.Equal("Arial", BU.GetNameValue(eNameValue.ReportFont, client));
@@ -83,7 +83,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J06_AuthorityFollowsAdminRowsExpiryAndTheDisplayReportGrace()
+        public void AuthorityFollowsAdminRowsExpiryAndTheDisplayReportGrace()
         {
             int admin = NewClient("Admin", (int)eDesignation.Admin), client = NewClient("Kavya Textiles", (int)eDesignation.Client, books: true);
             int disabled = NewClient("Old Traders", (int)eDesignation.Client, status: 2);
@@ -126,7 +126,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J06_InARequestTheMenuChequePrintingRedirectionAndPagesFollowTheSignedInClient()
+        public void InARequestTheMenuChequePrintingRedirectionAndPagesFollowTheSignedInClient()
         {
             int books = NewClient("Kavya Textiles", (int)eDesignation.Client, books: true), sms = NewClient("Rao Consultants", (int)eDesignation.Client, sms: true);
             Grant(books, eAuthority.BooksContact, null);
@@ -156,7 +156,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J07_WhatsAppNeedsAnActiveClientWithALiveRight()
+        public void WhatsAppNeedsAnActiveClientWithALiveRight()
         {
             int deleted = NewClient("Gone", 2, status: (int)DbStatus.Delete), disabled = NewClient("Off", 2, status: 2);
             int none = NewClient("None", 2), expired = NewClient("Expired", 2), grace = NewClient("Grace", 2, displayReport: (int)eDisplayReport.On), valid = NewClient("Valid", 2);
@@ -177,7 +177,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J26_ClientEventsTakeTheMasterClientsTemplates()
+        public void ClientEventsTakeTheMasterClientsTemplates()
         {
             int master = BU.GetMasterClientId();
             int masterEvent = new SMSClientEvent { ClientId = master, SMSEventName = "Diwali", eStatus = 1, SMSDate = new DateTime(2026, 11, 8) }.Insert();
@@ -202,7 +202,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J45_ADraftIsApprovedWhereTheOrganisationAsksNoApproval()
+        public void ADraftIsApprovedWhereTheOrganisationAsksNoApproval()
         {
             const string org = "60001234567";
             var feature = (eFeature)1;
@@ -217,7 +217,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J46_EwayBillBalanceComesFromTheRunningSubscription()
+        public void EwayBillBalanceComesFromTheRunningSubscription()
         {
             int client = NewClient("Kavya Textiles", 2);
             new ZohoOrganization { ClientId = client, OrganizationId = "60001234567", OrganizationName = "Demo Traders" }.Insert();
@@ -242,7 +242,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J47_NotificationsGoToTheClientOrEveryActiveAdmin()
+        public void NotificationsGoToTheClientOrEveryActiveAdmin()
         {
             int admin1 = NewClient("Admin One", 1), admin2 = NewClient("Admin Two", 1), retired = NewClient("Retired Admin", 1, status: 2);
             int client = new Client { ClientName = "Kavya Textiles", DesignationId = 2, eStatus = 1, RemindNote = "renewal call" }.Insert();
@@ -267,7 +267,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J48_AShortLinkIsKeptOncePerModuleRecord()
+        public void AShortLinkIsKeptOncePerModuleRecord()
         {
             ZU.GenerateMinifyURL(101, "460000000070001", "INV-000001", "https://books.example/inv/1");
             DateTime first = new SMSFiles { FileShortCode = "460000000070001" }.SelectList<SMSFiles>().Single().UploadTime.Value;

@@ -51,7 +51,7 @@ namespace Tests
         static List<string> Column(DataTable dt, string name) => dt.Rows.Cast<DataRow>().Select(r => Convert.ToString(r[name])).ToList();
 
         [Fact]
-        public void J01_ObjectCrud_StoresUpdatesReadsAndDeletesRecords()
+        public void ObjectCrud_StoresUpdatesReadsAndDeletesRecords()
         {
             int india = new Country { CountryName = "India", CountryCode = "IN", eStatus = 1 }.Insert();
             int nepal = new Country { CountryName = "Nepal", CountryCode = "NP", eStatus = 1 }.Insert();
@@ -82,7 +82,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J01_NullSentinelsAreStoredAsNullAndUnfilteredWritesChangeNothing()
+        public void NullSentinelsAreStoredAsNullAndUnfilteredWritesChangeNothing()
         {
             int id = new Country { CountryName = "India", CountryCode = NullValue.stringNull, eStatus = NullValue.intNull }.Insert();
             DataRow row = new Country { CountryId = id }.Select().Rows[0];
@@ -97,7 +97,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J02_NamedQuery_BindsTheObjectsPropertiesAndInLists()
+        public void NamedQuery_BindsTheObjectsPropertiesAndInLists()
         {
             int client = new Client { ClientName = "Asha Traders", eStatus = 1 }.Insert();
             int staff = new SMSMemberGroup { ClientId = client }.Insert(), buyers = new SMSMemberGroup { ClientId = client }.Insert();
@@ -123,7 +123,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J02_RunningSubscriptionQuery_KeepsOnlyActiveSubscriptionsCoveringTheDay()
+        public void RunningSubscriptionQuery_KeepsOnlyActiveSubscriptionsCoveringTheDay()
         {
             DateTime now = DateTime.Now;
             int running = new SMSSubscription { ClientId = 1, StartDate = now.AddDays(-10), EndDate = now.AddDays(10), MaxSMS = 100, UsedSMS = 5, eStatus = 1 }.Insert();
@@ -137,7 +137,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J03_RawSql_RunsOnceAndOncePerRowAndReadsATable()
+        public void RawSql_RunsOnceAndOncePerRowAndReadsATable()
         {
             const string insert = "INSERT INTO NameValue (ClientId, Name, Value) VALUES (@ClientId, @Name, @Value)";
             Assert.Equal(1, DBHelper.ExecuteSqlNonQuery(insert, false, new List<SqlParameter> { new SqlParameter("@ClientId", 7), new SqlParameter("@Name", "ReportFont"), new SqlParameter("@Value", "Arial") }));
@@ -158,7 +158,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J24_SubscriptionAndPaymentDetail_AreStoredWithTheirChangeLogs()
+        public void SubscriptionAndPaymentDetail_AreStoredWithTheirChangeLogs()
         {
             DateTime start = new DateTime(2026, 4, 1), end = new DateTime(2027, 3, 31), newEnd = new DateTime(2027, 6, 30);
             int sub = new SMSSubscription { ClientId = 5, StartDate = start, EndDate = end, MaxSMS = 1000, UsedSMS = 0, eStatus = 1, InsertClientId = 1 }.InsertSMSSubscription(1000);
@@ -183,7 +183,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J24_UpdatesThatChangeNothingOrMatchNoSubscription_AreNotLogged()
+        public void UpdatesThatChangeNothingOrMatchNoSubscription_AreNotLogged()
         {
             int sub = new SMSSubscription { ClientId = 5, MaxSMS = 1000, UsedSMS = 0, eStatus = 1 }.Insert();
             new SMSSubscriptionPaymentDetail { SMSSubscriptionId = sub, SMSRate = 0.15m }.Insert();

@@ -93,7 +93,7 @@ namespace Tests
         };
 
         [Fact]
-        public void J1_FetchListsTheDocumentsByVoucherDateByModificationDateAndBySearch()
+        public void FetchListsTheDocumentsByVoucherDateByModificationDateAndBySearch()
         {
             using (new Hosts())
                 Ui.Run(() =>
@@ -119,7 +119,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J2_PostingCreatesTheVouchersAndTheMastersTallyLacked()
+        public void PostingCreatesTheVouchersAndTheMastersTallyLacked()
         {
             using (var hosts = new Hosts())
                 Ui.Run(() =>
@@ -155,7 +155,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J3_XmlExportWritesTheVouchersToAFileAndPostsNothing()
+        public void XmlExportWritesTheVouchersToAFileAndPostsNothing()
         {
             using (var hosts = new Hosts())
                 Ui.Run(() =>
@@ -178,7 +178,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J4_ExcelExportWritesTheGridAndSaysItWasSaved()
+        public void ExcelExportWritesTheGridAndSaysItWasSaved()
         {
             using (var hosts = new Hosts())
                 Ui.Run(() =>
