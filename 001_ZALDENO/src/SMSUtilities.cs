@@ -414,9 +414,8 @@ namespace ZALDENO
                     }
                 }
             }
-            catch(Exception ex)
+            catch
             {
-                string msg = ex.Message;
             }
 
             lstThreadStack.Remove(j);
@@ -499,9 +498,8 @@ namespace ZALDENO
                     i++;
                 }
             }
-            catch (Exception ex)
+            catch
             {
-                string msg = ex.Message;
             }
             IsSendingPendingSMS0 = false;            
             
@@ -551,9 +549,8 @@ namespace ZALDENO
                     i++;
                 }
             }
-            catch (Exception ex)
+            catch
             {
-                string msg = ex.Message;
             }
             IsSendingPendingSMS1 = false;
 
@@ -603,9 +600,8 @@ namespace ZALDENO
                     i++;
                 }
             }
-            catch (Exception ex)
+            catch
             {
-                string msg = ex.Message;
             }
             IsSendingPendingSMS2 = false;
 
@@ -655,9 +651,8 @@ namespace ZALDENO
                     i++;
                 }
             }
-            catch (Exception ex)
+            catch
             {
-                string msg = ex.Message;
             }
             IsSendingPendingSMS3= false;
 
@@ -863,9 +858,8 @@ namespace ZALDENO
                 }
                 RefundPass = 1;
             }
-            catch (Exception ex)
+            catch
             {
-                string msg = ex.ToString();
             }
             IsRefundingRunning = false;
         }
@@ -1584,9 +1578,8 @@ namespace ZALDENO
                     }
                 }
             }
-            catch (Exception ex)
+            catch
             {
-                string msg = ex.Message;
             }
             IsSendingPendingAutoSMSEven = false;
 
@@ -1625,9 +1618,8 @@ namespace ZALDENO
                     i++;
                 }
             }
-            catch (Exception ex)
+            catch
             {
-                string msg = ex.Message;
             }
             IsSendingPendingAutoSMSOdd = false;
 
@@ -1831,9 +1823,8 @@ namespace ZALDENO
                 }
                 AutoRefundPass = 1;
             }
-            catch (Exception ex)
+            catch
             {
-                string msg = ex.ToString();
             }
             IsAutoSMSRefundingRunning = false;
         }

@@ -142,7 +142,7 @@ namespace ZALDENO
                                     // If T has no ErrorMessage property, the failure is swallowed
                                     // and a blank T is returned.
                                     try { fetch.GetType().GetProperty("ErrorMessage").SetValue(fetch, ex.Message); }
-                                    catch (Exception exx) { string msg = exx.Message; }
+                                    catch { }
                                     return fetch;
                                 }
                             }
@@ -164,7 +164,7 @@ namespace ZALDENO
                         fetch.GetType().GetProperty("ErrorMessage").SetValue(fetch, ex.Message);
                         return fetch;
                     }
-                    catch (Exception innerEx) { string msg = innerEx.Message; }
+                    catch { }
                 }
 
                 // The page is stored before its records are tagged and filtered. The edits below
@@ -468,7 +468,7 @@ namespace ZALDENO
 
                                 T fetch = new T();
                                 try { fetch.GetType().GetProperty("ErrorMessage").SetValue(fetch, ex.Message); }
-                                catch (Exception exx) { string msg = exx.Message; }
+                                catch { }
                                 return fetch;
                             }
                         }
@@ -520,7 +520,7 @@ namespace ZALDENO
 
                                 T fetch = new T();
                                 try { fetch.GetType().GetProperty("ErrorMessage").SetValue(fetch, ex.Message); }
-                                catch (Exception exx) { string msg = exx.Message; }
+                                catch { }
                                 return fetch;
                             }
                         }
@@ -531,7 +531,7 @@ namespace ZALDENO
                 SetException<T>(ex, OrganizationId, string.Empty, ZohoApp);
                 T fetch2 = new T();
                 try { fetch2.GetType().GetProperty("ErrorMessage").SetValue(fetch2, ex.Message); }
-                catch (Exception exx) { string msg = exx.Message; }
+                catch { }
                 return fetch2;
             }
         }

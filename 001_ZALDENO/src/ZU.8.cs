@@ -56,15 +56,13 @@ namespace ZALDENO
                             }
                         }
                     }
-                    catch(Exception ex)
+                    catch
                     {
-                        string msg = ex.Message;
                     }
                 }
             }
-            catch(Exception ex)
+            catch
             {
-                string msg = ex.Message;
             }
         }
     }

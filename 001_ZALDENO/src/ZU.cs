@@ -335,7 +335,7 @@ namespace ZALDENO
                                 SetException<T>(e, OrganizationId, "", ZohoApp);
                                 T err = new T();
                                 try { err.GetType().GetProperty("ErrorMessage").SetValue(err, e.Message); }
-                                catch (Exception ex) { string msg = ex.Message; }
+                                catch { }
                                 return err;
                             }
                         }
@@ -355,7 +355,7 @@ namespace ZALDENO
                     SetException<T>(e, OrganizationId, string.Empty, ZohoApp, "Id: " + Id);
                     T err = new T();
                     try { err.GetType().GetProperty("ErrorMessage").SetValue(err, e.Message); }
-                    catch (Exception ex) { string msg = ex.Message; }
+                    catch { }
                     return err;
                 }
             }
