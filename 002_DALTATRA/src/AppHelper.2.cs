@@ -490,7 +490,7 @@ namespace DALTATRA
                         // the rate has been fixed.
                         foreach (ZALDENO.ZOHO.APMultipleDiscount pd in l.discounts)
                         {
-                            LINEAMOUNT = LINEAMOUNT - ((double)pd.discount_amount);
+                            LINEAMOUNT = LINEAMOUNT - pd.discount_amount;
                         }
                         ZALDENO.Tally.ALLINVENTORYENTRIES ALLINVENTORYENTRIES = new ZALDENO.Tally.ALLINVENTORYENTRIES() { STOCKITEMNAME = stockitemname, lstBASICUSERDESCRIPTION_LIST = objBASICUSERDESCRIPTION_LIST, ISDEEMEDPOSITIVE = iscreateclass, ISLASTDEEMEDPOSITIVE = iscreateclass, RATE = colamt_aslinecalc, ACTUALQTY = (l.quantity).ToString(), BILLEDQTY = (l.quantity).ToString(), AMOUNT = GetAmountinOverseasFormat(!isDebit, LINEAMOUNT, isoverseastransaction, vcurrencysymbol, vexchangerate), VCHSHADENAME_LIST = VCHSHADENAME_LIST, VCHPRODUCTNAME_LIST = VCHPRODUCTNAME_LIST, lstBATCHALLOCATIONS_LIST = new List<ZALDENO.Tally.BATCHALLOCATIONS>(), lstACCOUNTINGALLOCATIONS_LIST = new List<ZALDENO.Tally.ACCOUNTINGALLOCATIONS>(), UDF_ITCZOHODISRS1_LIST = new List<ZALDENO.Tally.UDF_ITCZOHODISRS1>(), UDF_ITCZOHODISRS2_LIST = new List<ZALDENO.Tally.UDF_ITCZOHODISRS2>(), UDF_ITCZOHODISRS3_LIST = new List<ZALDENO.Tally.UDF_ITCZOHODISRS3>(), UDF_ITCZOHODISPER2_LIST = new List<ZALDENO.Tally.UDF_ITCZOHODISPER2>(), UDF_ITCZOHODISPER3_LIST = new List<ZALDENO.Tally.UDF_ITCZOHODISPER3>() };
                         // A percentage discount is passed through as text. Otherwise a positive
@@ -562,7 +562,7 @@ namespace DALTATRA
                                 double ratewithdiscount = rateqty * rate;
                                 foreach (ZALDENO.ZOHO.APMultipleDiscount d in l.discounts)
                                 {
-                                    ratewithdiscount = ratewithdiscount - (((double)d.discount_amount) * (rateqty / l.quantity));
+                                    ratewithdiscount = ratewithdiscount - (d.discount_amount * (rateqty / l.quantity));
                                 }
                                 // Expiry uses dd-MMM-yyyy and manufacture date uses yyyyMMdd.
                                 string expiryperiod = ConvertorGetDate_ZBToTally(b.expiry_date, true, "dd-MMM-yyyy");
