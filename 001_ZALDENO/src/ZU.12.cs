@@ -354,25 +354,6 @@ namespace ZALDENO
         }
 
         /// <summary>
-        /// Get Count of Pages in PDF
-        /// </summary>
-        /// <param name="file"></param>
-        /// <returns></returns>
-        private static int get_pageCcount(string file)
-        {
-            using (StreamReader sr = new StreamReader(File.OpenRead(file)))
-            {
-                // This counts page objects in the raw file text. "[^s]" excludes "/Pages" tree
-                // nodes. The result depends on how the file is written, since page objects may be
-                // stored in compressed streams.
-                System.Text.RegularExpressions.Regex regex = new System.Text.RegularExpressions.Regex(@"/Type\s*/Page[^s]");
-                System.Text.RegularExpressions.MatchCollection matches = regex.Matches(sr.ReadToEnd());
-
-                return matches.Count;
-            }
-        }
-
-        /// <summary>
         /// Convert HTML to PDF
         /// </summary>
         /// <param name="ImageFilePath"></param>
