@@ -79,6 +79,27 @@ namespace Tests
             Assert.Equal(1, Wait(() => new Country { CountryName = "Bharat" }.SelectCount(), n => n == 1));
             new Country { eStatus = 3 }.DeleteAsync();
             Assert.Equal(0, Wait(() => new Country { eStatus = 3 }.SelectCount(), n => n == 0));
+
+            // A model whose properties are named apart from their columns is read by the columns' names.
+            Assert.Equal("Bharat", new Land { Id = india }.SelectList<Land>().Single().Name);
+
+            // An async write that fails (the database is not there) is dropped, and the program goes on.
+            string conn = DBHelper.ConnString;
+            DBHelper.ConnString = "Data Source=127.0.0.1," + Hosts.FreePort() + ";User ID=sa;Password=sa;Connect Timeout=1";
+            new Country { CountryName = "Tibet" }.InsertAsync();
+            Thread.Sleep(3000);
+            DBHelper.ConnString = conn;
+            Assert.Equal(0, new Country { CountryName = "Tibet" }.SelectCount());
+        }
+
+        [ModelAttribute("Country", true)]
+        public class Land
+        {
+            [ModelPropertyAttribute("CountryId", "identity-select-delete-update")]
+            public int? Id { get; set; }
+
+            [ModelPropertyAttribute("CountryName", "insert-select-delete-update")]
+            public string Name { get; set; }
         }
 
         [Fact]

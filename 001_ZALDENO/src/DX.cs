@@ -224,7 +224,7 @@ namespace ZALDENO
         /// <param name="objModel">Object to insert in database</param>
         public static void InsertAsync(this object objModel)
         {
-            (new System.Threading.Thread(new System.Threading.ThreadStart(() => objModel.Insert()))).Start();
+            (new System.Threading.Thread(new System.Threading.ThreadStart(() => { try { objModel.Insert(); } catch { } }))).Start();
         }
         /// <summary>
         /// Save Object in Database Method with auto Insert Query generation, also have multiple insert facilities, also have fetch inserted record number
@@ -287,7 +287,7 @@ namespace ZALDENO
         /// <param name="objModel">Object to delete from database</param>
         public static void DeleteAsync(this object objModel)
         {
-            (new System.Threading.Thread(new System.Threading.ThreadStart(() => objModel.Delete()))).Start();
+            (new System.Threading.Thread(new System.Threading.ThreadStart(() => { try { objModel.Delete(); } catch { } }))).Start();
         }
         /// <summary>
         /// Delete Model Object to database, It would delete rows with dynamic SQL query on the behalf of Attributes defined in Object
@@ -313,7 +313,7 @@ namespace ZALDENO
         /// <param name="objModel">Object to Update in database</param>
         public static void UpdateAsync(this object objModel)
         {
-            (new System.Threading.Thread(new System.Threading.ThreadStart(() => objModel.Update()))).Start();
+            (new System.Threading.Thread(new System.Threading.ThreadStart(() => { try { objModel.Update(); } catch { } }))).Start();
         }
         /// <summary>
         /// Update Model Object in database and return number of rows affected, It would update values in database on the behalf of Attributes defined in Object
@@ -374,11 +374,6 @@ namespace ZALDENO
                 {
                     string property = prop.Name;
 
-                    // A property is mapped only when a result column has the same name as the
-                    // property itself.
-                    if (!dr.Table.Columns.Contains(property))
-                        continue;
-
                     object[] customAttributes = prop.GetCustomAttributes(true);
                     string PropName = null;
                     bool IsModelProp = false;
@@ -392,7 +387,8 @@ namespace ZALDENO
                         }
                     }
 
-                    if (IsModelProp)
+                    // A property is mapped only when a result column has its ParameterName.
+                    if (IsModelProp && dr.Table.Columns.Contains(PropName))
                     {
                         try
                         {
