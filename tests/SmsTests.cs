@@ -296,6 +296,9 @@ namespace Tests
                 WaitFor(() => DX.SelectCount(new SMSAutoLog { ClientId = promo, eSMSStatus = (int)eSMSStatus.Completed }) == 1, "its delivery report");
                 Assert.Equal("UNDELIV", Response(DX.SelectList<SMSAutoLog>(new SMSAutoLog { ClientId = promo }).Single().DeliveryResponseId));
                 WaitFor(() => World.Used(promo) == 1, "the automatic SMS refunded");
+                // A recheck of the reported message refunds nothing again.
+                SMSUtilities.CheckDLRAutoSMSSingle(new SMSUtilities.AutoClientIds { ClientId = promo }, true);
+                Assert.Equal(1, World.Used(promo));
             }
         }
 
@@ -321,6 +324,16 @@ namespace Tests
                 Assert.Equal("REPEAT_SMS", Response(repeat.DeliveryResponseId));
                 Assert.Single(w.Sent("9876500021"));
                 Assert.Equal(2, World.Used(client));
+
+                // Rows already waiting are sent when sending starts; a row the gateway refuses stays waiting, and both senders stop.
+                int refused = World.Client(World.Provider(1, "hubuser", "hubpass", "oldkey"), eRouteType.Transactional, 100, 0);
+                foreach (int c in new[] { client, refused })
+                    DX.Insert(new SMSAutoLog { ClientId = c, MobileNo = "987650002" + (c == client ? 2 : 3), SMSText = "Waiting", eSMSStatus = (int)eSMSStatus.Sending, SMSDeduction = 1, SenderName = "SHOPIN", EventId = 6,
+                        eSMSSource = (int)eSMSSource.EventWish, eRouteType = 1, IsUnicode = false, eSMSDisplayType = (int)eSMSDisplayType.Normal, InsertDate = IndianDateTime.Now });
+                SMSUtilities.StartSendingPendingAutoSMS(false);
+                WaitFor(() => w.Sent("9876500022").Count == 1, "the waiting row sent");
+                WaitFor(() => !SMSUtilities.IsSendingPendingAutoSMSEven && !SMSUtilities.IsSendingPendingAutoSMSOdd, "both senders stopped");
+                Assert.Equal((int)eSMSStatus.Sending, DX.SelectList<SMSAutoLog>(new SMSAutoLog { ClientId = refused }).Single().eSMSStatus);
             }
         }
 

@@ -48,6 +48,9 @@ namespace Tests
                     Assert.Equal((int)eWhatsAppStatus.Pending, msg.eWhatsAppStatus);
                     string file = Assert.Single(JsonConvert.DeserializeObject<ZPara>(msg.ZPara).lstWAFilePath);
                     Assert.EndsWith("127.0.0.1//Upload/WhatsAppTemplateDocument/Original/WhatsAppTemplateDocument_" + template + ".pdf", file);
+                    // The event is marked sent: a second run the same day queues nothing more.
+                    Web.Run(() => { SMSUtilities.SetAutoWishWAThread(HttpContext.Current); return null; });
+                    Assert.Single(Queued(client));
                 }
             }
         }

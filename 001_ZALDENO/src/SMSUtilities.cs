@@ -43,6 +43,7 @@ namespace ZALDENO
         private static bool IsReadytoStartThread = true;
         private static int MaxThread = 4;
         private static List<int> lstThreadStack = new List<int>();
+        private static readonly object RefundLock = new object();
 
         public static bool IsSendingPendingAutoSMSOdd=false;
         public static bool IsSendingPendingAutoSMSEven=false;
@@ -150,7 +151,7 @@ namespace ZALDENO
                 new Thread(() => GetRemainingAutoSMS()).Start();
                 if (!IsOnlySetAutoSMSCount)
                     SetAutoWish();
-                if (IsOnlySetAutoSMSCount || IsSendingPendingAutoSMSOdd || IsSendingPendingAutoSMSEven)
+                if (!IsOnlySetAutoSMSCount || IsSendingPendingAutoSMSOdd || IsSendingPendingAutoSMSEven)
                     AutoPendingSMS = DX.SelectCount(new SMSAutoLog { eSMSStatus = (int)eSMSStatus.Sending });
                 else
                     AutoPendingSMS = 0;
@@ -376,9 +377,8 @@ namespace ZALDENO
             if (IsFourceStop || drSMSLog.Length==0)
                 return;
             int j = Utility.Validation.zToIntVal(drSMSLog[0][CS.SMSLogId]) % MaxThread;
-            if (lstThreadStack.Contains(j))
+            if (!ClaimId(lstThreadStack, j))
                 return;
-            lstThreadStack.Add(j);
             
             switch (j)
             {
@@ -406,11 +406,10 @@ namespace ZALDENO
                         break;
                     }
 
-                    if (!lstSMSLogId.Contains(objSMSLog.SMSLogId.Value))
+                    if (ClaimId(lstSMSLogId, objSMSLog.SMSLogId.Value))
                     {
-                        lstSMSLogId.Add(objSMSLog.SMSLogId.Value);
                         SendPendingSMSSingle(objSMSLog);
-                        lstSMSLogId.Remove(objSMSLog.SMSLogId.Value);
+                        ReleaseId(lstSMSLogId, objSMSLog.SMSLogId.Value);
                     }
                 }
             }
@@ -418,7 +417,7 @@ namespace ZALDENO
             {
             }
 
-            lstThreadStack.Remove(j);
+            ReleaseId(lstThreadStack, j);
             switch (j)
             {
                 case 0:
@@ -441,6 +440,27 @@ namespace ZALDENO
                 if (!IsFourceStop)
                     RefundPromoSMS(null);
             }
+        }
+
+        /// <summary>
+        /// Takes an id (a thread slot or a log row) for the calling sender thread; false when another sender holds it.
+        /// The sender threads share these lists, so each check and change is made under the list's lock.
+        /// </summary>
+        private static bool ClaimId(List<int> lstId, int Id)
+        {
+            lock (lstId)
+            {
+                if (lstId.Contains(Id))
+                    return false;
+                lstId.Add(Id);
+                return true;
+            }
+        }
+
+        private static void ReleaseId(List<int> lstId, int Id)
+        {
+            lock (lstId)
+                lstId.Remove(Id);
         }
 
         private static void SendSMSIfPendingOld()
@@ -780,16 +800,19 @@ namespace ZALDENO
         {
             int AllowWhileSending = 100;
 
-            if (IsRefundingRunning)
+            lock (RefundLock)
             {
-                return;
-            }
-            if (IsSendingPendingSMS0 || IsSendingPendingSMS1 || IsSendingPendingSMS2 || IsSendingPendingSMS3)
-            {
-                return;
-            }
+                if (IsRefundingRunning)
+                {
+                    return;
+                }
+                if (IsSendingPendingSMS0 || IsSendingPendingSMS1 || IsSendingPendingSMS2 || IsSendingPendingSMS3)
+                {
+                    return;
+                }
 
-            IsRefundingRunning = true;
+                IsRefundingRunning = true;
+            }
             int? ClientId = ((ClientIds)objClientId).ClientId;
             int? SMSLogId = ((ClientIds)objClientId).SMSLogId;
             try
@@ -1282,6 +1305,8 @@ namespace ZALDENO
                         if (lstWhatsAppMsg.Count > 0)
                             DX.Insert(lstWhatsAppMsg);
                     }
+                    if (MemberSent > 0)
+                        DX.Update(new SMSClientEvent { SMSClientEventId = Validation.zToIntVal(dr[CS.SMSClientEventId]), eWishStatus = (int)eWishStatus.WishSent });
                 }            
             }
             IsSetAutoWAWishRunning = false;
@@ -1337,6 +1362,7 @@ namespace ZALDENO
 
             DataTable dt = DX.Select(new Query { eStatus = (int)eSMSSubscriptionStatus.Running, IsSMSClient = true, SMSDate = IndianDateTime.Today, eAutoWish = (int)eYN.YES, eWishStatus = (int)eWishStatus.Pending }, eSP.qry_SMSClientEventGroupMember);
 
+            IsSetAutoWishRunning = true;
             if (dt.Rows.Count > 0)
             {
                 IsSetAutoWishRunning = true;
@@ -1556,9 +1582,10 @@ namespace ZALDENO
         {
             IsSendingPendingAutoSMSEven=true;
             bool IsDataFound = false;
+            int i = 0;
             try
             {
-                while (IsSendingPendingAutoSMSEven)
+                while (IsSendingPendingAutoSMSEven && i<3)
                 {
                     var lstSMSLog = DX.SelectList<SMSAutoLog>(new SMSAutoLog { eSMSStatus = (int)eSMSStatus.Sending });                    
                     if (lstSMSLog.Count == 0)
@@ -1569,13 +1596,13 @@ namespace ZALDENO
                     foreach (SMSAutoLog objSMSLog in lstSMSLog)
                     {
 
-                        if (objSMSLog.SMSAutoLogId % 2 == 0 && !lstSMSAutoLogId.Contains(objSMSLog.SMSAutoLogId.Value))
+                        if (objSMSLog.SMSAutoLogId % 2 == 0 && ClaimId(lstSMSAutoLogId, objSMSLog.SMSAutoLogId.Value))
                         {
-                            lstSMSAutoLogId.Add(objSMSLog.SMSAutoLogId.Value);
                             SendPendingAutoSMSSingle(objSMSLog);
-                            lstSMSAutoLogId.Remove(objSMSLog.SMSAutoLogId.Value);
+                            ReleaseId(lstSMSAutoLogId, objSMSLog.SMSAutoLogId.Value);
                         }
                     }
+                    i++;
                 }
             }
             catch
@@ -1608,11 +1635,10 @@ namespace ZALDENO
                     foreach (SMSAutoLog objSMSLog in lstSMSLog)
                     {
 
-                        if (objSMSLog.SMSAutoLogId % 2 != 0 && !lstSMSAutoLogId.Contains(objSMSLog.SMSAutoLogId.Value))
+                        if (objSMSLog.SMSAutoLogId % 2 != 0 && ClaimId(lstSMSAutoLogId, objSMSLog.SMSAutoLogId.Value))
                         {
-                            lstSMSAutoLogId.Add(objSMSLog.SMSAutoLogId.Value);
                             SendPendingAutoSMSSingle(objSMSLog);
-                            lstSMSAutoLogId.Remove(objSMSLog.SMSAutoLogId.Value);
+                            ReleaseId(lstSMSAutoLogId, objSMSLog.SMSAutoLogId.Value);
                         }
                     }
                     i++;
@@ -1758,12 +1784,15 @@ namespace ZALDENO
         }
         public static void CheckDLRAutoSMS(object objClientId)
         {
-            if (IsAutoSMSRefundingRunning || IsSendingPendingAutoSMSEven  || IsSendingPendingAutoSMSOdd)
+            lock (RefundLock)
             {
-                return;
+                if (IsAutoSMSRefundingRunning || IsSendingPendingAutoSMSEven  || IsSendingPendingAutoSMSOdd)
+                {
+                    return;
+                }
+
+                IsAutoSMSRefundingRunning = true;
             }
-            
-            IsAutoSMSRefundingRunning = true;
             int? ClientId = ((ClientIds)objClientId).ClientId;
             int? SMSLogId = ((ClientIds)objClientId).SMSLogId;
             try
@@ -1933,7 +1962,7 @@ namespace ZALDENO
                             DeliveryResponseId = lstDeliveryResponse[0].SMSDeliveryResponseId,
                             eSMSStatus = (int)eSMSStatus.Completed
                         });
-                        if (lstDeliveryResponse[0].IsRefundable.Value)
+                        if (lstDeliveryResponse[0].IsRefundable.Value && Convert.ToInt32(drSMSAutoLog[CS.eSMSStatus]) != (int)eSMSStatus.Completed)
                         {
                             if (DX.SelectCount(new Client { ClientId = Convert.ToInt32(drSMSAutoLog["ClientId"]), eStatus = (int)eSMSSubscriptionStatus.Running, eRouteType = (int)eRouteType.Promotional }) > 0)
                             {
