@@ -168,6 +168,13 @@ namespace Tests
                             "Intra State Tax Name", "Inter State Tax Name", "Initial Stock", "Track Batches", "Batch Reference#", "Manufactured Date", "Expiry Date", "Quantity In").Take(3));
                         Assert.Equal(new[] { "Copper Wire|Cables|Kgs|400.00|GST18|50", "Solder Paste|Consumables|Kgs|800.00||10" },
                             Rows("StockItems", "Tally Item Name", "Group Name", "Usage Unit", "Rate", "Intra State Tax Name", "Initial Stock").Skip(3));
+
+                        // An item with no group (no PARENT) leaves the items after it their groups' GST.
+                        string saved = Path.Combine(XmlDir, "STOCKITEMS", "Saved.xml");
+                        File.WriteAllText(saved, File.ReadAllText(saved).Replace("<PARENT>Cables</PARENT>\n          <DESCRIPTION>USB", "<DESCRIPTION>USB"));
+                        Click(form, "btnStockItems");
+                        Assert.Equal(new[] { "Power Adapter 65W|GST18", "Copper Wire|GST18", "Solder Paste|" },
+                            Rows("StockItems", "Tally Item Name", "Intra State Tax Name").Where(r => !r.StartsWith("USB")).Distinct());
                     });
             }
             finally

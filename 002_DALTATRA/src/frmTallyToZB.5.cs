@@ -31,117 +31,123 @@ namespace DALTATRA
                 var lstTALLYMESSAGEItem = objAllMaster.BODY.IMPORTDATA.REQUESTDATA.lstTALLYMESSAGE.Where(o => o.STOCKGROUP != null).ToList();
                 foreach (TALLYMESSAGE TALLYMESSAGEItem in lstTALLYMESSAGE)
                 {
-                    STOCKITEM ITEM = TALLYMESSAGEItem.STOCKITEM;
-                    string strHSNCODE = "";
-                    string strGSTRATE = "";
-                    GSTDETAILS_LIST LATEST_GST = new GSTDETAILS_LIST();
-                    foreach (GSTDETAILS_LIST GSTDETAILS in ITEM.lstGSTDETAILS)
+                    try
                     {
-                        // A new entry has a null APPLICABLEFROM, so the first detail is always
-                        // taken. After that, dates are compared as integers, so values like
-                        // 20170701 and 20180101 order correctly. A non-numeric value throws, and
-                        // the outer catch then ends processing for all remaining items.
-                        if (LATEST_GST.APPLICABLEFROM == null || Convert.ToInt32(LATEST_GST.APPLICABLEFROM) < Convert.ToInt32(GSTDETAILS.APPLICABLEFROM))
-                            LATEST_GST = GSTDETAILS;
-                    }
-                    if (Validation.zIsNullOrEmpty(strHSNCODE))
-                    {
-                        HSNDETAILS_LIST LATEST_HSN = new HSNDETAILS_LIST();
-                        foreach (HSNDETAILS_LIST HSNDETAILS in ITEM.lstHSNDETAILS)
+                        STOCKITEM ITEM = TALLYMESSAGEItem.STOCKITEM;
+                        string strHSNCODE = "";
+                        string strGSTRATE = "";
+                        GSTDETAILS_LIST LATEST_GST = new GSTDETAILS_LIST();
+                        foreach (GSTDETAILS_LIST GSTDETAILS in ITEM.lstGSTDETAILS)
                         {
-                            // The first HSN entry is taken unconditionally. Later entries replace
-                            // it only when their APPLICABLEFROM is numerically greater.
-                            if (Validation.zIsNullOrEmpty(strHSNCODE) || Convert.ToInt32(LATEST_HSN.APPLICABLEFROM) < Convert.ToInt32(HSNDETAILS.APPLICABLEFROM))
+                            // A new entry has a null APPLICABLEFROM, so the first detail is always
+                            // taken. After that, dates are compared as integers, so values like
+                            // 20170701 and 20180101 order correctly. A non-numeric value throws, and
+                            // the item's catch then leaves that item as it is.
+                            if (LATEST_GST.APPLICABLEFROM == null || Convert.ToInt32(LATEST_GST.APPLICABLEFROM) < Convert.ToInt32(GSTDETAILS.APPLICABLEFROM))
+                                LATEST_GST = GSTDETAILS;
+                        }
+                        if (Validation.zIsNullOrEmpty(strHSNCODE))
+                        {
+                            HSNDETAILS_LIST LATEST_HSN = new HSNDETAILS_LIST();
+                            foreach (HSNDETAILS_LIST HSNDETAILS in ITEM.lstHSNDETAILS)
                             {
-                                strHSNCODE = HSNDETAILS.HSNCODE;
-                                LATEST_HSN = HSNDETAILS;
+                                // The first HSN entry is taken unconditionally. Later entries replace
+                                // it only when their APPLICABLEFROM is numerically greater.
+                                if (Validation.zIsNullOrEmpty(strHSNCODE) || Convert.ToInt32(LATEST_HSN.APPLICABLEFROM) < Convert.ToInt32(HSNDETAILS.APPLICABLEFROM))
+                                {
+                                    strHSNCODE = HSNDETAILS.HSNCODE;
+                                    LATEST_HSN = HSNDETAILS;
+                                }
                             }
                         }
-                    }
-                    if (LATEST_GST.STATEWISEDETAILS_LIST != null && LATEST_GST.STATEWISEDETAILS_LIST.RATEDETAILS_LIST != null)
-                    {
-                        // Only the integrated tax head supplies the rate. It matches "Integrated
-                        // Tax" exactly, or "igst" in any case.
-                        var lstRATEDETAILS_LIST = LATEST_GST.STATEWISEDETAILS_LIST.RATEDETAILS_LIST.Where(o => !Validation.zIsNullOrEmpty(o.GSTRATEDUTYHEAD) && (o.GSTRATEDUTYHEAD == "Integrated Tax" || o.GSTRATEDUTYHEAD.ToLower() == "igst")).ToList();
-                        if (lstRATEDETAILS_LIST.Count > 0 && !Validation.zIsNullOrEmpty(lstRATEDETAILS_LIST[0].GSTRATE))
+                        if (LATEST_GST.STATEWISEDETAILS_LIST != null && LATEST_GST.STATEWISEDETAILS_LIST.RATEDETAILS_LIST != null)
                         {
-                            strGSTRATE = lstRATEDETAILS_LIST[0].GSTRATE.Trim();
-                        }
-                    }
-                    if (Validation.zIsNullOrEmpty(strGSTRATE) || Validation.zIsNullOrEmpty(strHSNCODE))
-                    {
-                        foreach (TALLYMESSAGE TALLYMESSAGEItemChild in lstTALLYMESSAGEItem)
-                        {
-                            if (!Validation.zIsNullOrEmpty(TALLYMESSAGEItemChild.STOCKGROUP.NAME) && !Validation.zIsNullOrEmpty(TALLYMESSAGEItemChild.STOCKGROUP))
+                            // Only the integrated tax head supplies the rate. It matches "Integrated
+                            // Tax" exactly, or "igst" in any case.
+                            var lstRATEDETAILS_LIST = LATEST_GST.STATEWISEDETAILS_LIST.RATEDETAILS_LIST.Where(o => !Validation.zIsNullOrEmpty(o.GSTRATEDUTYHEAD) && (o.GSTRATEDUTYHEAD == "Integrated Tax" || o.GSTRATEDUTYHEAD.ToLower() == "igst")).ToList();
+                            if (lstRATEDETAILS_LIST.Count > 0 && !Validation.zIsNullOrEmpty(lstRATEDETAILS_LIST[0].GSTRATE))
                             {
-                                // Names are matched ignoring spaces and case, so "Raw Material"
-                                // matches "RAWMATERIAL".
-                                if (ITEM.PARENT.Replace(" ", "").ToUpper() == TALLYMESSAGEItemChild.STOCKGROUP.NAME.Replace(" ", "").ToUpper())
+                                strGSTRATE = lstRATEDETAILS_LIST[0].GSTRATE.Trim();
+                            }
+                        }
+                        if (Validation.zIsNullOrEmpty(strGSTRATE) || Validation.zIsNullOrEmpty(strHSNCODE))
+                        {
+                            foreach (TALLYMESSAGE TALLYMESSAGEItemChild in lstTALLYMESSAGEItem)
+                            {
+                                if (!Validation.zIsNullOrEmpty(TALLYMESSAGEItemChild.STOCKGROUP.NAME) && !Validation.zIsNullOrEmpty(TALLYMESSAGEItemChild.STOCKGROUP))
                                 {
-                                    // A top-level group supplies its own details. Otherwise the
-                                    // lookup goes one level up to the group's parent, and no
-                                    // further.
-                                    if (Validation.zIsNullOrEmpty(TALLYMESSAGEItemChild.STOCKGROUP.PARENT))
+                                    // Names are matched ignoring spaces and case, so "Raw Material"
+                                    // matches "RAWMATERIAL".
+                                    if (ITEM.PARENT.Replace(" ", "").ToUpper() == TALLYMESSAGEItemChild.STOCKGROUP.NAME.Replace(" ", "").ToUpper())
                                     {
-                                        if (TALLYMESSAGEItemChild.STOCKGROUP.lstGSTDETAILS.Count > 0 && Validation.zIsNullOrEmpty(strGSTRATE)
-                                            && TALLYMESSAGEItemChild.STOCKGROUP.lstGSTDETAILS[0].STATEWISEDETAILS_LIST != null && TALLYMESSAGEItemChild.STOCKGROUP.lstGSTDETAILS[0].STATEWISEDETAILS_LIST.RATEDETAILS_LIST != null)
+                                        // A top-level group supplies its own details. Otherwise the
+                                        // lookup goes one level up to the group's parent, and no
+                                        // further.
+                                        if (Validation.zIsNullOrEmpty(TALLYMESSAGEItemChild.STOCKGROUP.PARENT))
                                         {
-                                            var lstRType = TALLYMESSAGEItemChild.STOCKGROUP.lstGSTDETAILS[0].STATEWISEDETAILS_LIST.RATEDETAILS_LIST.Where(o => !Validation.zIsNullOrEmpty(o.GSTRATEDUTYHEAD) && (o.GSTRATEDUTYHEAD == "Integrated Tax" || o.GSTRATEDUTYHEAD.ToLower() == "igst")).ToList();
-                                            if (lstRType.Count > 0 && !Validation.zIsNullOrEmpty(lstRType[0].GSTRATE))
+                                            if (TALLYMESSAGEItemChild.STOCKGROUP.lstGSTDETAILS.Count > 0 && Validation.zIsNullOrEmpty(strGSTRATE)
+                                                && TALLYMESSAGEItemChild.STOCKGROUP.lstGSTDETAILS[0].STATEWISEDETAILS_LIST != null && TALLYMESSAGEItemChild.STOCKGROUP.lstGSTDETAILS[0].STATEWISEDETAILS_LIST.RATEDETAILS_LIST != null)
                                             {
-                                                // The item takes the group's whole list by
-                                                // reference. Later changes to either list are
-                                                // visible through both.
-                                                ITEM.lstGSTDETAILS = TALLYMESSAGEItemChild.STOCKGROUP.lstGSTDETAILS;
-                                            }
-                                        }
-                                        HSNDETAILS_LIST LATEST_HSN = new HSNDETAILS_LIST();
-                                        if (TALLYMESSAGEItemChild.STOCKGROUP.lstHSNDETAILS.Count > 0 && !Validation.zIsNullOrEmpty(TALLYMESSAGEItemChild.STOCKGROUP.lstHSNDETAILS[0].HSNCODE)
-                                            && Convert.ToInt32(LATEST_HSN.APPLICABLEFROM) < Convert.ToInt32(TALLYMESSAGEItemChild.STOCKGROUP.lstHSNDETAILS[0].APPLICABLEFROM)
-                                            && Validation.zIsNullOrEmpty(strHSNCODE))
-                                            ITEM.lstHSNDETAILS = TALLYMESSAGEItemChild.STOCKGROUP.lstHSNDETAILS;
-                                        // Only the first group whose name matches is used.
-                                        break;
-                                    }
-                                    else
-                                    {
-                                        foreach (TALLYMESSAGE TALLYMESSAGEItemPARENT in lstTALLYMESSAGEItem)
-                                        {
-                                            if (!Validation.zIsNullOrEmpty(TALLYMESSAGEItemPARENT.STOCKGROUP.NAME) && TALLYMESSAGEItemPARENT.STOCKGROUP.NAME.Replace(" ", "").ToUpper() == TALLYMESSAGEItemChild.STOCKGROUP.PARENT.Replace(" ", "").ToUpper())
-                                            {
-                                                if (TALLYMESSAGEItemPARENT.STOCKGROUP.lstGSTDETAILS.Count > 0 && Validation.zIsNullOrEmpty(strGSTRATE)
-                                                    && TALLYMESSAGEItemPARENT.STOCKGROUP.lstGSTDETAILS[0].STATEWISEDETAILS_LIST != null && TALLYMESSAGEItemPARENT.STOCKGROUP.lstGSTDETAILS[0].STATEWISEDETAILS_LIST.RATEDETAILS_LIST != null)
+                                                var lstRType = TALLYMESSAGEItemChild.STOCKGROUP.lstGSTDETAILS[0].STATEWISEDETAILS_LIST.RATEDETAILS_LIST.Where(o => !Validation.zIsNullOrEmpty(o.GSTRATEDUTYHEAD) && (o.GSTRATEDUTYHEAD == "Integrated Tax" || o.GSTRATEDUTYHEAD.ToLower() == "igst")).ToList();
+                                                if (lstRType.Count > 0 && !Validation.zIsNullOrEmpty(lstRType[0].GSTRATE))
                                                 {
-                                                    var lstRType = TALLYMESSAGEItemPARENT.STOCKGROUP.lstGSTDETAILS[0].STATEWISEDETAILS_LIST.RATEDETAILS_LIST.Where(o => !Validation.zIsNullOrEmpty(o.GSTRATEDUTYHEAD) && (o.GSTRATEDUTYHEAD == "Integrated Tax" || o.GSTRATEDUTYHEAD.ToLower() == "igst")).ToList();
-
-                                                    if (lstRType.Count > 0 && !Validation.zIsNullOrEmpty(lstRType[0].GSTRATE))
-                                                    {
-                                                        ITEM.lstGSTDETAILS = TALLYMESSAGEItemPARENT.STOCKGROUP.lstGSTDETAILS;
-                                                    }
+                                                    // The item takes the group's whole list by
+                                                    // reference. Later changes to either list are
+                                                    // visible through both.
+                                                    ITEM.lstGSTDETAILS = TALLYMESSAGEItemChild.STOCKGROUP.lstGSTDETAILS;
                                                 }
-                                                HSNDETAILS_LIST LATEST_HSN = new HSNDETAILS_LIST();
-                                                if (TALLYMESSAGEItemPARENT.STOCKGROUP.lstHSNDETAILS.Count > 0 && !Validation.zIsNullOrEmpty(TALLYMESSAGEItemPARENT.STOCKGROUP.lstHSNDETAILS[0].HSNCODE)
-                                                    && Convert.ToInt32(LATEST_HSN.APPLICABLEFROM) < Convert.ToInt32(TALLYMESSAGEItemPARENT.STOCKGROUP.lstHSNDETAILS[0].APPLICABLEFROM)
-                                                    && Validation.zIsNullOrEmpty(strHSNCODE))
-                                                    ITEM.lstHSNDETAILS = TALLYMESSAGEItemPARENT.STOCKGROUP.lstHSNDETAILS;
-                                                // Only the first parent group whose name matches is
-                                                // used.
-                                                break;
                                             }
+                                            HSNDETAILS_LIST LATEST_HSN = new HSNDETAILS_LIST();
+                                            if (TALLYMESSAGEItemChild.STOCKGROUP.lstHSNDETAILS.Count > 0 && !Validation.zIsNullOrEmpty(TALLYMESSAGEItemChild.STOCKGROUP.lstHSNDETAILS[0].HSNCODE)
+                                                && Convert.ToInt32(LATEST_HSN.APPLICABLEFROM) < Convert.ToInt32(TALLYMESSAGEItemChild.STOCKGROUP.lstHSNDETAILS[0].APPLICABLEFROM)
+                                                && Validation.zIsNullOrEmpty(strHSNCODE))
+                                                ITEM.lstHSNDETAILS = TALLYMESSAGEItemChild.STOCKGROUP.lstHSNDETAILS;
+                                            // Only the first group whose name matches is used.
+                                            break;
                                         }
+                                        else
+                                        {
+                                            foreach (TALLYMESSAGE TALLYMESSAGEItemPARENT in lstTALLYMESSAGEItem)
+                                            {
+                                                if (!Validation.zIsNullOrEmpty(TALLYMESSAGEItemPARENT.STOCKGROUP.NAME) && TALLYMESSAGEItemPARENT.STOCKGROUP.NAME.Replace(" ", "").ToUpper() == TALLYMESSAGEItemChild.STOCKGROUP.PARENT.Replace(" ", "").ToUpper())
+                                                {
+                                                    if (TALLYMESSAGEItemPARENT.STOCKGROUP.lstGSTDETAILS.Count > 0 && Validation.zIsNullOrEmpty(strGSTRATE)
+                                                        && TALLYMESSAGEItemPARENT.STOCKGROUP.lstGSTDETAILS[0].STATEWISEDETAILS_LIST != null && TALLYMESSAGEItemPARENT.STOCKGROUP.lstGSTDETAILS[0].STATEWISEDETAILS_LIST.RATEDETAILS_LIST != null)
+                                                    {
+                                                        var lstRType = TALLYMESSAGEItemPARENT.STOCKGROUP.lstGSTDETAILS[0].STATEWISEDETAILS_LIST.RATEDETAILS_LIST.Where(o => !Validation.zIsNullOrEmpty(o.GSTRATEDUTYHEAD) && (o.GSTRATEDUTYHEAD == "Integrated Tax" || o.GSTRATEDUTYHEAD.ToLower() == "igst")).ToList();
 
+                                                        if (lstRType.Count > 0 && !Validation.zIsNullOrEmpty(lstRType[0].GSTRATE))
+                                                        {
+                                                            ITEM.lstGSTDETAILS = TALLYMESSAGEItemPARENT.STOCKGROUP.lstGSTDETAILS;
+                                                        }
+                                                    }
+                                                    HSNDETAILS_LIST LATEST_HSN = new HSNDETAILS_LIST();
+                                                    if (TALLYMESSAGEItemPARENT.STOCKGROUP.lstHSNDETAILS.Count > 0 && !Validation.zIsNullOrEmpty(TALLYMESSAGEItemPARENT.STOCKGROUP.lstHSNDETAILS[0].HSNCODE)
+                                                        && Convert.ToInt32(LATEST_HSN.APPLICABLEFROM) < Convert.ToInt32(TALLYMESSAGEItemPARENT.STOCKGROUP.lstHSNDETAILS[0].APPLICABLEFROM)
+                                                        && Validation.zIsNullOrEmpty(strHSNCODE))
+                                                        ITEM.lstHSNDETAILS = TALLYMESSAGEItemPARENT.STOCKGROUP.lstHSNDETAILS;
+                                                    // Only the first parent group whose name matches is
+                                                    // used.
+                                                    break;
+                                                }
+                                            }
+
+                                        }
                                     }
                                 }
                             }
                         }
+                    }
+                    catch (Exception)
+                    {
                     }
                 }
             }
             catch (Exception)
             {
             }
-            // Returns the same list that was passed in, with the items changed in place. If an
-            // exception occurs, items processed before it keep their changes.
+            // Returns the same list that was passed in, with the items changed in place. An item
+            // whose details throw is left as it is, and the others are still processed.
             return lstTALLYMESSAGE;
         }
 
