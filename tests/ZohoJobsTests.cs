@@ -231,6 +231,8 @@ namespace Tests
                     }, query: HostsQuery("&org=" + Org + "&token=" + token)).Value;
                     Assert.StartsWith("%PDF-1.4", File.ReadAllText(files.Single()));
                 }
+                // A document the server does not have: the answer is a failure, also after the token is refreshed.
+                Assert.False(ZU.GetFileResponseData(ZU.BooksWebURL + "DocTemplates_ItemImage_460000000069999.zbfs?organization_id=" + Org, ZU.GetAuthToken(eZohoApp.ZohoBooks, 101), 101, true).IsSuccessStatusCode);
                 // The image is fetched once with the client's stored token, then found in the temp folder.
                 ZU.SetAuthToken("", "", ZU.GetAuthToken(eZohoApp.ZohoBooks, 101), 101);
                 string url = (string)Web.Run(() => ZU.GetItemImageFileURL("460000000090002", PointAtHosts()["org"], 101), query: HostsQuery("&org=" + Org)).Value;
@@ -309,13 +311,15 @@ namespace Tests
 
             // JSON flattened: nested objects by prefix, a list into the template rows between its tags.
             DataTable dj = new DataTable();
-            ZU.DynamicToDatatable("{\"name\":\"Sharma\",\"address\":{\"city\":\"Pune\"}}", "C_", ref dj, ref tags);
+            ZU.DynamicToDatatable("{\"name\":\"Sharma\",\"address\":{\"city\":\"Pune\"},\"date_format\":\"dd-MM-yyyy\"}", "C_", ref dj, ref tags);
             Assert.Equal("Pune", dj.Rows[0]["C_address_city"]);
+            Assert.Equal("dd-MM-yyyy", dj.Rows[0]["C_date_format"]);
             string html = "<table>##P_items##<tr><td>##P_items_SrNo##</td><td>##P_items_name##</td></tr>##P_items##</table>";
             DataTable dp = new DataTable();
-            ZU.objDynamicToDatatable("{\"number\":\"SO-4\",\"items\":[{\"name\":\"A\"},{\"name\":\"B\"}]}", "P_", ref html, ref dp, ref tags);
+            ZU.objDynamicToDatatable("{\"number\":\"SO-4\",\"date_format\":\"dd-MM-yyyy\",\"items\":[{\"name\":\"A\"},{\"name\":\"B\"}]}", "P_", ref html, ref dp, ref tags);
             Assert.Equal("<table><tr><td>1</td><td>A</td></tr><tr><td>2</td><td>B</td></tr></table>", html);
             Assert.Equal("SO-4", dp.Rows[0]["P_number"]);
+            Assert.Equal("dd-MM-yyyy", dp.Rows[0]["P_date_format"]);
 
             // ##tags## filled from a row, left-over tags removed, a table as HTML.
             Assert.Equal(new[] { "Inv_invoice_number", "Inv_total" }, BU.GetTag("No ##Inv_invoice_number## for ##Inv_total##"));

@@ -89,8 +89,8 @@ namespace ZALDENO
                                 }
                                 // A 10-character value with three dash-separated parts, such as
                                 // the yyyy-MM-dd pattern (4+2+2 digits plus 2 dashes), is treated
-                                // as a plain date.
-                                if (Convert.ToString(lstK[dtC]).Length == 10 && Convert.ToString(lstK[dtC]).Split(new string[] { "-" }, StringSplitOptions.RemoveEmptyEntries).Length == 3)
+                                // as a plain date when it reads as one.
+                                if (Convert.ToString(lstK[dtC]).Length == 10 && Convert.ToString(lstK[dtC]).Split(new string[] { "-" }, StringSplitOptions.RemoveEmptyEntries).Length == 3 && DateTime.TryParse(Convert.ToString(lstK[dtC]), out DateTime dtDate))
                                 {
                                     lstK[dtC] = Convert.ToDateTime(lstK[dtC]).ToString(CS.ddMMyyyy);
                                 }

@@ -209,7 +209,7 @@ namespace ZALDENO
 
         public static HttpResponseMessage GetFileResponseData(string URL, string Authtoken, int? ClientId, bool IsRefresh, string OrgId = "")
         {
-            HttpResponseMessage objViewMessage = new HttpResponseMessage();
+            HttpResponseMessage objViewMessage = new HttpResponseMessage(System.Net.HttpStatusCode.BadRequest);
             if (Validation.zIsNullOrEmpty(Authtoken))
             {
                 List<ZohoAuthToken> lstZohoAuthToken = DX.SelectList(new ZohoAuthToken { ClientId = Validation.zToInt(ClientId), eZohoApp = (int)eZohoApp.ZohoBooks });

@@ -39,9 +39,9 @@ namespace ZALDENO
                             else
                             {
                                 // A value counts as a date if it is a DateTime, or if its column
-                                // name contains "date" and the value contains "-"; it is then
-                                // stored as a string.
-                                if (objMemb.GetType() == typeof(DateTime) || (colName.ToLower().Contains("date") && objMemb.ToString().Contains("-")))
+                                // name contains "date" and the value contains "-" and reads as a
+                                // date; it is then stored as a string.
+                                if (objMemb.GetType() == typeof(DateTime) || (colName.ToLower().Contains("date") && objMemb.ToString().Contains("-") && DateTime.TryParse(((object)objMemb).ToString(), out DateTime dtDate)))
                                 {
                                     objMemb = Convert.ToDateTime(objMemb).ToString("dd-MM-yyyy");
                                 }
