@@ -68,6 +68,9 @@ namespace ZALDENO
                         textResponse = JsonConvert.SerializeObject(tempData);
                         xctr++;
                     }
+                    // A job still failing after the last poll goes to the catch, as a failed fetch does.
+                    if (tempData == null || (textResponse.Contains("status") && textResponse.Contains("failure")))
+                        throw new Exception("Export job failed");
                     tempData2 = tempData.data;
                     #endregion
                 }
